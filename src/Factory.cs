@@ -1,0 +1,122 @@
+using UnityEngine;
+using System.Collections.Generic;
+	
+/// <summary>
+/// Pool keyed by the prefab's instance ID; originID maps each clone back to its prefab so Recycle
+/// finds the right list.
+/// </summary>
+public class Factory : MonoBehaviour {
+	
+	static Transform mySelf = null;
+	
+	public static Dictionary<int, List<Transform>> buffer = new Dictionary<int, List<Transform>>();
+	
+	public static Dictionary<int, int> originID = new Dictionary<int, int>();
+	
+	public static Transform Create(Transform obj, Vector3 pos, Quaternion rot)
+	{
+		if(obj == null)
+			return null;
+		
+		Transform lastOne = null;
+		
+		int insid = obj.GetInstanceID();
+		
+		if(buffer.ContainsKey(insid))
+		{
+			if(buffer[insid].Count>0)			
+			{							
+				List<Transform> ful = buffer[insid];
+				// Reuses the most recently recycled clone first.
+				lastOne = ful[ful.Count-1];
+				ful.RemoveAt(ful.Count-1);			
+				lastOne.position = pos;
+				lastOne.rotation = rot;
+				
+				lastOne.gameObject.SetActive(true);
+				// Clones go under the Factory object only when one has run Awake in the scene.
+				if(mySelf)
+				{
+					lastOne.parent = mySelf;
+				}
+			}
+			else
+			{
+				lastOne = (Transform)Instantiate(obj, pos, rot);
+				int lins = lastOne.GetInstanceID();
+				// Only clones made here are registered, so Recycle destroys any other object.
+				originID.Add(lins, insid);
+				if(mySelf)
+				{
+					lastOne.parent = mySelf;
+				}
+			}
+		}
+		else
+		{
+			List<Transform> ful = new List<Transform>();
+			buffer.Add(insid, ful);
+			
+			lastOne = (Transform)Instantiate(obj, pos, rot);
+			int lins = lastOne.GetInstanceID();
+			originID.Add(lins, insid);
+			if(mySelf)
+			{
+				lastOne.parent = mySelf;
+			}
+		}
+		
+		return lastOne;
+	}
+	
+	public static void Recycle(Transform obj)
+	{
+		int insid = obj.GetInstanceID();
+		if(originID.ContainsKey(insid))
+		{
+			
+			obj.gameObject.SetActive(false);
+			
+			obj.parent = mySelf;
+			
+			List<Transform> li = buffer[originID[insid]];
+			if(li!=null)
+			{		
+				li.Add(obj);
+				return;
+			}
+		}
+		Destroy(obj.gameObject);
+	}
+	
+	/// <summary>
+	/// Unlike the other overload, this one leaves the parent as it is.
+	/// </summary>
+	public static void Recycle(Transform obj, bool setParentNull)
+	{
+		int insid = obj.GetInstanceID();
+		if(originID.ContainsKey(insid))
+		{
+			
+			obj.gameObject.SetActive(false);
+			
+			List<Transform> li = buffer[originID[insid]];
+			if(li!=null)
+			{		
+				li.Add(obj);
+				return;
+			}
+		}
+		Destroy(obj.gameObject);
+	}
+	
+	void Awake(){
+		mySelf = transform;
+	}
+	
+	public static void OnDestroy(){
+		// Afterwards Create instantiates afresh, and Recycle destroys previously pooled clones.
+		buffer.Clear();
+		originID.Clear();
+	}
+}

@@ -1,0 +1,23 @@
+using LuaInterface;
+using UnityEngine;
+
+public class HelloWorld : MonoBehaviour
+{
+	void Start()
+	{
+		// Both chunks below run in this one interpreter, in order.
+		LuaState lua = new LuaState();
+
+		string hello = @"print('22222hello world 世界')";
+		lua.DoString(hello);
+
+		hello = @"print('555555555 world 世界')";
+		lua.DoString(hello);
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+}
