@@ -1,0 +1,16 @@
+namespace UnityNetwork {
+	/// <summary>
+	/// One complete frame, header and body, as it came off the socket or was built locally for the
+	/// connect/lost notices. A class, because the queue hands it around and ChatManager locks it.
+	/// </summary>
+	public class NetPacket
+	{
+			public byte[] _bytes;
+			public int _length;
+
+			public NetPacket(byte[] bytes) {
+					_bytes = bytes;
+					_length = (bytes == null) ? 0 : bytes.Length;
+			}
+	}
+}

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Threading;
+using Host;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>One run of the program on the stand-in engine (stepped time), against a fresh stand-in server.</summary>
+	public sealed class Session : IDisposable
+	{
+		public readonly GameServer Server;
+		public readonly Commands Commands = new Commands();
+		public readonly StringWriter Log = new StringWriter();
+
+		public Session(bool withServer = true, string firstScene = "login", string prefs = null)
+		{
+			if (withServer) Server = GameServer.Start(0, Path.Combine(HostApp.RepoRoot, "stubs", "Server", "accounts.txt"));
+			EngineHost.Log = line => { lock (Log) Log.WriteLine(line); };
+			HostApp.Start(new Settings { ServerPort = withServer ? Server.Port : FreePort(), PrefsFile = prefs, FirstScene = firstScene });
+			Run(0.1f);
+		}
+
+		public static int FreePort()
+		{
+			var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			l.Start(); int p = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+			return p;
+		}
+
+		/// <summary>Steps frames of 20 ms game time; the sockets get real time between frames.</summary>
+		public void Run(float seconds)
+		{
+			for (float t = 0; t < seconds; t += 0.02f) { EngineHost.Step(0.02f); Thread.Sleep(1); }
+		}
+
+		/// <summary>Steps frames until the condition holds; false after maxSeconds of game time.</summary>
+		public bool RunUntil(Func<bool> condition, float maxSeconds = 10)
+		{
+			for (float t = 0; t < maxSeconds; t += 0.02f)
+			{
+				if (condition()) return true;
+				EngineHost.Step(0.02f);
+				Thread.Sleep(2);
+			}
+			return condition();
+		}
+
+		/// <summary>A typed command, as a user types it into the host.</summary>
+		public void Type(string line) { Commands.Run(line); }
+		public string Screen { get { return Commands.Screen(); } }
+		public bool Shows(string text) { return Screen.Contains(text); }
+		public string Logged { get { lock (Log) return Log.ToString(); } }
+
+		public void Dispose()
+		{
+			EngineHost.Reset();
+			Server?.Stop();
+			Thread.Sleep(20);
+		}
+	}
+}
