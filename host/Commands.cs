@@ -128,6 +128,7 @@ namespace Host
 					if (line != null) sb.AppendLine("  " + line);
 				}
 			}
+			foreach (string drawn in GUI.Drawn) sb.AppendLine("  gui " + drawn);
 			foreach (AudioSource a in EngineHost.SceneObjects.SelectMany(g => g.GetComponents<AudioSource>()))
 				if (a.isPlaying) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  playing {0} (volume {1}{2})", a.clip.name, a.volume, a.loop ? ", loop" : ""));
 			return sb.ToString();

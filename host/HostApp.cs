@@ -18,18 +18,21 @@ namespace Host
 		public string WebFolder = Path.Combine(HostApp.RepoRoot, "stubs", "web");
 		/// <summary>The PlayerPrefs file; null keeps prefs in memory.</summary>
 		public string PrefsFile = Path.Combine(HostApp.RepoRoot, "host", "run", "prefs.txt");
-		public string FirstScene = "login";
+		public string FirstScene = "boot";
+		/// <summary>loadProgress holds the bundle preloader InitLoadGame in place of setProgressBack.</summary>
+		public bool Preloader;
 
 		public static Settings FromArgs(string[] args)
 		{
 			Settings s = new Settings();
-			for (int i = 0; i + 1 < args.Length; i += 2)
+			for (int i = 0; i < args.Length; i += 2)
 				switch (args[i])
 				{
 					case "--port": s.ServerPort = int.Parse(args[i + 1]); break;
 					case "--web": s.WebFolder = Path.GetFullPath(args[i + 1]); break;
 					case "--prefs": s.PrefsFile = Path.GetFullPath(args[i + 1]); break;
 					case "--scene": s.FirstScene = args[i + 1]; break;
+					case "--preloader": s.Preloader = true; i--; break;
 				}
 			return s;
 		}
@@ -87,6 +90,7 @@ namespace Host
 					SceneAttribute a = m.GetCustomAttribute<SceneAttribute>();
 					if (a != null) EngineHost.RegisterScene(a.Name, (Action)Delegate.CreateDelegate(typeof(Action), m));
 				}
+			LoadingScenes.Register();
 			Prefabs.Make();
 			EngineHost.LoadSceneNow(settings.FirstScene);
 		}

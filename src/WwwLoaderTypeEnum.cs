@@ -1,0 +1,7 @@
+/// <summary>
+/// What a WwwLoaderPath points at.
+/// </summary>
+public enum WwwLoaderTypeEnum
+{
+    ASSET_BUNDLE
+}
