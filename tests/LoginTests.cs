@@ -1,16 +1,28 @@
+extern alias server;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityNetwork;
 using Xunit;
 
 namespace Tests
 {
+	/// <summary>The login screen's jobs, through LoginToServer in the host's login scene against the stand-in server.</summary>
 	public class LoginTests
 	{
 		static void Connect(Session s)
 		{
-			s.Type("type xiaoYanMa 1000");
 			s.Type("call LoginToServer.XiaoYanMa 1000");
 			Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
+		}
+
+		public static void LogIn(Session s, string user = "13800000001", string password = "123456")
+		{
+			Connect(s);
+			s.Type("type username " + user);
+			s.Type("type password " + password);
+			s.Type("call LoginToServer.LoginServer");
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
 		}
 
 		[Fact]
@@ -19,16 +31,11 @@ namespace Tests
 			string prefs = System.IO.Path.GetTempFileName();
 			using (Session s = new Session(prefs: prefs))
 			{
-				Connect(s);
-				s.Type("type username 13800000001");
-				s.Type("type password 123456");
 				s.Type("toggle checkbox on");
-				s.Type("call LoginToServer.LoginServer");
-				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+				LogIn(s);
 			}
 			using (Session s = new Session(prefs: prefs))
 			{
-				s.Run(0.2f);
 				string screen = s.Screen;
 				Assert.Contains("label GamePublic: 1.3.24", screen);
 				Assert.Contains("input username: 13800000001", screen);
@@ -37,6 +44,186 @@ namespace Tests
 				Assert.Contains("label address_current: 服务器1", screen);
 				Assert.Contains("playing GAME_BG_selectgame", screen);
 			}
+		}
+
+		[Fact]
+		public void ChoosingAServerByCodeConnectsOrSaysItFailed()
+		{
+			using (Session s = new Session(withServer: false))
+			{
+				s.Type("call LoginToServer.XiaoYanMa 1018");
+				Assert.True(s.RunUntil(() => s.Shows("链接服务器失败")), s.Screen);
+				Assert.Contains("label address_current: 服务器2", s.Screen);
+			}
+			using (Session s = new Session())
+			{
+				Connect(s);
+				Assert.Contains("label address_current: 服务器1", s.Screen);
+			}
+		}
+
+		[Fact]
+		public void LoggingInChecksCodeConnectionAndAccount()
+		{
+			using (Session s = new Session())
+			using (RawClient other = new RawClient(s.Server.Port))
+			{
+				s.Type("call LoginToServer.LoginServer");
+				Assert.Contains("label loginmessage: 请输入效验码", s.Screen);
+
+				Connect(s);
+				s.Type("call LoginToServer.LoginServer");
+				Assert.Contains("label loginmessage: 用户名或者密码错误", s.Screen);
+
+				s.Type("type username 13800000001");
+				s.Type("type password wrong");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.True(s.RunUntil(() => s.Shows("label loginmessage: 用户名或者密码错误")), s.Screen);
+
+				other.Login("13800000002", "654321");
+				s.Type("type username 13800000002");
+				s.Type("type password 654321");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.True(s.RunUntil(() => s.Shows("label loginmessage: 帐号已经登录")), s.Screen);
+
+				s.Type("type username 13800000001");
+				s.Type("type password 123456");
+				s.Type("toggle checkbox off");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+				playShareData share = playShareData.getInstance();
+				Assert.Equal("13800000001", share.play_ID);
+				Assert.Equal("张三", share.play_funs_name);
+				Assert.Equal(s.Server.Accounts["13800000001"].Bank, share.play_score);
+				Assert.False(playShareData.TOURIST_LOGIN);
+				Assert.Equal("", PlayerPrefs.GetString("userName"));
+			}
+		}
+
+		[Fact]
+		public void NotConnectedLoginConnectsFirst()
+		{
+			using (Session s = new Session())
+			{
+				Connect(s);
+				s.Server.Stop();
+				Assert.True(s.RunUntil(() => s.Shows("链接服务器失败")), s.Screen);
+				s.Type("type username 13800000001");
+				s.Type("type password 123456");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.Contains("label loginmessage: 服务器未链接", s.Screen);
+			}
+		}
+
+		[Fact]
+		public void TouristLoginConnectsToTheFirstRowThenLogsIn()
+		{
+			using (Session s = new Session())
+			{
+				s.Type("call LoginToServer.touristLogin");
+				Assert.Contains("label loginmessage: 服务器未链接", s.Screen);
+				Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
+				s.Type("call LoginToServer.touristLogin");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+				Assert.True(playShareData.TOURIST_LOGIN);
+				Assert.True(playShareData.getInstance().play_ID.Length < 10);
+			}
+		}
+
+		[Fact]
+		public void RegisterButtonNeedsAConnection()
+		{
+			using (Session s = new Session())
+			{
+				s.Type("call LoginToServer.registerMsg");
+				Assert.Contains("label loginmessage: 请输入效验码", s.Screen);
+				Connect(s);
+				s.Type("call LoginToServer.registerMsg");
+				s.Run(0.1f);
+				Assert.Equal("register", Application.loadedLevelName);
+				Assert.Equal(206, playShareData.getInstance().play_currentGame);
+			}
+		}
+
+		[Fact]
+		public void HousekeepingButtons()
+		{
+			using (Session s = new Session())
+			{
+				s.Type("type username 13800000001");
+				s.Type("call LoginToServer.ClearChat");
+				Assert.Contains("input username: \n", s.Screen);
+				int cleaned = Caching.cleanCount;
+				s.Type("call LoginToServer.clearCache");
+				Assert.Equal(cleaned + 1, Caching.cleanCount);
+				s.Type("call LoginToServer.downLoadUrl");
+				Assert.Contains("OpenURL http://www.caldavik.example", s.Logged);
+				s.Type("call LoginToServer.onChangeSound");
+				Assert.Contains("button soundButton [喇叭关]", s.Screen);
+				Assert.Contains("playing GAME_BG_selectgame (volume 0", s.Screen);
+				s.Type("call LoginToServer.onChangeSound");
+				Assert.Contains("button soundButton [喇叭开]", s.Screen);
+				Connect(s);
+				s.Type("call LoginToServer.ExitGame");
+				Assert.True(Application.isQuitting);
+				Assert.False(ChatClient.GetSingleton()._chatMgr.client._socket.Connected);
+			}
+		}
+
+		[Fact]
+		public void TheLinkIsKeptAndComesBackAfterTheServerReturns()
+		{
+			using (Session s = new Session())
+			{
+				LogIn(s);
+				s.Run(12);
+				Assert.True(s.Server.Received(99) >= 2);
+				Assert.Equal("selectGame", Application.loadedLevelName);
+
+				s.Type("key T");
+				Assert.True(s.RunUntil(() => playShareData.play_test_count > 0), s.Logged);
+
+				int port = s.Server.Port;
+				s.Server.Stop();
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
+				server::StandInServer.GameServer again = Session.StartServer(port);
+				try { Assert.True(s.RunUntil(() => ChatClient.GetSingleton()._chatMgr.connectToServer, 20), s.Logged); }
+				finally { again.Stop(); }
+			}
+		}
+
+		[Fact]
+		public void ANewPublicIdCleansTheCacheAndIsSaved()
+		{
+			using (Session s = new Session())
+			{
+				PlayerPrefs.SetString("sourceCodeVersion", "old");
+				int cleaned = Caching.cleanCount;
+				Connect(s);
+				s.Run(1.5f);
+				Assert.Equal(cleaned + 1, Caching.cleanCount);
+				Assert.Equal(getPublicId.getPublicIdentifle(), PlayerPrefs.GetString("sourceCodeVersion"));
+				Assert.NotEqual("", PlayerPrefs.GetString("sourceCodeVersion"));
+			}
+		}
+
+		[Fact]
+		public void LoginTimesOutAgainstAServerThatNeverAnswers()
+		{
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			try
+			{
+				using Session s = new Session(withServer: false, port: ((IPEndPoint)silent.LocalEndpoint).Port);
+				Connect(s);
+				s.Type("type username 13800000001");
+				s.Type("type password 123456");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.Contains("登录服务器,请稍候...", s.Screen);
+				s.Run(3.5f);
+				Assert.Contains("label loginmessage: 登录服务器超时", s.Screen);
+			}
+			finally { silent.Stop(); }
 		}
 	}
 }
