@@ -231,6 +231,7 @@ public class MusicMngr : MonoBehaviour {
 				audio.volume = fVolume;
 			}
 			volumes = fVolume;
+			PlayerPrefs.SetFloat("volumes", fVolume);
 		}
 		else
 		{

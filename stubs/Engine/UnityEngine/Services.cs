@@ -61,6 +61,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int i) { return touchList[i]; }
 		public static float GetAxis(string axis) { return 0; }
+		public static bool multiTouchEnabled { get; set; }
 
 		internal static void EndFrame()
 		{
