@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net.Sockets;
-using StandInServer;
 using UnityEngine;
 using UnityNetwork;
 using Xunit;
@@ -31,27 +29,18 @@ namespace Tests
 
 		static GameObject Rows() { return GameObject.FindGameObjectWithTag("All_corssSet"); }
 
-		/// <summary>A second player on a raw connection: logs in, then takes and leaves seats as a game scene does.</summary>
-		sealed class Player : System.IDisposable
+		static RawClient Player(Session s)
 		{
-			readonly TcpClient tcp;
-			public Player(Session s, string user, string pwd)
-			{
-				tcp = new TcpClient("127.0.0.1", s.Server.Port);
-				Send(10, user, pwd, 1, 24);
-			}
-			public void Send(int id, params object[] fields)
-			{
-				tcp.GetStream().Write(GameServer.Message(id, fields).BYTES);
-			}
-			public void Dispose() { tcp.Close(); }
+			RawClient other = new RawClient(s.Server.Port);
+			other.Login("13800000002", "654321");
+			return other;
 		}
 
 		[Fact]
 		public void EnteringBuildsARowPerTableWithWhoSitsWhereLogoCountersAndBetLimits()
 		{
 			using (Session s = new Session())
-			using (Player other = new Player(s, "13800000002", "654321"))
+			using (RawClient other = Player(s))
 			{
 				other.Send(27, 1, 4, 2);
 				Assert.True(s.RunUntil(() => { lock (s.Server.Sync) return s.Server.Seated.Count == 1; }));
@@ -98,7 +87,7 @@ namespace Tests
 		public void SeatClicksWaitForTheTableDataAndSkipTakenSeats()
 		{
 			using (Session s = new Session())
-			using (Player other = new Player(s, "13800000002", "654321"))
+			using (RawClient other = Player(s))
 			{
 				// No table data yet: the click is dropped.
 				s.Server.Handle(37, (x, r) => { });
@@ -146,7 +135,7 @@ namespace Tests
 			{
 				fishHall hall = Enter(s, playShareData.GAME_FISH_MONEY_TREE);
 				Assert.True(s.RunUntil(() => s.Shows("userOnline: 1") && s.Shows("userScore: 100000")), s.Screen);
-				using (Player other = new Player(s, "13800000002", "654321"))
+				using (RawClient other = Player(s))
 					Assert.True(s.RunUntil(() => s.Shows("userOnline: 2")), s.Screen);
 				s.Server.Operator("warn 系统维护");
 				Assert.True(s.RunUntil(() => s.Shows("warnMessage: 系统维护")), s.Screen);
