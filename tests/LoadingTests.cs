@@ -41,17 +41,27 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LoadingScreenShowsTheGameThenOpensItOrGoesBackToTheHall()
+		public void HallSeatOpensTheGameThroughTheLoadingScreenAndExitGoesBackToTheHall()
 		{
 			using (Session s = new Session())
 			{
+				s.Type("call LoginToServer.XiaoYanMa 1000");
+				Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
+				s.Type("type username 13800000001");
+				s.Type("type password 123456");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
 				s.Type("set play_currentGame 1");
-				OpenLoading(s, 1, "loadProgress");
+				s.Type("level hallScene");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "hallScene" && ((fishHall)Commands.FindComponent("fishHall")).bGetTableMessage), s.Screen);
+				s.Type("onclick corssSet1/Label1/Button2");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "loadProgress"), s.Screen);
 				setProgressBack screen = EngineHost.SceneObjects.Select(g => g.GetComponent<setProgressBack>()).First(b => b != null && b.tag != "loadProgress");
 				Assert.Equal("logo0", screen.loadLogo.sprite.name);
 				Assert.Equal("background0", screen.loadBack.sprite.name);
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "game_fishfrog"), s.Screen);
 
+				// As the game's exit does: OUT_GAME set, back through the loading screen.
 				s.Type("set OUT_GAME true");
 				OpenLoading(s, 1, "hallScene");
 				Assert.False(playShareData.OUT_GAME);
