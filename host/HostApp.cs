@@ -98,6 +98,8 @@ namespace Host
 		/// <summary>A new run of the program starts with its static fields as the program first had them.</summary>
 		static void ResetProgramStatics()
 		{
+			// The last run's link goes quiet, so none of its late socket callbacks reach this run's queue.
+			(NetworkManager.Instance as ChatManager)?.client?.Disconnect(0);
 			Assembly program = typeof(playShareData).Assembly;
 			if (initialStatics == null)
 			{
