@@ -34,7 +34,9 @@ public class UILabel : UIWidget
 public class UIInput : MonoBehaviour
 {
 	string input = "";
-	public string value { get { return input; } set { input = value ?? ""; } }
+	/// <summary>The label that shows what is typed (NGUI keeps it in step with value).</summary>
+	public UILabel label;
+	public string value { get { return input; } set { input = value ?? ""; if (label != null) label.text = input; } }
 }
 
 public class UIToggle : MonoBehaviour
