@@ -24,7 +24,7 @@ namespace Host
 			reader.Start();
 
 			Stopwatch clock = Stopwatch.StartNew();
-			double last = 0, waitUntil = 0;
+			double last = 0, waitUntil = 0.3; // the screen is up (the loading overlay routes to login once) before typing starts
 			while (!Application.isQuitting)
 			{
 				double now = clock.Elapsed.TotalSeconds;
