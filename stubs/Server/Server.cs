@@ -189,6 +189,10 @@ namespace StandInServer
 			Close(s, reason);
 		}
 
+		readonly Dictionary<int, int> counts = new Dictionary<int, int>();
+		/// <summary>How many messages with that id arrived, from all connections.</summary>
+		public int Received(int id) { lock (Sync) return counts.TryGetValue(id, out int n) ? n : 0; }
+
 		void Dispatch(Session s, byte[] frame)
 		{
 			NetBitStream reader = new NetBitStream();
@@ -196,6 +200,8 @@ namespace StandInServer
 			lock (Sync) {
 				if (s.Closed) return;
 				bool known = handlers.TryGetValue(id, out Action<Session, NetBitStream> handler);
+				counts.TryGetValue(id, out int n);
+				counts[id] = n + 1;
 				Write(s + " <- " + id + " " + Describe(frame) + (known ? "" : "  (unknown id, ignored)"));
 				if (!known) return;
 				try {
