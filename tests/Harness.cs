@@ -1,8 +1,9 @@
+extern alias server;
 using System;
 using System.IO;
 using System.Threading;
 using Host;
-using StandInServer;
+using server::StandInServer;
 using UnityEngine;
 using Xunit;
 
@@ -17,13 +18,15 @@ namespace Tests
 		public readonly Commands Commands = new Commands();
 		public readonly StringWriter Log = new StringWriter();
 
-		public Session(bool withServer = true, string firstScene = "login", string prefs = null)
+		public Session(bool withServer = true, string firstScene = "login", string prefs = null, int port = 0)
 		{
-			if (withServer) Server = GameServer.Start(0, Path.Combine(HostApp.RepoRoot, "stubs", "Server", "accounts.txt"));
+			if (withServer) { Server = StartServer(0); Server.Log = null; }
 			EngineHost.Log = line => { lock (Log) Log.WriteLine(line); };
-			HostApp.Start(new Settings { ServerPort = withServer ? Server.Port : FreePort(), PrefsFile = prefs, FirstScene = firstScene });
+			HostApp.Start(new Settings { ServerPort = withServer ? Server.Port : port > 0 ? port : FreePort(), PrefsFile = prefs, FirstScene = firstScene });
 			Run(0.1f);
 		}
+
+		public static GameServer StartServer(int port) { return GameServer.Start(port, Path.Combine(HostApp.RepoRoot, "stubs", "Server", "accounts.txt")); }
 
 		public static int FreePort()
 		{
