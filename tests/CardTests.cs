@@ -127,9 +127,10 @@ namespace Tests
 				Assert.Contains("sprite points/winPlane" + point + " [winPlane]", s.Screen);
 				Assert.Single(Enumerable.Range(0, 5), i => s.Shows("sprite points/winPlane" + i + " "));
 				Assert.Contains("label showResult/resultScore: " + win, s.Screen);
-				Assert.Contains("label userScore: " + (1000 - 25 + win), s.Screen);
 				Assert.Contains("label jushu: 1", s.Screen);
 				Assert.NotEqual("", Game.ft_historyColor.transform.Find("array0/huase0").GetComponent<UILabel>().text);
+				Open(s);
+				Assert.Contains("label userScore: " + (1000 - 25 + win), s.Screen);
 			}
 		}
 

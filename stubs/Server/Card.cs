@@ -27,7 +27,7 @@ namespace StandInServer
 			public int Game, Table;
 			public readonly Session[] Seats = new Session[CardSeats];
 			public CardPhase Phase;
-			public DateTime NextStart;
+			public DateTime PhaseEnds;
 			public int Match = 1, Round;
 			public readonly List<int> History = new List<int>();
 			public Timer Timer;
@@ -160,7 +160,9 @@ namespace StandInServer
 		{
 			CardTable t = s.CardTable;
 			SendCardOccupants(t, s);
-			int countdown = t.Phase == CardPhase.Idle ? 0 : Math.Max(0, (int)Math.Ceiling((t.NextStart - DateTime.Now).TotalSeconds));
+			double toStart = (t.PhaseEnds - DateTime.Now).TotalSeconds + (t.Phase == CardPhase.Betting ? CardStopSeconds + CardPauseSeconds
+				: t.Phase == CardPhase.Stopped ? CardPauseSeconds : 0);
+			int countdown = t.Phase == CardPhase.Idle ? 0 : Math.Max(0, (int)Math.Ceiling(toStart));
 			Send(s, 22, t.Game, 0, OnlineCount(), countdown);
 			Send(s, CardHistoryMessage(t));
 		}
@@ -180,7 +182,7 @@ namespace StandInServer
 		void CardSchedule(CardTable t, double seconds)
 		{
 			int due = ++t.Due;
-			if (t.Phase == CardPhase.Pause) t.NextStart = DateTime.Now.AddSeconds(seconds);
+			t.PhaseEnds = DateTime.Now.AddSeconds(seconds);
 			t.Timer?.Dispose();
 			t.Timer = new Timer(_ => {
 				lock (Sync) {
@@ -231,7 +233,7 @@ namespace StandInServer
 		/// <summary>The point a card wins: 1-13 spades 0, 14-26 hearts 1, 27-39 clubs 2, 40-52 diamonds 3, 53/54 the joker 4.</summary>
 		public static int CardPoint(int card) => card >= 53 ? 4 : (card - 1) / 13;
 
-		/// <summary>Draws a card; 103 [card, win, game score] and 36 to each player; 104 history to the table.</summary>
+		/// <summary>Draws a card; 103 [card, win, game score] to each player (the next 100 shows the score); 104 history to the table.</summary>
 		void CardResult(CardTable t)
 		{
 			int card = cardDeck.Next(1, 55);
@@ -245,7 +247,6 @@ namespace StandInServer
 				a.BetAll += staked;
 				a.WinAll += win;
 				Send(p, 103, card, win, a.Game);
-				Send(p, 36, OnlineCount(), a.Bank, a.Game);
 				Array.Clear(p.CardStakes, 0, CardPoints);
 			}
 			if (t.History.Count >= CardHistory) {
