@@ -43,10 +43,10 @@ namespace StandInServer
 		{
 			LoadTables(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(DataFile)), "tables.txt"));
 			Handle(22, OnSelectGame);
-			Handle(37, OnHallTables);
+			HandleGames(37, null, OnHallTables);
 			Handle(23, (s, r) => s.Hall = 0);
-			Handle(27, OnEnterTable);
-			Handle(28, (s, r) => Free(s));
+			HandleGames(27, null, OnEnterTable);
+			HandleGames(28, null, (s, r) => Free(s));
 			SessionClosed += s => Free(s);
 		}
 
