@@ -31,10 +31,12 @@ public class UILabel : UIWidget
 	public Color gradientBottom = Color.white;
 }
 
+/// <summary>A text box; its label, when it has one, shows what is typed.</summary>
 public class UIInput : MonoBehaviour
 {
 	string input = "";
-	public string value { get { return input; } set { input = value ?? ""; } }
+	public UILabel label;
+	public string value { get { return input; } set { input = value ?? ""; if (label != null) label.text = input; } }
 }
 
 public class UIToggle : MonoBehaviour
