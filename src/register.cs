@@ -913,11 +913,11 @@ public class register : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Started by name so it can be passed the wait time; it only clears the pending-request flag.
+	/// Started by name so it can be passed the wait time; it holds the pending-request flag for that time.
 	/// </summary>
 	IEnumerator operatorTimesOver(float times)
 	{
-		
+		sendScoreMessage = true;
 		yield return new WaitForSeconds(times);
 		sendScoreMessage = false;
 	}
