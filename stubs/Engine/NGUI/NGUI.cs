@@ -31,6 +31,7 @@ public class UILabel : UIWidget
 	public Color gradientBottom = Color.white;
 }
 
+/// <summary>A text box; its label, when it has one, shows what is typed.</summary>
 public class UIInput : MonoBehaviour
 {
 	string input = "";
