@@ -37,6 +37,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
 		static readonly List<Touch> touchList = new List<Touch>();
+		static readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
 		public static Vector3 mousePosition { get; set; }
 
 		/// <summary>Host side: press a key for one frame, or hold it until released.</summary>
@@ -50,6 +51,8 @@ namespace UnityEngine
 		}
 		/// <summary>Host side: the touches of the coming frame.</summary>
 		public static void SetTouches(params Touch[] touches) { touchList.Clear(); touchList.AddRange(touches); }
+		/// <summary>Host side: the touches of the frames after the coming one, one array a frame (a drag).</summary>
+		public static void QueueTouches(params Touch[][] frames) { foreach (Touch[] f in frames) touchFrames.Enqueue(f); }
 
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
@@ -68,8 +71,9 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
 			for (int i = 0; i < touchList.Count; i++)
 				if (touchList[i].phase == TouchPhase.Ended || touchList[i].phase == TouchPhase.Canceled) touchList.RemoveAt(i--);
+			if (touchFrames.Count > 0) SetTouches(touchFrames.Dequeue());
 		}
-		internal static void Reset() { held.Clear(); EndFrame(); touchList.Clear(); for (int i = 0; i < 3; i++) mouseHeld[i] = false; }
+		internal static void Reset() { touchFrames.Clear(); held.Clear(); EndFrame(); touchList.Clear(); for (int i = 0; i < 3; i++) mouseHeld[i] = false; }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -90,6 +94,7 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return EngineHost.SceneName; } }
 		public static string streamingAssetsPath { get; set; } = "StreamingAssets";
 		public static void LoadLevel(string name) { EngineHost.LoadLevel(name); }
+		public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.LoadLevelAsync(name); }
 		public static void Quit() { isQuitting = true; EngineHost.Log("[engine] Application.Quit"); }
 		public static void OpenURL(string url) { EngineHost.Log("[engine] OpenURL " + url); }
 		internal static void Reset() { isQuitting = false; }
@@ -157,8 +162,9 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction, IYieldWait
 	{
 		internal bool done;
+		internal float loaded;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1 : 0; } }
+		public float progress { get { return done ? 1 : loaded; } }
 		public bool allowSceneActivation { get; set; } = true;
 		bool IYieldWait.keepWaiting { get { return !done; } }
 	}
