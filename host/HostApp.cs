@@ -107,6 +107,8 @@ namespace Host
 				}
 				return;
 			}
+			// The last run's connection is closed first, so none of its packets (or its loss) reach this run.
+			ChatClient.GetSingleton()?._chatMgr?.client?.Disconnect(0);
 			foreach (KeyValuePair<FieldInfo, object> kv in initialStatics)
 				kv.Key.SetValue(null, kv.Value is Array a ? a.Clone() : kv.Value);
 			if (NetworkManager.Instance != null) while (NetworkManager.Instance.GetPacket() != null) { }

@@ -23,7 +23,7 @@ namespace Tests
 			s.Type("type password 123456");
 			s.Type("toggle checkbox on");
 			s.Type(tourist ? "call LoginToServer.touristLogin" : "call LoginToServer.LoginServer");
-			Assert.True(s.RunUntil(() => s.Shows("label userID: " + (tourist ? "游客" : "张三")) && s.Shows("label userOnline:"), 30), s.Screen);   // a late reply still enters
+			Assert.True(s.RunUntil(() => s.Shows("label userID: " + (tourist ? "游客" : "张三")) && s.Shows("label userOnline:"), 30), s.Screen + s.Logged);   // a late reply still enters
 		}
 
 		static void Frame(Session s) { s.Run(0.02f); }
