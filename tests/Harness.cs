@@ -48,7 +48,7 @@ namespace Tests
 			{
 				if (condition()) return true;
 				EngineHost.Step(0.02f);
-				Thread.Sleep(2);
+				Thread.Sleep(5);
 			}
 			return condition();
 		}
