@@ -18,7 +18,6 @@ namespace Host
 			Func<Component, string> describe = Commands.Describe;
 			Commands.Describe = c =>
 			{
-				if (c is UISlider s) return "slider " + c.gameObject.name + ": " + s.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 				if (c is Camera && c.transform.parent != null && c.transform.parent.tag == "loadProgress")
 					return "loading overlay, progress " + c.transform.FindChild("loadProgress/progress").localScale.x.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 				return describe(c);
