@@ -360,6 +360,17 @@ public class fishConfig : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// End of the capture flight: the fish is released and the player stopCurrentFish stored is
+    /// paid tempPower, the way playKillSameFish pays its power.
+    /// </summary>
+    private void moveEndFish()
+    {
+        gameObject.rigidbody2D.Sleep();
+        m_use = false;
+        play.showPlayKillFishResult(ID, tempPower, gameObject.transform.position, classs, tempPower);
+    }
+
     public void bulletKillFish(player py)
     {
         play = py;

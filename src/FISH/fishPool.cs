@@ -92,11 +92,13 @@ namespace FISH {
                     if (result > 0) {
                         fm.deleteFish(fish);
                         m_fishPoolList.Remove(m_fishPoolList[i]);
+                        i--;
                     }
                 } else {
                     fm.deleteFish(fish);
                     fish.delete();
                     m_fishPoolList.Remove(fish);
+                    i--;
                 }
             }
             for (int i = 0; i < m_fishGroupList.Count; i++) {
@@ -104,6 +106,7 @@ namespace FISH {
                 if (group.render() == 1) {
                     group.m_use = false;
                     m_fishGroupList.Remove(group);
+                    i--;
                 }
             }
             if (0 < m_fishPoolList.Count) {
