@@ -1,0 +1,26 @@
+// Typed command for the pointer: a click (left mouse button down for one frame) at a screen point.
+using System.Globalization;
+using UnityEngine;
+
+namespace Host
+{
+	static class Pointer
+	{
+		[Command("click", "click <x> <y> (screen pixels, origin bottom left)")]
+		static double Click(string rest)
+		{
+			string[] xy = rest.Split(' ');
+			Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+			Input.SetMouseButton(0, true);
+			EngineHost.FrameStep += Release;
+			return 0;
+		}
+
+		/// <summary>The button comes up after the frame that saw it down.</summary>
+		static void Release()
+		{
+			EngineHost.FrameStep -= Release;
+			Input.SetMouseButton(0, false);
+		}
+	}
+}
