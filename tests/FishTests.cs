@@ -1,48 +1,388 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using FISH;
+using StandInServer;
 using UnityEngine;
 using UnityNetwork;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
+	/// <summary>A second player at the table: a plain TCP client speaking the game's frames.</summary>
+	sealed class RawClient : IDisposable
+	{
+		readonly TcpClient tcp = new TcpClient();
+		readonly List<byte[]> frames = new List<byte[]>();
+
+		public RawClient(int port, string user, string pwd)
+		{
+			tcp.Connect("127.0.0.1", port);
+			new Thread(Read) { IsBackground = true }.Start();
+			Send(10, user, pwd, 1, 24);
+			Next(10);
+		}
+
+		void Read()
+		{
+			try
+			{
+				NetworkStream ns = tcp.GetStream();
+				byte[] head = new byte[4];
+				while (true)
+				{
+					Fill(ns, head);
+					byte[] frame = new byte[4 + BitConverter.ToInt32(head, 0)];
+					Array.Copy(head, frame, 4);
+					Fill(ns, frame, 4);
+					lock (frames) frames.Add(frame);
+				}
+			}
+			catch (Exception) { }
+		}
+
+		static void Fill(NetworkStream ns, byte[] buf, int from = 0)
+		{
+			for (int got = from; got < buf.Length;)
+			{
+				int n = ns.Read(buf, got, buf.Length - got);
+				if (n <= 0) throw new SocketException();
+				got += n;
+			}
+		}
+
+		public void Send(int id, params object[] fields) { tcp.GetStream().Write(GameServer.Message(id, fields).BYTES); }
+
+		/// <summary>The next message of that id (taken off the list) that passes the test, or null after 5 s.</summary>
+		public Msg Next(int id, Func<Msg, bool> match = null)
+		{
+			for (int wait = 0; wait < 5000; wait += 10)
+			{
+				lock (frames)
+					foreach (byte[] f in frames)
+					{
+						if (BitConverter.ToInt32(f, 4) != id) continue;
+						if (match != null && !match(new Msg(f))) continue;
+						frames.Remove(f);
+						return new Msg(f);
+					}
+				Thread.Sleep(10);
+			}
+			return null;
+		}
+
+		public void Dispose() { tcp.Close(); }
+	}
+
+	/// <summary>A received message: its fields after the id, read in order (i32, or u16-counted UTF-8).</summary>
+	sealed class Msg
+	{
+		readonly byte[] f;
+		int pos = 8;
+		public Msg(byte[] frame) { f = frame; }
+		public int Int() { pos += 4; return BitConverter.ToInt32(f, pos - 4); }
+		public string Str() { int n = f[pos] | f[pos + 1] << 8; pos += 2 + n; return System.Text.Encoding.UTF8.GetString(f, pos - n, n); }
+	}
+
 	public class FishTests
 	{
-		readonly ITestOutputHelper output;
-		public FishTests(ITestOutputHelper output) { this.output = output; }
+		const string User1 = "13800000001", Pwd1 = "123456", User2 = "13800000002", Pwd2 = "654321";
 
-		/// <summary>Logs in and sits at a fish table as the hall's seat click and the loading screen would.</summary>
-		static void Sit(Session s, string user, string pwd, int game, int table, int seat, string scene)
+		/// <summary>Logs in and sits as the hall's seat click and the loading screen leave it: game, table, seat set, the game scene loaded.</summary>
+		static void Sit(Session s, int seat = 2, int game = 1, string scene = "game_fishfrog")
 		{
 			s.Type("call LoginToServer.XiaoYanMa 1000");
 			Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-			s.Type("type username " + user);
-			s.Type("type password " + pwd);
+			s.Type("type username " + User1);
+			s.Type("type password " + Pwd1);
 			s.Type("call LoginToServer.LoginServer");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
 			playShareData share = playShareData.getInstance();
 			share.play_currentGame = game;
-			share.play_currentTable = table;
+			share.play_currentTable = 1;
 			share.play_currentSeat = seat;
 			Application.LoadLevel(scene);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == scene));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == scene && s.Logged.Contains("收到进入鱼机界面消息")), s.Screen);
+		}
+
+		static fishMain Main() { return GameObject.FindWithTag("MainCamera").GetComponent<fishMain>(); }
+		static player Own() { return Main().tPlay[Main().iCurrentPlay]; }
+		static fishManager Fish() { return (fishManager)typeof(fishMain).GetField("fManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Main()); }
+		static IEnumerable<fish> Swimming()
+		{
+			fishPool pool = Fish().m_fishPool;
+			return pool.m_fishPoolList.Cast<fish>().Concat(pool.m_fishGroupList.Cast<fishGroup>().SelectMany(g => g.m_groupList.Cast<fish>()));
+		}
+		static IEnumerable<bullet> Bullets() { return EngineHost.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<bullet>()).Where(b => b != null); }
+
+		/// <summary>A stream that always answers the lowest (kill) or the highest (miss) value.</summary>
+		sealed class Fixed : System.Random
+		{
+			readonly bool low;
+			public Fixed(bool low) { this.low = low; }
+			public override int Next(int max) { return low ? 0 : Math.Max(max - 1, 0); }
+			public override int Next(int min, int max) { return low ? min : Math.Max(max - 1, min); }
 		}
 
 		[Fact]
-		public void Explore()
+		public void TakingASeatShowsTheSeatAndTheOtherPlayerAtTheTable()
 		{
 			using (Session s = new Session())
 			{
-				s.Server.Accounts["13800000001"].Game = 1000;
-				Sit(s, "13800000001", "123456", 1, 1, 2, "game_fishfrog");
-				s.Run(3);
-				s.Type("click 427 300");
-				s.Run(0.1f);
-				output.WriteLine(s.Screen);
-				s.Run(15);
-				output.WriteLine(s.Screen);
-				output.WriteLine(s.Logged);
+				s.Server.Accounts[User1].Game = 1000;
+				s.Server.Accounts[User2].Game = 700;
+				Sit(s);
+				Assert.True(s.RunUntil(() => s.Shows("seat 2 [张三]: id 2, bet 10, score 1000, cannon 1")), s.Screen);
+				Assert.Contains("label showName1: 张三", s.Screen);
+				Assert.DoesNotContain("seat 5", s.Screen);
+
+				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				{
+					other.Send(27, 1, 1, 5);
+					Msg limits = other.Next(27);
+					Assert.Equal((1, 10, 1000), (limits.Int(), limits.Int(), limits.Int()));
+					Assert.NotNull(other.Next(21, r => r.Int() == 1 && r.Int() == 2));
+					Assert.True(s.RunUntil(() => s.Shows("seat 5 [李四]: id 5, bet 10, score 700")), s.Screen);
+					Assert.Contains("label showName4: 李四", s.Screen);
+
+					// The same seat cannot be taken twice.
+					other.Send(27, 1, 1, 2);
+					s.Run(0.5f);
+					Assert.Equal("13800000001", s.Server.FishTables[(1, 1)].Seats[1].Account.Id);
+				}
+			}
+		}
+
+		[Fact]
+		public void FishSwimInAlongTheirPathsInGroupsAndLeaveTheScreen()
+		{
+			using (Session s = new Session())
+			{
+				Sit(s);
+				GameServer.FishTable table = s.Server.FishTables[(1, 1)];
+				lock (s.Server.Sync) s.Server.SendFish(table, true);
+				Assert.True(s.RunUntil(() => Fish().m_fishPool.m_fishGroupList.Count > 0), s.Screen);
+				fishGroup group = (fishGroup)Fish().m_fishPool.m_fishGroupList[0];
+				fish first = (fish)group.m_groupList[0];
+				Assert.InRange(group.m_groupList.Count, 3, 5);
+				int[] ids = group.m_groupList.Cast<fish>().Select(f => f.m_fishConfig.netId).ToArray();
+				Assert.Equal(Enumerable.Range(ids[0], ids.Length), ids);
+				Vector3 start = first.m_pos;
+				s.Run(1);
+				// The group keeps together, heading across the screen.
+				Assert.True(Vector3.Distance(start, first.m_pos) > 1, first.m_pos.ToString());
+				foreach (fish f in group.m_groupList) Assert.True(Vector3.Distance(f.m_pos, first.m_pos) < 2);
+
+				GameObject body = first.mc_fish;
+				Assert.True(s.RunUntil(() => !group.m_groupList.Contains(first), 40), first.m_pos.ToString());
+				Assert.True(Math.Abs(body.transform.position.x) > 12 || Math.Abs(body.transform.position.y) > 7.5f);
+				Assert.False(body.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void FishStepsAlongItsPathAndLoops()
+		{
+			fish f = new fish { mc_fish = new GameObject("fish"), m_speed = 1 };
+			fishPath path = new fishPath();
+			path.pushFishState(new fishState { m_runFrame = 2, m_angleChange = 10, m_startSpeed = -1 });
+			path.pushFishState(new fishState { m_runFrame = 3, m_angleChange = -5, m_speedChange = 0.5f, m_startSpeed = 2 });
+			f.m_fishPath = path;
+			f.changeState((fishState)path.m_listState[0]);
+			float[] angles = new float[6];
+			for (int i = 0; i < 6; i++) { path.run(f); angles[i] = f.m_angle; }
+			Assert.Equal(new float[] { 10, 20, 15, 10, 5, 15 }, angles);
+			Assert.Equal(2 + 3 * 0.5f, f.m_speed);
+
+			// A one-shot step runs once and is dropped.
+			fishPath once = new fishPath();
+			once.pushFishState(new fishState { m_runFrame = 1, m_angleChange = 90, m_bDelete = true });
+			once.pushFishState(new fishState { m_runFrame = 1 });
+			f.changeState((fishState)once.m_listState[0]);
+			once.run(f);
+			Assert.Single(once.m_listState);
+			EngineHost.Reset();
+		}
+
+		[Fact]
+		public void PoolVisitsEveryFishAfterARemovalAndReleasesOnce()
+		{
+			using (Session s = new Session())
+			{
+				Sit(s);
+				fishManager fm = Fish();
+				fm.m_fishPool.clearAllFish();
+				fish[] three = { fm.newFish(1, false), fm.newFish(2, false), fm.newFish(3, false) };
+				foreach (fish f in three) { fm.m_fishPool.addFish(f, false); f.setPosition(0, 0); }
+				three[0].m_fishConfig.m_use = false;
+				three[1].setPosition(20, 0);
+				fm.render();
+				Assert.Equal(new[] { three[2] }, fm.m_fishPool.m_fishPoolList.Cast<fish>());
+				Assert.False(three[0].mc_fish.activeSelf);
+				Assert.False(three[1].mc_fish.activeSelf);
+
+				// Released twice, the body goes back once: the next two fish of kind 1 get two bodies.
+				fm.deleteFish(three[0]);
+				fish again = fm.newFish(1, false), another = fm.newFish(1, false);
+				Assert.Same(three[0].mc_fish, again.mc_fish);
+				Assert.NotSame(again.mc_fish, another.mc_fish);
+			}
+		}
+
+		[Fact]
+		public void FiringAimsAtTheClickIsSeenByTheOtherPlayerAndNeedsScore()
+		{
+			using (Session s = new Session())
+			{
+				s.Server.Accounts[User1].Game = 25;
+				s.Server.Accounts[User2].Game = 1000;
+				Sit(s);
+				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				{
+					other.Send(27, 1, 1, 5);
+					Assert.True(s.RunUntil(() => s.Shows("seat 5 [李四]")), s.Screen);
+					// Seat 2 stands at the bottom middle (screen 427, 38): a click up and to the right.
+					s.Type("click 627 238");
+					s.Run(0.1f);
+					bullet b = Assert.Single(Bullets());
+					Assert.Equal(10, b.m_power);
+					Assert.InRange(Own().mc_cannon.transform.eulerAngles.z, 300, 330);
+					Vector2 v = b.rigidbody2D.velocity;
+					Assert.True(v.x > 0 && v.y > 0, v.ToString());
+					Assert.True(s.Shows("seat 2 [张三]: id 2, bet 10, score 15"), s.Screen);
+					Msg shot = other.Next(32);
+					Assert.Equal((2, 10), (shot.Int(), shot.Int()));
+					Assert.InRange(shot.Int(), 30000, 33000);
+
+					// The other player's shot fires from its seat here.
+					other.Send(32, 1, 1, 5, 10, 18000);
+					Assert.True(s.RunUntil(() => Main().tPlay[4].bulletCount == 1), s.Screen);
+					Assert.True(s.Shows("seat 5 [李四]: id 5, bet 10, score 990"), s.Screen);
+
+					// 15 left pays for one more bullet, then the shot is refused.
+					s.Run(0.3f);
+					s.Type("click 627 238");
+					s.Run(0.3f);
+					s.Type("click 627 238");
+					s.Run(0.3f);
+					Assert.Equal(5, playShareData.getInstance().game_show_score);
+					Assert.NotNull(other.Next(32));
+					Assert.Null(other.Next(32));
+				}
+			}
+		}
+
+		[Fact]
+		public void ArrowKeysTurnTheCannonWithinItsRange()
+		{
+			using (Session s = new Session())
+			{
+				Sit(s);
+				s.Type("hold LeftArrow");
+				s.Run(1);
+				Assert.Equal(90, Own().mc_cannon.transform.eulerAngles.z, 1);
+				s.Type("release LeftArrow");
+				s.Type("hold RightArrow");
+				s.Run(2);
+				s.Type("release RightArrow");
+				Assert.Equal(270, Own().mc_cannon.transform.eulerAngles.z, 1);
+			}
+		}
+
+		[Fact]
+		public void FireGuardsItsValueAndTenLiveBulletsAndBulletsBounceAtTheEdges()
+		{
+			using (Session s = new Session())
+			{
+				Sit(s);
+				player p = Own();
+				p.mc_cannon.transform.eulerAngles = new Vector3(0, 0, -60);
+				Assert.False(p.fire(100, 0, true));
+				Assert.False(p.fire(101, playShareData.getInstance().play_betMax + 1, true));
+				Assert.Equal(0, p.bulletCount);
+				Assert.True(p.fire(102, 10, false));
+				Assert.False(p.fire(102.1f, 10, false));
+				for (int i = 0; i < 12; i++) p.fire(103 + i, 10, false);
+				Assert.Equal(10, p.bulletCount);
+				Assert.Equal(10, Bullets().Count());
+
+				// Fired to the right at 30 degrees above the horizon: at the right edge x turns back.
+				bullet b = Bullets().First();
+				Assert.True(b.rigidbody2D.velocity.x > 0);
+				Assert.True(s.RunUntil(() => b.rigidbody2D.velocity.x < 0, 3));
+				Assert.Equal(60, b.transform.eulerAngles.z, 1);
+				Assert.True(b.rigidbody2D.velocity.y > 0);
+			}
+		}
+
+		[Fact]
+		public void AHitOpensANetAKillPaysBothPlayersAndAMissCostsOnlyTheBullet()
+		{
+			using (Session s = new Session())
+			{
+				s.Server.Accounts[User1].Game = 1000;
+				Sit(s);
+				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				{
+					other.Send(27, 1, 1, 5);
+					// A slow fish of kind 5 (odds 6) above seat 2.
+					GameServer.FishTable table = s.Server.FishTables[(1, 1)];
+					lock (s.Server.Sync)
+					{
+						s.Server.FishRandom = new Fixed(false);
+						table.Fish.Add(new GameServer.SwimFish { NetId = 900, Kind = 5, Gone = DateTime.Now.AddMinutes(1) });
+						s.Server.Send(table.Seats[1], 24, 5, 1, 900, 0, 200, 0, 10, 1, 100000, 0, 0);
+					}
+					Assert.True(s.RunUntil(() => Swimming().Any(f => f.m_fishConfig.netId == 900)), s.Screen);
+					fish target = Swimming().First(f => f.m_fishConfig.netId == 900);
+					// A miss: the net opens where the bullet lands and 25 goes out; only the bullet is paid.
+					s.Type("click 427 400");
+					Assert.True(s.RunUntil(() => !Bullets().Any() && s.Server.Accounts[User1].Game == 990, 10), s.Screen);
+					Assert.Contains(EngineHost.SceneObjects, g => g.name.StartsWith("fishNet") && g.activeInHierarchy);
+					Assert.True(target.m_fishConfig.box2d.enabled);
+					Assert.Equal(990, playShareData.getInstance().game_show_score);
+
+					// A kill: 26 to both players; the fish dies, coins fly, the win shows and a column rises.
+					lock (s.Server.Sync) s.Server.FishRandom = new Fixed(true);
+					s.Run(0.3f);
+					s.Type("click 427 400");
+					int win = 10 * GameServer.FishOdds(5);
+					Assert.True(s.RunUntil(() => playShareData.getInstance().game_show_score == 980 + win, 10), s.Screen);
+					Assert.Contains("die", target.mc_fish.GetComponent<Animator>().Triggered);
+					Assert.False(target.m_fishConfig.box2d.enabled);
+					s.Run(0.2f);
+					Assert.Contains("win " + win, s.Screen);
+					Assert.Contains("CoinCylinder/Value: " + win, s.Screen);
+					Assert.Matches("coins flying [1-9]", s.Screen);
+					Assert.True(s.Shows("seat 2 [张三]: id 2, bet 10, score " + (980 + win)), s.Screen);
+					Assert.Equal(980 + win, s.Server.Accounts[User1].Game);
+					Msg kill = other.Next(26);
+					Assert.Equal((2, 900, 5, win), (kill.Int(), kill.Int(), kill.Int(), kill.Int()));
+					s.Run(2);
+					Assert.False(target.mc_fish.activeSelf);
+				}
+			}
+		}
+
+		[Fact]
+		public void LeavingGoesBackThroughTheLoadingScreenAndFreesTheSeat()
+		{
+			using (Session s = new Session())
+			{
+				Sit(s);
+				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				{
+					other.Send(27, 1, 1, 5);
+					Assert.NotNull(other.Next(21, r => r.Int() == 1 && r.Int() == 2));
+					s.Type("call fishMainUI.currentPlay_exit");
+					Assert.True(s.RunUntil(() => Application.loadedLevelName == "loadProgress"), s.Screen);
+					Assert.True(playShareData.OUT_GAME);
+					Assert.NotNull(other.Next(21, r => r.Int() == 1 && r.Int() == 1));
+					Assert.Null(s.Server.FishTables[(1, 1)].Seats[1]);
+				}
 			}
 		}
 	}
