@@ -1,97 +1,21 @@
+extern alias server;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using FISH;
-using StandInServer;
+using server::StandInServer;
 using UnityEngine;
 using UnityNetwork;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>A second player at the table: a plain TCP client speaking the game's frames.</summary>
-	sealed class RawClient : IDisposable
-	{
-		readonly TcpClient tcp = new TcpClient();
-		readonly List<byte[]> frames = new List<byte[]>();
-
-		public RawClient(int port, string user, string pwd)
-		{
-			tcp.Connect("127.0.0.1", port);
-			new Thread(Read) { IsBackground = true }.Start();
-			Send(10, user, pwd, 1, 24);
-			Next(10);
-		}
-
-		void Read()
-		{
-			try
-			{
-				NetworkStream ns = tcp.GetStream();
-				byte[] head = new byte[4];
-				while (true)
-				{
-					Fill(ns, head);
-					byte[] frame = new byte[4 + BitConverter.ToInt32(head, 0)];
-					Array.Copy(head, frame, 4);
-					Fill(ns, frame, 4);
-					lock (frames) frames.Add(frame);
-				}
-			}
-			catch (Exception) { }
-		}
-
-		static void Fill(NetworkStream ns, byte[] buf, int from = 0)
-		{
-			for (int got = from; got < buf.Length;)
-			{
-				int n = ns.Read(buf, got, buf.Length - got);
-				if (n <= 0) throw new SocketException();
-				got += n;
-			}
-		}
-
-		public void Send(int id, params object[] fields) { tcp.GetStream().Write(GameServer.Message(id, fields).BYTES); }
-
-		/// <summary>The next message of that id (taken off the list) that passes the test, or null after 5 s.</summary>
-		public Msg Next(int id, Func<Msg, bool> match = null)
-		{
-			for (int wait = 0; wait < 5000; wait += 10)
-			{
-				lock (frames)
-					foreach (byte[] f in frames)
-					{
-						if (BitConverter.ToInt32(f, 4) != id) continue;
-						if (match != null && !match(new Msg(f))) continue;
-						frames.Remove(f);
-						return new Msg(f);
-					}
-				Thread.Sleep(10);
-			}
-			return null;
-		}
-
-		public void Dispose() { tcp.Close(); }
-	}
-
-	/// <summary>A received message: its fields after the id, read in order (i32, or u16-counted UTF-8).</summary>
-	sealed class Msg
-	{
-		readonly byte[] f;
-		int pos = 8;
-		public Msg(byte[] frame) { f = frame; }
-		public int Int() { pos += 4; return BitConverter.ToInt32(f, pos - 4); }
-		public string Str() { int n = f[pos] | f[pos + 1] << 8; pos += 2 + n; return System.Text.Encoding.UTF8.GetString(f, pos - n, n); }
-	}
-
 	public class FishTests
 	{
 		const string User1 = "13800000001", Pwd1 = "123456", User2 = "13800000002", Pwd2 = "654321";
 
-		/// <summary>Logs in and sits as the hall's seat click and the loading screen leave it: game, table, seat set, the game scene loaded.</summary>
+		/// <summary>Logs in, opens the hall of the game and clicks the seat at table 1; the loading screen then opens the game scene.</summary>
 		static void Sit(Session s, int seat = 2, int game = 1, string scene = "game_fishfrog")
 		{
 			s.Type("call LoginToServer.XiaoYanMa 1000");
@@ -100,13 +24,18 @@ namespace Tests
 			s.Type("type password " + Pwd1);
 			s.Type("call LoginToServer.LoginServer");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
-			playShareData share = playShareData.getInstance();
-			share.play_currentGame = game;
-			share.play_currentTable = 1;
-			share.play_currentSeat = seat;
-			Application.LoadLevel(scene);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == scene && s.Logged.Contains("收到进入鱼机界面消息")), s.Screen);
+			playShareData.getInstance().play_currentGame = game;
+			Application.LoadLevel(playShareData.FISH_HALL_FROG);
+			Assert.True(s.RunUntil(() => ((fishHall)Host.Commands.FindComponent("fishHall"))?.bGetTableMessage == true), s.Screen);
+			int limits = Limits(s);
+			s.Type("onclick corssSet0/Label1/Button" + (seat - 1));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName != playShareData.FISH_HALL_FROG), s.Screen);
+			if (Application.loadedLevelName == playShareData.FISH_GAME_PROGRESS) Application.LoadLevel(scene);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == scene && Limits(s) > limits), s.Screen);
 		}
+
+		/// <summary>How many table limits (27) the client has had.</summary>
+		static int Limits(Session s) { return s.Logged.Split("收到进入鱼机界面消息").Length - 1; }
 
 		static fishMain Main() { return GameObject.FindWithTag("MainCamera").GetComponent<fishMain>(); }
 		static player Own() { return Main().tPlay[Main().iCurrentPlay]; }
@@ -116,6 +45,27 @@ namespace Tests
 			fishPool pool = Fish().m_fishPool;
 			return pool.m_fishPoolList.Cast<fish>().Concat(pool.m_fishGroupList.Cast<fishGroup>().SelectMany(g => g.m_groupList.Cast<fish>()));
 		}
+		/// <summary>A second player at table 1: logged in, seated at seat 5.</summary>
+		static RawClient Other(Session s)
+		{
+			RawClient other = new RawClient(s.Server.Port);
+			other.Login(User2, Pwd2);
+			other.Send(27, 1, 1, 5);
+			return other;
+		}
+
+		/// <summary>The next 21 that lists n players, or null.</summary>
+		static NetBitStream TableOf(RawClient c, int n)
+		{
+			for (NetBitStream r = c.Expect(21); r != null; r = c.Expect(21))
+			{
+				r.ReadInt(out int table);
+				r.ReadInt(out int count);
+				if (count == n) return r;
+			}
+			return null;
+		}
+
 		static IEnumerable<bullet> Bullets() { return EngineHost.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<bullet>()).Where(b => b != null); }
 
 		/// <summary>A stream that always answers the lowest (kill) or the highest (miss) value.</summary>
@@ -139,19 +89,19 @@ namespace Tests
 				Assert.Contains("label showName1: 张三", s.Screen);
 				Assert.DoesNotContain("seat 5", s.Screen);
 
-				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				using (RawClient other = Other(s))
 				{
-					other.Send(27, 1, 1, 5);
-					Msg limits = other.Next(27);
-					Assert.Equal((1, 10, 1000), (limits.Int(), limits.Int(), limits.Int()));
-					Assert.NotNull(other.Next(21, r => r.Int() == 1 && r.Int() == 2));
+					NetBitStream limits = other.Expect(27);
+					limits.ReadInt(out int game); limits.ReadInt(out int betMin); limits.ReadInt(out int betMax);
+					Assert.Equal((1, 10, 1000), (game, betMin, betMax));
+					Assert.NotNull(TableOf(other, 2));
 					Assert.True(s.RunUntil(() => s.Shows("seat 5 [李四]: id 5, bet 10, score 700")), s.Screen);
 					Assert.Contains("label showName4: 李四", s.Screen);
 
 					// The same seat cannot be taken twice.
 					other.Send(27, 1, 1, 2);
 					s.Run(0.5f);
-					Assert.Equal("13800000001", s.Server.FishTables[(1, 1)].Seats[1].Account.Id);
+					Assert.Equal("13800000001", s.Server.SeatsAt(1, 1).Single(x => x.Seat == 2).Player.Account.Id);
 				}
 			}
 		}
@@ -240,9 +190,8 @@ namespace Tests
 				s.Server.Accounts[User1].Game = 25;
 				s.Server.Accounts[User2].Game = 1000;
 				Sit(s);
-				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				using (RawClient other = Other(s))
 				{
-					other.Send(27, 1, 1, 5);
 					Assert.True(s.RunUntil(() => s.Shows("seat 5 [李四]")), s.Screen);
 					// Seat 2 stands at the bottom middle (screen 427, 38): a click up and to the right.
 					s.Type("click 627 238");
@@ -253,9 +202,10 @@ namespace Tests
 					Vector2 v = b.rigidbody2D.velocity;
 					Assert.True(v.x > 0 && v.y > 0, v.ToString());
 					Assert.True(s.Shows("seat 2 [张三]: id 2, bet 10, score 15"), s.Screen);
-					Msg shot = other.Next(32);
-					Assert.Equal((2, 10), (shot.Int(), shot.Int()));
-					Assert.InRange(shot.Int(), 30000, 33000);
+					NetBitStream shot = other.Expect(32);
+					shot.ReadInt(out int seat); shot.ReadInt(out int bet); shot.ReadInt(out int angle);
+					Assert.Equal((2, 10), (seat, bet));
+					Assert.InRange(angle, 30000, 33000);
 
 					// The other player's shot fires from its seat here.
 					other.Send(32, 1, 1, 5, 10, 18000);
@@ -269,8 +219,8 @@ namespace Tests
 					s.Type("click 627 238");
 					s.Run(0.3f);
 					Assert.Equal(5, playShareData.getInstance().game_show_score);
-					Assert.NotNull(other.Next(32));
-					Assert.Null(other.Next(32));
+					Assert.NotNull(other.Expect(32));
+					Assert.Null(other.Expect(32));
 				}
 			}
 		}
@@ -325,16 +275,15 @@ namespace Tests
 			{
 				s.Server.Accounts[User1].Game = 1000;
 				Sit(s);
-				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				using (RawClient other = Other(s))
 				{
-					other.Send(27, 1, 1, 5);
 					// A slow fish of kind 5 (odds 6) above seat 2.
 					GameServer.FishTable table = s.Server.FishTables[(1, 1)];
 					lock (s.Server.Sync)
 					{
 						s.Server.FishRandom = new Fixed(false);
 						table.Fish.Add(new GameServer.SwimFish { NetId = 900, Kind = 5, Gone = DateTime.Now.AddMinutes(1) });
-						s.Server.Send(table.Seats[1], 24, 5, 1, 900, 0, 200, 0, 10, 1, 100000, 0, 0);
+						s.Server.Send(s.Server.SeatsAt(1, 1).Single(x => x.Seat == 2).Player, 24, 5, 1, 900, 0, 200, 0, 10, 1, 100000, 0, 0);
 					}
 					Assert.True(s.RunUntil(() => Swimming().Any(f => f.m_fishConfig.netId == 900)), s.Screen);
 					fish target = Swimming().First(f => f.m_fishConfig.netId == 900);
@@ -359,8 +308,9 @@ namespace Tests
 					Assert.Matches("coins flying [1-9]", s.Screen);
 					Assert.True(s.Shows("seat 2 [张三]: id 2, bet 10, score " + (980 + win)), s.Screen);
 					Assert.Equal(980 + win, s.Server.Accounts[User1].Game);
-					Msg kill = other.Next(26);
-					Assert.Equal((2, 900, 5, win), (kill.Int(), kill.Int(), kill.Int(), kill.Int()));
+					NetBitStream kill = other.Expect(26);
+					kill.ReadInt(out int seat); kill.ReadInt(out int netId); kill.ReadInt(out int kind); kill.ReadInt(out int paid);
+					Assert.Equal((2, 900, 5, win), (seat, netId, kind, paid));
 					s.Run(2);
 					Assert.False(target.mc_fish.activeSelf);
 				}
@@ -373,15 +323,20 @@ namespace Tests
 			using (Session s = new Session())
 			{
 				Sit(s);
-				using (RawClient other = new RawClient(s.Server.Port, User2, Pwd2))
+				using (RawClient other = Other(s))
 				{
-					other.Send(27, 1, 1, 5);
-					Assert.NotNull(other.Next(21, r => r.Int() == 1 && r.Int() == 2));
+					Assert.NotNull(TableOf(other, 2));
 					s.Type("call fishMainUI.currentPlay_exit");
 					Assert.True(s.RunUntil(() => Application.loadedLevelName == "loadProgress"), s.Screen);
 					Assert.True(playShareData.OUT_GAME);
-					Assert.NotNull(other.Next(21, r => r.Int() == 1 && r.Int() == 1));
-					Assert.Null(s.Server.FishTables[(1, 1)].Seats[1]);
+					Assert.NotNull(TableOf(other, 1));
+					Assert.DoesNotContain(s.Server.SeatsAt(1, 1), x => x.Seat == 2);
+
+					// The loading screen goes on to the hall, where the seat shows free and 李四 still sits.
+					Application.LoadLevel(playShareData.FISH_HALL_FROG);
+					Assert.True(s.RunUntil(() => s.Shows("corssSet0/Label1/name4: 李四")), s.Screen);
+					Assert.DoesNotContain("张三", s.Screen.Split('\n').Where(l => l.Contains("corssSet0/Label1/name")).Aggregate("", (x, y) => x + y));
+					Assert.True(GameObject.Find("corssSet0").transform.FindChild("Label1/Button1").gameObject.activeSelf);
 				}
 			}
 		}

@@ -1,5 +1,6 @@
-// Stand-in for the game server: the fish tables (games 1, 2, 6, 8 and their tourist ids + 100): seats (27/28),
-// the fish stream (24), the fire relay (32) and hits (25 -> 26).
+// Stand-in for the game server: the fish tables (the games with bet limits in tables.txt, and their tourist ids
+// + 100): limits and players on taking a seat (the hall's 27/28), the fish stream (24), the fire relay (32) and
+// hits (25 -> 26).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,17 +13,10 @@ namespace StandInServer
 	{
 		internal static readonly bool fishFeature = Feature(s => s.RegisterFish());
 
-		public const int FishSeats = 6;
 		/// <summary>Most fish one table has swimming at once; the stream waits below it.</summary>
 		public const int MaxTableFish = 24;
 
-		/// <summary>Bet limits of a fish game: betMin, betMax, betStep, outFishEndTime.</summary>
-		static readonly Dictionary<int, int[]> fishLimits = new Dictionary<int, int[]> {
-			{ 1, new[] { 10, 1000, 10, 30 } }, { 2, new[] { 10, 1000, 10, 30 } },
-			{ 6, new[] { 10, 500, 10, 30 } }, { 8, new[] { 20, 2000, 20, 30 } },
-		};
-
-		public static bool IsFishGame(int game) => fishLimits.ContainsKey(game % 100);
+		public bool IsFishGame(int game) => FindHallGame(game)?.Fish == true;
 
 		/// <summary>
 		/// What a fish kind pays: bet × odds, and a hit kills it one time in odds. The host's fish
@@ -30,26 +24,18 @@ namespace StandInServer
 		/// </summary>
 		public static int FishOdds(int kind) => kind <= 10 ? kind + 1 : kind <= 16 ? 5 * (kind - 8) : 10 * (kind - 12);
 
-		/// <summary>One fish table: who sits where, and the fish it has sent that are still swimming.</summary>
+		/// <summary>One fish table's stream: the fish it has sent that are still swimming. Who sits there is the hall's (Seated).</summary>
 		public class FishTable
 		{
 			public int Game, Table;
-			public readonly Session[] Seats = new Session[FishSeats];
 			public readonly List<SwimFish> Fish = new List<SwimFish>();
 			public int NextNetId = 1, Ticks;
-			public IEnumerable<Session> Players => Seats.Where(x => x != null);
 		}
 
 		public class SwimFish
 		{
 			public int NetId, Kind;
 			public DateTime Gone;	// forgotten after this, when it has swum off the screen
-		}
-
-		public partial class Session
-		{
-			public FishTable FishTable;		// the fish table this connection sits at, or null
-			public int FishSeat;			// 1-based
 		}
 
 		/// <summary>Fish tables by (game, table). Guarded by Sync.</summary>
@@ -62,66 +48,35 @@ namespace StandInServer
 
 		void RegisterFish()
 		{
-			Handle(27, OnEnterFish);
-			Handle(28, OnLeaveFish);
 			Handle(32, OnFishFire);
 			Handle(25, OnHitFish);
-			SessionClosed += s => LeaveFish(s);
+			SeatTaken += OnFishSeatTaken;
+			SeatFreed += OnFishSeatFreed;
 			fishTimer = new Timer(_ => FishTick(), null, FishPeriodMs, FishPeriodMs);
 		}
 
+		IEnumerable<Session> FishPlayers(FishTable t) => SeatsAt(t.Game, t.Table).Select(x => x.Player);
+
 		/// <summary>
-		/// 27 [game, table, seat] -> 27 [game, betMin, betMax, betStep, outFishEndTime] to the player,
-		/// then 21 [table, n, n × (table, seat, game score, nick, 0)] to everyone at the table.
-		/// A seat taken by another connection or out of range is refused (nothing is sent).
+		/// A seat taken at a fish table (27 [game, table, seat], Hall.cs): 27 [game, betMin, betMax, betStep,
+		/// outFishEndTime] to the player, then the table's 21 (with each player's game score) to everyone at it.
 		/// </summary>
-		void OnEnterFish(Session s, NetBitStream r)
+		void OnFishSeatTaken(TableSeat seat)
 		{
-			r.ReadInt(out int game);
-			r.ReadInt(out int table);
-			r.ReadInt(out int seat);
-			if (!IsFishGame(game) || s.Account == null || table < 1 || seat < 1 || seat > FishSeats) return;
-			if (!FishTables.TryGetValue((game, table), out FishTable t))
-				FishTables[(game, table)] = t = new FishTable { Game = game, Table = table };
-			if (t.Seats[seat - 1] != null && t.Seats[seat - 1] != s) {
-				Write(s + " seat " + seat + " at game " + game + " table " + table + " is taken");
-				return;
-			}
-			LeaveFish(s);
-			t.Seats[seat - 1] = s;
-			s.FishTable = t;
-			s.FishSeat = seat;
-			Write(s + " sits at fish game " + game + " table " + table + " seat " + seat);
-			int[] l = fishLimits[game % 100];
-			Send(s, 27, game, l[0], l[1], l[2], l[3]);
-			SendFishTable(t);
+			HallGame g = FindHallGame(seat.Game);
+			if (g == null || !g.Fish) return;
+			if (!FishTables.ContainsKey((seat.Game, seat.Table)))
+				FishTables[(seat.Game, seat.Table)] = new FishTable { Game = seat.Game, Table = seat.Table };
+			Send(seat.Player, 27, seat.Game, g.BetMin, g.BetMax, g.BetStep, g.OutFishEndTime);
+			foreach (TableSeat x in SeatsAt(seat.Game, seat.Table)) SendTable(x.Player, seat.Game, seat.Table);
 		}
 
-		/// <summary>21 of the table to everyone sitting at it.</summary>
-		void SendFishTable(FishTable t)
+		/// <summary>A seat freed (28 or a lost connection): the others at the table get its 21; an empty table's fish are forgotten.</summary>
+		void OnFishSeatFreed(TableSeat seat)
 		{
-			List<object> fields = new List<object> { t.Table, t.Players.Count() };
-			for (int i = 0; i < FishSeats; i++)
-				if (t.Seats[i] != null) fields.AddRange(new object[] { t.Table, i + 1, t.Seats[i].Account?.Game ?? 0, t.Seats[i].Account?.Nick ?? "", 0 });
-			foreach (Session x in t.Players) Send(x, 21, fields.ToArray());
-		}
-
-		/// <summary>28 [game, table] -> the seat is free; the others at the table get its 21.</summary>
-		void OnLeaveFish(Session s, NetBitStream r)
-		{
-			LeaveFish(s);
-		}
-
-		public void LeaveFish(Session s)
-		{
-			FishTable t = s.FishTable;
-			if (t == null) return;
-			t.Seats[s.FishSeat - 1] = null;
-			s.FishTable = null;
-			Write(s + " leaves fish game " + t.Game + " table " + t.Table + " seat " + s.FishSeat);
-			s.FishSeat = 0;
-			if (t.Players.Any()) SendFishTable(t);
-			else t.Fish.Clear();
+			if (!FishTables.TryGetValue((seat.Game, seat.Table), out FishTable t)) return;
+			foreach (TableSeat x in SeatsAt(seat.Game, seat.Table)) SendTable(x.Player, seat.Game, seat.Table);
+			if (!SeatsAt(seat.Game, seat.Table).Any()) t.Fish.Clear();
 		}
 
 		/// <summary>32 [game, table, seat, bet, angle×100] -> 32 [seat, bet, angle×100] to the others at the table.</summary>
@@ -132,10 +87,10 @@ namespace StandInServer
 			r.ReadInt(out int seat);
 			r.ReadInt(out int bet);
 			r.ReadInt(out int angle);
-			FishTable t = s.FishTable;
-			if (t == null) return;
-			foreach (Session x in t.Players)
-				if (x != s) Send(x, 32, s.FishSeat, bet, angle);
+			TableSeat own = SeatOf(s);
+			if (own == null || !IsFishGame(own.Game)) return;
+			foreach (TableSeat x in SeatsAt(own.Game, own.Table))
+				if (x.Player != s) Send(x.Player, 32, own.Seat, bet, angle);
 		}
 
 		/// <summary>
@@ -151,9 +106,10 @@ namespace StandInServer
 			r.ReadInt(out int kind);
 			r.ReadInt(out int netId);
 			r.ReadInt(out int power);
-			FishTable t = s.FishTable;
+			TableSeat own = SeatOf(s);
 			Account a = s.Account;
-			if (t == null || a == null || power < 1 || power > fishLimits[t.Game % 100][1] || a.Game < power) return;
+			if (own == null || a == null || !FishTables.TryGetValue((own.Game, own.Table), out FishTable t)) return;
+			if (power < 1 || power > FindHallGame(own.Game).BetMax || a.Game < power) return;
 			a.Game -= power;
 			SwimFish f = t.Fish.FirstOrDefault(x => x.NetId == netId);
 			if (f == null || FishRandom.Next(FishOdds(f.Kind)) != 0) return;
@@ -161,7 +117,7 @@ namespace StandInServer
 			a.Game += win;
 			t.Fish.Remove(f);
 			Write(s + " killed fish " + netId + " (kind " + f.Kind + ") for " + win + "; game score " + a.Game);
-			foreach (Session x in t.Players) Send(x, 26, s.FishSeat, netId, f.Kind, win, power);
+			foreach (Session x in FishPlayers(t)) Send(x, 26, own.Seat, netId, f.Kind, win, power);
 		}
 
 		/// <summary>Each period, every occupied table forgets the fish gone by and sends one fish, or every fourth time a group.</summary>
@@ -173,7 +129,7 @@ namespace StandInServer
 			}
 			lock (Sync) {
 				foreach (FishTable t in FishTables.Values) {
-					if (!t.Players.Any()) continue;
+					if (!FishPlayers(t).Any()) continue;
 					t.Fish.RemoveAll(f => f.Gone < DateTime.Now);
 					if (t.Fish.Count < MaxTableFish) SendFish(t, ++t.Ticks % 4 == 0);
 				}
@@ -205,7 +161,7 @@ namespace StandInServer
 			foreach (int[] st in steps) fields.AddRange(st.Cast<object>());
 			DateTime gone = DateTime.Now.AddSeconds(2400.0 / speed + 10);
 			for (int i = 0; i < count; i++) t.Fish.Add(new SwimFish { NetId = t.NextNetId++, Kind = kind, Gone = gone });
-			foreach (Session s in t.Players) Send(s, 24, fields.ToArray());
+			foreach (Session s in FishPlayers(t)) Send(s, 24, fields.ToArray());
 		}
 
 		/// <summary>Kinds 1 to 18, the small ones more often.</summary>
