@@ -119,13 +119,13 @@ namespace StandInServer
 			return t;
 		}
 
-		/// <summary>21 [table, n, n × (table, seat, 0, nick, 0)] to one connection.</summary>
+		/// <summary>21 [table, n, n × (table, seat, game score, nick, 0)] to one connection (the fish seats show the score).</summary>
 		public void SendTable(Session s, int game, int table)
 		{
 			List<object> fields = new List<object> { table };
 			List<TableSeat> seats = SeatsAt(game, table).ToList();
 			fields.Add(seats.Count);
-			foreach (TableSeat t in seats) fields.AddRange(new object[] { t.Table, t.Seat, 0, t.Nick, 0 });
+			foreach (TableSeat t in seats) fields.AddRange(new object[] { t.Table, t.Seat, t.Player.Account?.Game ?? 0, t.Nick, 0 });
 			Send(s, 21, fields.ToArray());
 		}
 
