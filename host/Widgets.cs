@@ -30,16 +30,6 @@ namespace Host
 			return null;
 		}
 
-		[Command("click", "click <x> <y>")]
-		static double Click(string rest)
-		{
-			float[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-			Input.mousePosition = new Vector3(xy[0], xy[1], 0);
-			Input.SetMouseButton(0, true);
-			Input.SetMouseButton(0, false);
-			return 0;
-		}
-
 		[Command("slide", "slide <slider> <0..1>")]
 		static double Slide(string rest)
 		{

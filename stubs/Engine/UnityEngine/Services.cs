@@ -49,6 +49,9 @@ namespace UnityEngine
 			if (pressed) { mouseDown[button] = true; mouseHeld[button] = true; }
 			else { mouseHeld[button] = false; mouseUp[button] = true; }
 		}
+		/// <summary>Host side: a click, the button down (and held) this frame and up the next.</summary>
+		public static void Click(int button) { SetMouseButton(button, true); releaseNext[button] = true; }
+		static readonly bool[] releaseNext = new bool[3];
 		/// <summary>Host side: the touches of the coming frame.</summary>
 		public static void SetTouches(params Touch[] touches) { touchList.Clear(); touchList.AddRange(touches); }
 		/// <summary>Host side: the touches of the frames after the coming one, one array a frame (a drag).</summary>
@@ -69,7 +72,11 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down.Clear(); up.Clear();
-			for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
+			for (int i = 0; i < 3; i++)
+			{
+				mouseDown[i] = false; mouseUp[i] = false;
+				if (releaseNext[i]) { releaseNext[i] = false; mouseHeld[i] = false; mouseUp[i] = true; }
+			}
 			for (int i = 0; i < touchList.Count; i++)
 				if (touchList[i].phase == TouchPhase.Ended || touchList[i].phase == TouchPhase.Canceled) touchList.RemoveAt(i--);
 			if (touchFrames.Count > 0) SetTouches(touchFrames.Dequeue());
