@@ -61,9 +61,9 @@ namespace Tests
 				Assert.Equal("background0", screen.loadBack.sprite.name);
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "game_fishfrog"), s.Screen);
 
-				// As the game's exit does: OUT_GAME set, back through the loading screen.
-				s.Type("set OUT_GAME true");
-				OpenLoading(s, 1, "hallScene");
+				// The game's exit sets OUT_GAME and goes back through the loading screen.
+				s.Type("call fishMain.exitLogint");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "hallScene"), s.Screen);
 				Assert.False(playShareData.OUT_GAME);
 			}
 		}
