@@ -34,7 +34,13 @@ namespace Tests
 			s.Type("type password 123456");
 			s.Type("call LoginToServer.LoginServer");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
-			s.Type("sit 4 1 " + seat);
+			// what the hall's seat click does for the card game
+			playShareData share = playShareData.getInstance();
+			share.play_currentGame = 4;
+			share.play_currentTable = 1;
+			share.play_currentSeat = seat;
+			playShareData.GAME_LOAD_GAME = 4;
+			Application.LoadLevel("game_onePerson");
 			Assert.True(s.RunUntil(() => s.Shows("label players/name" + (seat - 1) + ": 张三") && s.Shows("label changci: 1")), s.Screen);
 		}
 

@@ -17,8 +17,8 @@ namespace Tests
 		/// <summary>As the hall's seat click (or a game's exit with OUT_GAME) does: set the game, open the loading screen.</summary>
 		static void OpenLoading(Session s, int game, string scene)
 		{
-			s.Type("set GAME_LOAD_GAME " + game);
-			s.Type("level loadProgress");
+			playShareData.GAME_LOAD_GAME = game;
+			Application.LoadLevel("loadProgress");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == scene), s.Screen);
 		}
 
@@ -28,7 +28,7 @@ namespace Tests
 			using (Session s = new Session(firstScene: "boot"))
 			{
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
-				s.Type("level boot");
+				Application.LoadLevel("boot");
 				Assert.True(s.RunUntil(() => s.Shows("playing GAME_BG_login")), s.Screen);
 				OpenLoading(s, 0, "login");
 				s.Run(0.2f);
@@ -51,8 +51,7 @@ namespace Tests
 				s.Type("type password 123456");
 				s.Type("call LoginToServer.LoginServer");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
-				s.Type("set play_currentGame 1");
-				s.Type("level hallScene");
+				s.Type("call selectGame.onclck 0");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "hallScene" && ((fishHall)Commands.FindComponent("fishHall")).bGetTableMessage), s.Screen);
 				s.Type("onclick corssSet1/Label1/Button2");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "loadProgress"), s.Screen);
@@ -78,7 +77,7 @@ namespace Tests
 				Assert.True(s.RunUntil(() => !s.Shows("loading overlay")), s.Screen);
 				Assert.True(Exists("game_fishHappy_background") && Exists("game_fishHappy_scenery"), s.Screen);
 
-				s.Type("set IP_web file:///nonexistent/");
+				playShareData.IP_web = "file:///nonexistent/";
 				OpenLoading(s, 3, "game_horse");
 				Assert.True(s.RunUntil(() => s.Shows("gui label: Couldn't open file /nonexistent/windows/game_horse/game_horse.assetbundle")), s.Screen);
 				Assert.True(s.RunUntil(() => !s.Shows("loading overlay")), s.Screen);
@@ -117,7 +116,7 @@ namespace Tests
 		{
 			using (Session s = new Session())
 			{
-				s.Type("level boot");
+				Application.LoadLevel("boot");
 				s.Run(6);
 				Assert.Contains("gui texture WinBackground at 0,0 size 854x480", s.Screen);
 				Assert.Matches("texture OptionItemBack .*, 0\\.(49|5\\d) of its width", s.Screen);

@@ -79,18 +79,5 @@ namespace Host
 			back.backLogo = Build.Art("logo", 8);
 			back.backSprite = Build.Art("background", 2);
 		}
-
-		[Command("level", "level <scene>")]
-		static double Level(string rest) { Application.LoadLevel(rest); return 0; }
-
-		[Command("set", "set <playShareData field> <value>")]
-		static double Set(string rest)
-		{
-			string[] parts = rest.Split(' ');
-			System.Reflection.FieldInfo f = typeof(UnityNetwork.playShareData).GetField(parts[0]);
-			if (f == null) { Console.WriteLine("no field " + parts[0]); return 0; }
-			f.SetValue(f.IsStatic ? null : UnityNetwork.playShareData.getInstance(), Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-			return 0;
-		}
 	}
 }

@@ -129,19 +129,5 @@ namespace Host
 			v.voice_Slider = Build.Add<UISlider>("voiceSlider", v.setPlaneObj.transform);
 			v.voice_Slider.onChange.Add(v.Update_voice);
 		}
-
-		/// <summary>What the hall's seat click does for the card game, until the hall is in the build: choose the seat and load the game.</summary>
-		[Command("sit", "sit <game> <table> <seat>")]
-		static double Sit(string rest)
-		{
-			string[] f = rest.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-			playShareData share = playShareData.getInstance();
-			share.play_currentGame = int.Parse(f[0]);
-			share.play_currentTable = int.Parse(f[1]);
-			share.play_currentSeat = int.Parse(f[2]);
-			playShareData.GAME_LOAD_GAME = playShareData.GAME_FISH_PERSON;
-			Application.LoadLevel(playShareData.FISH_GAME_PERSON);
-			return 0;
-		}
 	}
 }
