@@ -27,13 +27,7 @@ namespace Tests
 		/// <summary>Logs 张三 in through the login screen, then takes a seat as the hall's seat click does.</summary>
 		static void Enter(Session s, int seat = 1)
 		{
-			s.Type("type xiaoYanMa 1000");
-			s.Type("call LoginToServer.XiaoYanMa 1000");
-			Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-			s.Type("type username 13800000001");
-			s.Type("type password 123456");
-			s.Type("call LoginToServer.LoginServer");
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+			s.LogIn();
 			// what the hall's seat click does for the card game
 			playShareData share = playShareData.getInstance();
 			share.play_currentGame = 4;

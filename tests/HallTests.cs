@@ -10,15 +10,7 @@ namespace Tests
 		/// <summary>Logs in as 张三 and opens the hall of a game the way the lobby's game buttons do.</summary>
 		static fishHall Enter(Session s, int game, bool login = true)
 		{
-			if (login)
-			{
-				s.Type("call LoginToServer.XiaoYanMa 1000");
-				Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-				s.Type("type username 13800000001");
-				s.Type("type password 123456");
-				s.Type("call LoginToServer.LoginServer");
-				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
-			}
+			if (login) s.LogIn();
 			playShareData.getInstance().play_currentGame = game;
 			Application.LoadLevel(playShareData.FISH_HALL_FROG);
 			s.Run(0.1f);

@@ -53,6 +53,24 @@ namespace Tests
 			return condition();
 		}
 
+		/// <summary>The login screen (once it is up): choose server code 1000 and wait for the connection.</summary>
+		public void Connect()
+		{
+			Run(0.1f);
+			Type("call LoginToServer.XiaoYanMa 1000");
+			Assert.True(RunUntil(() => Shows("链接服务器成功")), Screen);
+		}
+
+		/// <summary>The login screen: server code, name, password, login; returns in the lobby.</summary>
+		public void LogIn(string user = "13800000001", string password = "123456")
+		{
+			Connect();
+			Type("type username " + user);
+			Type("type password " + password);
+			Type("call LoginToServer.LoginServer");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "selectGame"), Screen);
+		}
+
 		/// <summary>A typed command, as a user types it into the host.</summary>
 		public void Type(string line) { Commands.Run(line); }
 		public string Screen { get { return Commands.Screen(); } }

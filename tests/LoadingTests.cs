@@ -45,12 +45,7 @@ namespace Tests
 		{
 			using (Session s = new Session())
 			{
-				s.Type("call LoginToServer.XiaoYanMa 1000");
-				Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-				s.Type("type username 13800000001");
-				s.Type("type password 123456");
-				s.Type("call LoginToServer.LoginServer");
-				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+				s.LogIn();
 				s.Type("call selectGame.onclck 0");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "hallScene" && ((fishHall)Commands.FindComponent("fishHall")).bGetTableMessage), s.Screen);
 				s.Type("onclick corssSet1/Label1/Button2");

@@ -10,21 +10,6 @@ namespace Tests
 	/// <summary>The login screen's jobs, through LoginToServer in the host's login scene against the stand-in server.</summary>
 	public class LoginTests
 	{
-		static void Connect(Session s)
-		{
-			s.Type("call LoginToServer.XiaoYanMa 1000");
-			Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-		}
-
-		public static void LogIn(Session s, string user = "13800000001", string password = "123456")
-		{
-			Connect(s);
-			s.Type("type username " + user);
-			s.Type("type password " + password);
-			s.Type("call LoginToServer.LoginServer");
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
-		}
-
 		[Fact]
 		public void ScreenComesUpWithVersionAndRestoresSavedLogin()
 		{
@@ -32,7 +17,7 @@ namespace Tests
 			using (Session s = new Session(prefs: prefs))
 			{
 				s.Type("toggle checkbox on");
-				LogIn(s);
+				s.LogIn();
 			}
 			using (Session s = new Session(prefs: prefs))
 			{
@@ -57,7 +42,7 @@ namespace Tests
 			}
 			using (Session s = new Session())
 			{
-				Connect(s);
+				s.Connect();
 				Assert.Contains("label address_current: 服务器1", s.Screen);
 			}
 		}
@@ -71,7 +56,7 @@ namespace Tests
 				s.Type("call LoginToServer.LoginServer");
 				Assert.Contains("label loginmessage: 请输入效验码", s.Screen);
 
-				Connect(s);
+				s.Connect();
 				s.Type("call LoginToServer.LoginServer");
 				Assert.Contains("label loginmessage: 用户名或者密码错误", s.Screen);
 
@@ -105,7 +90,7 @@ namespace Tests
 		{
 			using (Session s = new Session())
 			{
-				Connect(s);
+				s.Connect();
 				s.Server.Stop();
 				Assert.True(s.RunUntil(() => s.Shows("链接服务器失败")), s.Screen);
 				s.Type("type username 13800000001");
@@ -137,7 +122,7 @@ namespace Tests
 			{
 				s.Type("call LoginToServer.registerMsg");
 				Assert.Contains("label loginmessage: 请输入效验码", s.Screen);
-				Connect(s);
+				s.Connect();
 				s.Type("call LoginToServer.registerMsg");
 				s.Run(0.1f);
 				Assert.Equal("register", Application.loadedLevelName);
@@ -163,7 +148,7 @@ namespace Tests
 				Assert.Contains("playing GAME_BG_selectgame (volume 0", s.Screen);
 				s.Type("call LoginToServer.onChangeSound");
 				Assert.Contains("button soundButton [喇叭开]", s.Screen);
-				Connect(s);
+				s.Connect();
 				s.Type("call LoginToServer.ExitGame");
 				Assert.True(Application.isQuitting);
 				Assert.False(ChatClient.GetSingleton()._chatMgr.client._socket.Connected);
@@ -175,7 +160,7 @@ namespace Tests
 		{
 			using (Session s = new Session())
 			{
-				LogIn(s);
+				s.LogIn();
 				s.Run(12);
 				Assert.True(s.Server.Received(99) >= 2);
 				Assert.Equal("selectGame", Application.loadedLevelName);
@@ -199,7 +184,7 @@ namespace Tests
 			{
 				PlayerPrefs.SetString("sourceCodeVersion", "old");
 				int cleaned = Caching.cleanCount;
-				Connect(s);
+				s.Connect();
 				s.Run(1.5f);
 				Assert.Equal(cleaned + 1, Caching.cleanCount);
 				Assert.Equal(getPublicId.getPublicIdentifle(), PlayerPrefs.GetString("sourceCodeVersion"));
@@ -215,7 +200,7 @@ namespace Tests
 			try
 			{
 				using Session s = new Session(withServer: false, port: ((IPEndPoint)silent.LocalEndpoint).Port);
-				Connect(s);
+				s.Connect();
 				s.Type("type username 13800000001");
 				s.Type("type password 123456");
 				s.Type("call LoginToServer.LoginServer");

@@ -20,23 +20,6 @@ namespace Tests
 		/// <summary>How many messages of that id the server has received.</summary>
 		static System.Func<int, int> Received;
 
-		/// <summary>The login screen's server code: needed again each time the screen comes up.</summary>
-		static void Connect(Session s)
-		{
-			s.Run(0.1f);
-			s.Type("call LoginToServer.XiaoYanMa 1000");
-			Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-		}
-
-		static void LogIn(Session s, string user, string pwd)
-		{
-			Connect(s);
-			s.Type("type username " + user);
-			s.Type("type password " + pwd);
-			s.Type("call LoginToServer.LoginServer");
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
-		}
-
 		/// <summary>Opens a form from the lobby the way its buttons do.</summary>
 		static void Open(Session s, int mode)
 		{
@@ -61,7 +44,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				Connect(s);
+				s.Connect();
 				s.Type("call LoginToServer.registerMsg");
 				Assert.True(s.RunUntil(() => s.Shows("input registerObject/register_username")), s.Screen);
 				Assert.DoesNotContain("passwordObject", s.Screen);
@@ -69,7 +52,7 @@ namespace Tests
 				Answered(s, " 恭喜你注册成功,请退出登录");
 				s.Type("call register.onExit");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
-				LogIn(s, "13800000009", "abc");
+				s.LogIn("13800000009", "abc");
 				Assert.Equal("王五", playShareData.getInstance().play_funs_name);
 			}
 		}
@@ -79,7 +62,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				Connect(s);
+				s.Connect();
 				s.Type("call LoginToServer.registerMsg");
 				s.RunUntil(() => Application.loadedLevelName == "register");
 				Fill(s, "call register.registerSubmit");
@@ -106,13 +89,13 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_password);
 				Fill(s, "password_username 13800000001", "password_funsName 123456", "password_password 777777", "password_repsword 777777", "call register.passwordSubmit");
 				Answered(s, "修改密码成功，请重新登录");
 				Application.LoadLevel(playShareData.FISH_LOGIN);
 				s.RunUntil(() => Application.loadedLevelName == "login");
-				LogIn(s, "13800000001", "777777");
+				s.LogIn("13800000001", "777777");
 				Assert.Equal("777777", s.Server.Accounts["13800000001"].Password);
 			}
 		}
@@ -122,7 +105,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_password);
 				Fill(s, "password_password 777777", "password_repsword 777778", "call register.passwordSubmit");
 				Assert.Contains("password_password_msg: 密码输入错误", s.Screen);
@@ -142,7 +125,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_giveScore);
 				Fill(s, "giveScore_funsName 13800000002", "giveScore_password 1000", "call register.giveScoreSubmit");
 				Answered(s, "赠分成功！");
@@ -156,7 +139,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_giveScore);
 				Fill(s, "giveScore_funsName 1380000000", "call register.giveScoreSubmit");
 				Assert.Contains("giveScore_funsName_msg: 收分人帐号错误", s.Screen);
@@ -176,7 +159,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_pointScore);
 				Fill(s, "call register.pointScoreSubmit");
 				Assert.Contains("pointCard_msg: 卡号错误", s.Screen);
@@ -194,7 +177,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_playUpScore);
 				Assert.Contains("input playUpScoreObject/idUpScore: 13800000001", s.Screen);
 				Fill(s, "playUpScore 1000", "upScoreNote 上分", "call register.playUpScoreSubmit");
@@ -209,7 +192,7 @@ namespace Tests
 			}
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000002", "654321");
+				s.LogIn("13800000002", "654321");
 				Open(s, playShareData.GAME_FISH_PlayDownScore);
 				Fill(s, "playDownScore 50000", "downScoreNote 下分", "call register.playDownScoreSubmit");
 				Answered(s, "申请成功 请等待服务器处理消息！");
@@ -222,7 +205,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_playUpScore);
 				Fill(s, "playUpScore 20", "call register.playUpScoreSubmit");
 				Assert.Contains("successObj: 分数太小,申请失败，请重新输入", s.Screen);
@@ -239,7 +222,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				LogIn(s, "13800000002", "654321");
+				s.LogIn("13800000002", "654321");
 				Open(s, playShareData.GAME_FISH_PlayDownScore);
 				Fill(s, "playDownScore x", "call register.playDownScoreSubmit");
 				Assert.Contains("successObj: 分数太小,申请失败，请重新输入", s.Screen);
@@ -256,7 +239,7 @@ namespace Tests
 		{
 			using (Session s = Start())
 			{
-				Connect(s);
+				s.Connect();
 				s.Type("call LoginToServer.registerMsg");
 				s.RunUntil(() => Application.loadedLevelName == "register");
 				Fill(s, "register_username 1", "register_funsName 2", "register_password 3", "register_repsword 4", "call register.registerSubmit");
@@ -265,7 +248,7 @@ namespace Tests
 				Assert.DoesNotContain("_msg", s.Screen);
 				s.Type("key Escape");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
-				LogIn(s, "13800000001", "123456");
+				s.LogIn("13800000001", "123456");
 				string[][] forms = {
 					new[] { "207", "password_username", "passwordCancle", "key Home" },
 					new[] { "208", "giveScore_funsName", "giveScoreCancle", "call register.onExit" },
