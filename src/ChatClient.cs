@@ -212,9 +212,11 @@ public class ChatClient : UnityEngine.MonoBehaviour
 	void heartMessage(NetBitStream stream)
 	{
 		int time =0;
-		// The payload is read to advance the stream; only the reply's arrival matters.
+		// The payload is read to advance the stream; the reply's arrival gives the latency.
 		stream.ReadInt(out time);
 		disheartTimes = 0;
+		UnityNetwork.playShareData.getInstance().ping_recve_time = System.DateTime.Now.Millisecond;
+		UnityNetwork.playShareData.getInstance().ping_time = UnityNetwork.playShareData.getInstance().ping_recve_time - UnityNetwork.playShareData.getInstance().ping_start_time;
 	}
 
 }

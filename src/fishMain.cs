@@ -16,6 +16,11 @@ public class fishMain : MonoBehaviour
 	public CoinCylinderArrayCtrl coinCtrl; //金币柱
 	public fishMainUI mainUI;
 	public int changeCannonScore1 = 100;   //到这个押注换三管炮
+	public int engineShots = 30;           //离子炮能打的炮数
+	public float lockRadius = 2.0f;        //双击锁定选鱼的范围
+	public music waveMusic;                //过场的声音
+	public SpriteRenderer background;      //背景
+	public Sprite[] backgrounds;           //各个背景 (play_backgroundId)
 
 	[HideInInspector]
 	public int iCurrentPlay;               //自己的座位 (play_currentSeat - 1)
@@ -34,6 +39,8 @@ public class fishMain : MonoBehaviour
 	private playShareData shareData;
 	private fishManager fManager;
 	private int[] seatScore;               //其他座位的游戏分
+	private int[] laserScore;              //激光炮打出时加的分
+	private bool bLockScreen;              //定屏: 鱼不动
 
 	void Awake()
 	{
@@ -48,6 +55,7 @@ public class fishMain : MonoBehaviour
 		mainCamera = gameObject.camera;
 		iCurrentPlay = shareData.play_currentSeat - 1;
 		seatScore = new int[tPlay.Length];
+		laserScore = new int[tPlay.Length];
 		fManager = new fishManager(fishPrefabs, fishParent);
 	}
 
@@ -122,7 +130,18 @@ public class fishMain : MonoBehaviour
 
 	void Update()
 	{
-		fManager.render();
+		if (!bLockScreen)
+		{
+			fManager.render();
+		}
+		playLock(tPlay[iCurrentPlay]);
+		for (int i = 0; i < tPlay.Length; i++)
+		{
+			if (i != iCurrentPlay && tPlay[i].m_bPlayNetLock)
+			{
+				tPlay[i].loopLockFish(tPlay[i].m_bPlayNetLockId);
+			}
+		}
 		playInput();
 	}
 
@@ -190,9 +209,28 @@ public class fishMain : MonoBehaviour
 			aimCannon(play, point);
 			playFire(play);
 		}
-		else if (bAutoFire)
+		else if (bAutoFire || bAllFire)
 		{
 			playFire(play);
+		}
+	}
+
+	//锁定模式: 没有锁住的鱼就锁一条大鱼, 锁住以后一直朝它发炮; 关掉就解锁
+	private void playLock(player play)
+	{
+		if (bAcanAllFire && !play.m_bPlayLock)
+		{
+			play.m_fishLocked = play.getRaycastFish();
+			if (play.m_fishLocked != null)
+			{
+				play.lockFish();
+				bAllFire = true;
+			}
+		}
+		else if (!bAcanAllFire && play.m_bPlayLock)
+		{
+			play.unLockFish();
+			bAllFire = false;
 		}
 	}
 
@@ -228,12 +266,55 @@ public class fishMain : MonoBehaviour
 		{
 			addSeatScore(iCurrentPlay, -bet);
 			sendPlayFire(bet, play.m_cannonAangle);
+			// The engine cannon lasts engineShots shots; then the normal cannon comes back and the others are told (35).
+			if (play.m_engineFlag && ++play.fireTimes >= engineShots)
+			{
+				play.getEngineFire(1, changeCannonScore1);
+				play.sendEngineFire();
+			}
 		}
 	}
 
 	//双击锁定: 选这个位置的大鱼
 	public void autoLockFishPos(Vector3 worldPos)
 	{
+		player play = tPlay[iCurrentPlay];
+		fish fs = fManager.m_fishPool.getFishWithNetId(play.getCircleBigFish(worldPos, lockRadius));
+		if (fs != null)
+		{
+			play.m_fishLocked = fs;
+			play.lockFish();
+			bAllFire = true;
+		}
+	}
+
+	//激光炮: 飞到炮台, 倒数完了打出去, 打死炮管上的鱼再加分
+	private IEnumerator fireJiGuang(int id)
+	{
+		player play = tPlay[id];
+		while (play.bJiGuangFire && !play.bPlayJiGuang)
+		{
+			yield return null;
+		}
+		yield return new WaitForSeconds(10.0f);
+		if (play.bJiGuangFire && play.bPlayJiGuang && laserScore[id] > 0)
+		{
+			play.killRaycastFish();
+			play.addJiGuangScoreToPlay(id, laserScore[id]);
+			addSeatScore(id, laserScore[id]);
+			laserScore[id] = 0;
+		}
+	}
+
+	private IEnumerator addSeatScoreLater(int id, int score, float times)
+	{
+		yield return new WaitForSeconds(times);
+		addSeatScore(id, score);
+	}
+
+	private bool otherSeat(int id)
+	{
+		return id >= 0 && id < tPlay.Length && id != iCurrentPlay && tPlay[id].gameObject.activeSelf;
 	}
 
 	//=================================== 发送
@@ -448,26 +529,56 @@ public class fishMain : MonoBehaviour
 		}
 	}
 
-	//26 打死鱼: 座位, 鱼的网络id, 种类, 赢分, 子弹分
+	/// <summary>
+	/// 26 打死鱼: 座位, 鱼的网络id, 种类, 赢分, 子弹分, 奖励 (0 无, 1 闪电, 2 激光炮, 3 延时大奖).
+	/// Lightning catches the fish around this one; the laser's and the delayed win's score come
+	/// when the laser fires or after 15 s.
+	/// </summary>
 	private void getHitFishMessage(NetBitStream stream)
 	{
-		int seat = 0, netId = 0, kind = 0, win = 0, power = 0;
+		int seat = 0, netId = 0, kind = 0, win = 0, power = 0, award = 0;
 		stream.ReadInt(out seat);
 		stream.ReadInt(out netId);
 		stream.ReadInt(out kind);
 		stream.ReadInt(out win);
 		stream.ReadInt(out power);
+		stream.ReadInt(out award);
 		int id = seat - 1;
 		if (id < 0 || id >= tPlay.Length)
 		{
 			return;
 		}
+		player play = tPlay[id];
 		fish fs = getLiveFish(netId);
-		if (fs != null)
+		Vector3 pos = fs != null ? fs.m_pos : play.m_playPos;
+		if (award == 1 && fs != null)
 		{
-			fs.m_fishConfig.playKillFish(tPlay[id], win, power);
+			play.showLightFlash(fs, power, win);
 		}
-		addSeatScore(id, win);
+		else if (fs != null)
+		{
+			fs.m_fishConfig.playKillFish(play, win, power);
+		}
+
+		if (award == 2)
+		{
+			if (play.bJiGuangFire)
+			{
+				addSeatScore(id, laserScore[id]);  //getJiGuangPao pays the laser still waiting
+			}
+			laserScore[id] = win;
+			play.getJiGuangPao(id, pos, win);
+			StartCoroutine(fireJiGuang(id));
+		}
+		else if (award == 3)
+		{
+			play.playKillFishDelayWin(id, win);
+			StartCoroutine(addSeatScoreLater(id, win, 15.0f));
+		}
+		else
+		{
+			addSeatScore(id, win);
+		}
 	}
 
 	//还活着的鱼 (单条和鱼群里的)
@@ -514,53 +625,126 @@ public class fishMain : MonoBehaviour
 		addSeatScore(id, -bet);
 	}
 
-	//30 过场开始 (波次和背景已经由 ChatManager 读出)
+	//30 过场开始 (波次和背景已经由 ChatManager 读出): 换背景, 放海浪声, 清掉没锁住没死的鱼
 	private void getWaveStartMessage(NetBitStream stream)
 	{
+		if (backgrounds != null && backgrounds.Length > 0)
+		{
+			background.sprite = backgrounds[shareData.play_backgroundId % backgrounds.Length];
+		}
+		waveMusic.playWaveStart();
+		fManager.m_fishPool.clearAllFish2();
 	}
 
-	//31 过场结束
+	//31 过场结束: 鱼又放出来
 	private void getWaveEndMessage(NetBitStream stream)
 	{
+		Debug.Log("第" + shareData.play_wave_id + "波过场结束");
 	}
 
-	//34 其他玩家换押注
+	//34 其他玩家换押注: 座位, 押注
 	private void getOtherPlayBetMessage(NetBitStream stream)
 	{
+		int seat = 0, bet = 0;
+		stream.ReadInt(out seat);
+		stream.ReadInt(out bet);
+		if (otherSeat(seat - 1))
+		{
+			mainUI.getPlayChangeBetMessage(seat - 1, bet);
+		}
 	}
 
-	//35 离子炮
+	//35 离子炮: 座位, 炮 (2, 3 离子炮; 0, 1 普通炮)
 	private void getEngineFireMessage(NetBitStream stream)
 	{
+		int seat = 0, cannon = 0;
+		stream.ReadInt(out seat);
+		stream.ReadInt(out cannon);
+		int id = seat - 1;
+		if (id >= 0 && id < tPlay.Length && tPlay[id].gameObject.activeSelf)
+		{
+			tPlay[id].getEngineFire(cannon >= 2 ? 0 : 1, changeCannonScore1);
+		}
 	}
 
-	//38 锁鱼
+	//38 锁鱼: 座位, 鱼的网络id, 1 锁 / 0 解锁
 	private void getPlayLockFishMessage(NetBitStream stream)
 	{
+		int seat = 0, netId = 0, flag = 0;
+		stream.ReadInt(out seat);
+		stream.ReadInt(out netId);
+		stream.ReadInt(out flag);
+		if (!otherSeat(seat - 1))
+		{
+			return;
+		}
+		if (flag == 1)
+		{
+			tPlay[seat - 1].getLockFish(netId);
+		}
+		else
+		{
+			tPlay[seat - 1].unLockFish();
+		}
 	}
 
-	//44 快速出鱼
+	//44 快速出鱼: 速度倍数 (百分之一), 游着的鱼都加快
 	private void getFastOutFishMessage(NetBitStream stream)
 	{
+		int rate = 0;
+		stream.ReadInt(out rate);
+		for (int i = 0; i < fManager.m_fishPool.m_fishPoolList.Count; i++)
+		{
+			((fish)fManager.m_fishPool.m_fishPoolList[i]).m_speed *= rate / 100.0f;
+		}
+		for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
+		{
+			fishGroup group = (fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+			for (int k = 0; k < group.m_groupList.Count; k++)
+			{
+				((fish)group.m_groupList[k]).m_speed *= rate / 100.0f;
+			}
+		}
 	}
 
-	//48 定屏
+	//48 定屏: 1 鱼停住, 0 接着游
 	private void getLockScreenMessage(NetBitStream stream)
 	{
+		int flag = 0;
+		stream.ReadInt(out flag);
+		bLockScreen = flag == 1;
 	}
 
-	//204 取分
+	//204 取分: 成功, 游戏分, 银行分
 	private void getWarehouseMessage204(NetBitStream stream)
 	{
+		int ok = 0;
+		stream.ReadInt(out ok);
+		if (ok != 1)
+		{
+			return;
+		}
+		stream.ReadInt(out shareData.game_show_score);
+		stream.ReadInt(out shareData.play_score);
+		tPlay[iCurrentPlay].updatePower(shareData.game_show_score);
+		mainUI.value_score.text = shareData.game_show_score.ToString();
+		mainUI.value_coin.text = shareData.play_score.ToString();
 	}
 
-	//206 存分
+	//206 存分: 同 204
 	private void getWarehouseMessage206(NetBitStream stream)
 	{
+		getWarehouseMessage204(stream);
 	}
 
-	//11 聊天
+	//11 聊天: 桌号, 广播, 一行
 	private void getChatMessage(NetBitStream stream)
 	{
+		int table = 0, broadcast = 0;
+		string line = string.Empty;
+		stream.ReadInt(out table);
+		stream.ReadInt(out broadcast);
+		stream.ReadString(out line);
+		mainUI.button_chats.receiveChatMessage(line);
 	}
 }

@@ -43,7 +43,7 @@ public class playFishNetFac : MonoBehaviour
         if (type == 3)
             scale = new Vector3(0.3f + power / 1000.0f * 0.5f, 0.3f + power / 1000.0f * 0.5f, 1);
 
-        if (type > 1)
+        else if (type > 1)
             scale = new Vector3(0.5f + power / 1000.0f * 0.8f, 0.5f + power / 1000.0f * 0.8f, 1);
 
         // All four branches spawn, place and tint in the same way. They differ only in which pool
@@ -63,28 +63,28 @@ public class playFishNetFac : MonoBehaviour
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color(0, 114, 28);
+                        spr2.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color(220, 0, 28);
+                        spr2.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color(43, 211, 0);
+                        spr2.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color(0, 22, 231);
+                        spr2.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color(255, 0, 129);
+                        spr2.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color(22, 207, 0);
+                        spr2.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
                         spr2.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color(128, 100, 255);
+                        spr2.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
                         spr2.color = Color.red;
@@ -106,28 +106,28 @@ public class playFishNetFac : MonoBehaviour
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color(0, 114, 28);
+                        spr2.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color(220, 0, 28);
+                        spr2.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color(43, 211, 0);
+                        spr2.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color(0, 22, 231);
+                        spr2.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color(255, 0, 129);
+                        spr2.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color(22, 207, 0);
+                        spr2.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
                         spr2.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color(128, 100, 255);
+                        spr2.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
                         spr2.color = Color.red;
@@ -149,28 +149,28 @@ public class playFishNetFac : MonoBehaviour
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color(0, 114, 28);
+                        spr2.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color(220, 0, 28);
+                        spr2.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color(43, 211, 0);
+                        spr2.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color(0, 22, 231);
+                        spr2.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color(255, 0, 129);
+                        spr2.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color(22, 207, 0);
+                        spr2.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
                         spr2.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color(128, 100, 255);
+                        spr2.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
                         spr2.color = Color.red;
@@ -193,28 +193,28 @@ public class playFishNetFac : MonoBehaviour
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color(0, 114, 28);
+                        spr2.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color(220, 0, 28);
+                        spr2.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color(43, 211, 0);
+                        spr2.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color(0, 22, 231);
+                        spr2.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color(255, 0, 129);
+                        spr2.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color(22, 207, 0);
+                        spr2.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
                         spr2.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color(128, 100, 255);
+                        spr2.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
                         spr2.color = Color.red;

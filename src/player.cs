@@ -393,6 +393,17 @@ public class player : MonoBehaviour
         GameObject background = gameObject.transform.FindChild("playBackground").gameObject;
         scoreBackColor = background.transform.FindChild("playScoreBack").GetComponent<SpriteRenderer>();
 
+        mc_getJiGuang = gameObject.transform.FindChild("getJiGuang").gameObject;
+        mc_getJiGuang.SetActive(false);
+        mc_jiGuangTime = gameObject.transform.FindChild("jiGuangTime").gameObject;
+        sr_jiGuangTime = mc_jiGuangTime.GetComponent<SpriteRenderer>();
+        mc_jiGuangTime.SetActive(false);
+        mc_jiGuangParticle = mc_cannon.transform.FindChild("jiGuangParticle").gameObject;
+        mc_jiGuangParticle.SetActive(false);
+        m_warningMessage = gameObject.transform.FindChild("warning").gameObject;
+        sr_warning = m_warningMessage.GetComponent<SpriteRenderer>();
+        m_warningMessage.SetActive(false);
+
     }
 
     void OnDisable()
@@ -514,8 +525,7 @@ public class player : MonoBehaviour
         updateBullet(shardData.play_betMin);
         updatePower(shardData.game_show_score);
 
-        // play_currentSeat is 1-based, and it must be between 1 and the length of sp_fishLock.
-        sr_lockPicId.sprite = sp_fishLock[shardData.play_currentSeat - 1];
+        sr_lockPicId.sprite = sp_fishLock[id];
 
         // Only exact angles of 0, 90, 180 and 270 set the banner path, lock target and kill
         // positions. Any other angle leaves them at zero.

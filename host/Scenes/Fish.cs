@@ -43,6 +43,13 @@ namespace Host
 			winFac.sp_win = Build.Art("win", 10);
 			camGo.AddComponent<playFishNetFac>();
 			camGo.AddComponent<shakeScreen>();
+			camGo.AddComponent<AndroidTouch>();
+			main.background = Build.Add<SpriteRenderer>("background");
+			main.backgrounds = Build.Art("background", 3);
+			GameObject back = Build.Obj("backMusic");
+			back.AddComponent<AudioSource>();
+			Build.BlankClips(main.waveMusic = back.AddComponent<music>(), field => 3);
+			Build.BlankClips(Build.Add<playMusic>("sounds"), field => 3);
 
 			// The UI root (NGUI), its camera and the seat name labels beside it.
 			GameObject ui = Build.Obj("UI Root", null, "UIROOT");
@@ -53,9 +60,18 @@ namespace Host
 			Build.Label("value_score", getScore.transform);
 			Build.Button("getScoreButton", getScore.transform, "取分");
 			Build.Button("saveScoreButton", getScore.transform, "存分");
-			Build.Label("netMessage", Build.Obj("chatPlane", ui.transform).transform);
+			Transform chatPlane = Build.Obj("chatPlane", ui.transform).transform;
+			Build.Label("netMessage", chatPlane);
 			fishMainUI mainUI = MainUI(ui.transform);
 			main.mainUI = mainUI;
+			// Chat: the send button (OnClick) holds button_chat; the chat button shows and hides its panel.
+			Build.Button("chatButton", chatPlane, "chat");
+			GameObject chatPanel = Build.Obj("chatPanel", chatPlane);
+			button_chat chat = mainUI.button_chats = Build.Button("sendButton", chatPanel.transform, "send").gameObject.AddComponent<button_chat>();
+			chat.chatPlane = chatPanel;
+			chat.textList = Build.Add<UITextList>("chatList", chatPanel.transform);
+			UIInput say = Build.Input("chatInput", chatPanel.transform);
+			chat.playSayMessage = say.label = Build.Label("chatText", say.transform);
 
 			main.fishParent = Build.Obj("fishes").transform;
 			Build.Obj("fishAllBullet", null, "fishAllBullet");
@@ -82,7 +98,13 @@ namespace Host
 			mainUI.spriteFastSlow = fastSlowButton;
 			mainUI.systemmessage = Build.Label("systemMessage", t);
 			mainUI.showMultis = Build.Obj("showMulti", t);
-			mainUI.tween_button_back = Build.Add<TweenPosition>("buttonBack", t);
+			Build.Label("multiples", mainUI.showMultis.transform, string.Join(" ", Enumerable.Range(1, 18).Select(k => k + ":" + Odds(k))));
+			// The menu buttons slide down out of sight (hide) and back (show); the tween rests at the shown end.
+			TweenPosition menu = mainUI.tween_button_back = Build.Add<TweenPosition>("buttonBack", t);
+			menu.from = new Vector3(0, -120);
+			menu.duration = 0.3f;
+			menu.tweenFactor = 1;
+			menu.enabled = false;
 			mainUI.tween_button_a = Build.Button("hideButton", t, "隐藏").gameObject;
 			mainUI.tween_button_b = Build.Button("showButton", t, "显示").gameObject;
 			mainUI.ui_button = new[] { "addPowerButton", "decPowerButton", "exitButton", "scoreButton", "multiButton" }
@@ -147,9 +169,14 @@ namespace Host
 			Digits("playPower", t, 9);
 			Digits("playId", t, 2);
 			Build.Add<SpriteRenderer>("engineFlag", t);
+			Build.Add<SpriteRenderer>("getJiGuang", t);
+			Build.Add<SpriteRenderer>("jiGuangTime", t).transform.localPosition = new Vector3(0, 1.5f);
+			Build.Obj("jiGuangParticle", cannon);
+			Build.Add<SpriteRenderer>("warning", t);
 			Digits("bigWinNum", Build.Obj("bigWin", t).transform, 7);
 			Build.Add<showExplode>("explode", t).explode = Build.Art("explode");
 			t.Find("explode").gameObject.AddComponent<SpriteRenderer>();
+			NcDetachObject.Create(t.Find("explode").gameObject, Build.Obj("explodeTrail" + (i + 1)));
 			Build.Add<SpriteRenderer>("lockId", t);
 			Build.Add<SpriteRenderer>("playScoreBack", Build.Obj("playBackground", t).transform);
 			return p;
@@ -243,7 +270,8 @@ namespace Host
 		static readonly bool described = Hook();
 		static bool Hook()
 		{
-			Commands.Describe = c => c is player p ? DescribeSeat(p) : c is fishMain m ? DescribeMain(m) : c is playWinNum w ? "win " + DigitsOf(w.gameObject) : describeOthers(c);
+			Commands.Describe = c => c is player p ? DescribeSeat(p) : c is fishMain m ? DescribeMain(m) : c is playWinNum w ? "win " + DigitsOf(w.gameObject)
+				: c is TweenPosition tp && c.name == "buttonBack" ? "menu " + (tp.tweenFactor >= 1 ? "shown" : tp.tweenFactor <= 0 ? "hidden" : "sliding") : describeOthers(c);
 			return true;
 		}
 
@@ -266,7 +294,20 @@ namespace Host
 			return string.Format("seat {0} {1}: id {2}, bet {3}, score {4}, cannon {5}, angle {6:F0}, bullets {7}",
 				p.m_id + 1, p.m_playNames == null ? "" : "[" + p.m_playNames.text + "]", DigitsOf(t.Find("playId").gameObject),
 				DigitsOf(t.Find("playBet").gameObject), DigitsOf(t.Find("playPower").gameObject), p.mCurrentCannon + 1,
-				t.Find("cannon").eulerAngles.z, p.bulletCount);
+				t.Find("cannon").eulerAngles.z, p.bulletCount) + SeatState(p);
+		}
+
+		/// <summary>What else a seat shows: its lock, the engine cannon, the laser and its countdown, the big-win banner.</summary>
+		static string SeatState(player p)
+		{
+			Transform t = p.transform;
+			string s = "";
+			if (t.Find("lockId").gameObject.activeSelf && p.m_fishLocked != null) s += ", locked on fish " + p.m_fishLocked.m_fishConfig.netId;
+			if (p.m_engineFlag) s += ", engine cannon";
+			if (p.bJiGuangFire) s += ", laser" + (t.Find("jiGuangTime").gameObject.activeSelf ? " " + t.Find("jiGuangTime").GetComponent<SpriteRenderer>().sprite.name.Substring(3) : "");
+			if (t.Find("bigWin").gameObject.activeSelf) s += ", big win " + DigitsOf(t.Find("bigWin/bigWinNum").gameObject);
+			if (p.playGirlFishCannotFire) s += ", cannot fire";
+			return s;
 		}
 
 		static string DescribeMain(fishMain m)
@@ -275,7 +316,9 @@ namespace Host
 			if (fm == null) return null;
 			int groups = fm.m_fishPool.m_fishGroupList.Count, inGroups = fm.m_fishPool.m_fishGroupList.Cast<fishGroup>().Sum(g => g.m_groupList.Count);
 			int coins = EngineHost.SceneObjects.Count(g => g.name == "gold" && g.activeInHierarchy);
-			return string.Format("fish {0} swimming, {1} in {2} group(s); coins flying {3}", fm.m_fishPool.m_fishPoolList.Count + inGroups, inGroups, groups, coins);
+			bool still = (bool)typeof(fishMain).GetField("bLockScreen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m);
+			return string.Format("fish {0} swimming, {1} in {2} group(s); coins flying {3}", fm.m_fishPool.m_fishPoolList.Count + inGroups, inGroups, groups, coins)
+				+ (still ? "; screen locked" : "") + (m.bAutoFire ? "; auto fire" : "") + (m.bAcanAllFire ? "; lock mode" : "");
 		}
 	}
 }

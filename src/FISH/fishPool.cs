@@ -73,6 +73,7 @@ namespace FISH {
                 if (fish == pFish) {
                     fm.deleteFish(fish);
                     m_fishPoolList.Remove(m_fishPoolList[i]);
+                    i--;
                 }
             }
         }

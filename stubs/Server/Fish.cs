@@ -30,6 +30,8 @@ namespace StandInServer
 			public int Game, Table;
 			public readonly List<SwimFish> Fish = new List<SwimFish>();
 			public int NextNetId = 1, Ticks;
+			public int Wave, WaveTicks, Singles;	// waves sent, ticks left of the one on, single fish sent
+			public DateTime FrozenUntil;			// a lock screen (48) lasts till then
 		}
 
 		public class SwimFish
@@ -96,7 +98,9 @@ namespace StandInServer
 		/// <summary>
 		/// 25 [game, table, seat, kind, netId, power, sameCount, engine]: the bullet's power is taken
 		/// from the game score; a fish still swimming dies one time in its odds, and then everyone at
-		/// the table gets 26 [seat, netId, kind, win, power] and the win goes to the game score.
+		/// the table gets 26 [seat, netId, kind, win, power, award] and the win goes to the game score.
+		/// A same-kind chain fish takes up to sameCount - 1 swimming fish of its class with it and pays
+		/// their odds too; engine cannon shots pay double; the awards are in Fish2.cs.
 		/// </summary>
 		void OnHitFish(Session s, NetBitStream r)
 		{
@@ -106,6 +110,8 @@ namespace StandInServer
 			r.ReadInt(out int kind);
 			r.ReadInt(out int netId);
 			r.ReadInt(out int power);
+			r.ReadInt(out int sameCount);
+			r.ReadInt(out int engine);
 			TableSeat own = SeatOf(s);
 			Account a = s.Account;
 			if (own == null || a == null || !FishTables.TryGetValue((own.Game, own.Table), out FishTable t)) return;
@@ -113,14 +119,26 @@ namespace StandInServer
 			a.Game -= power;
 			SwimFish f = t.Fish.FirstOrDefault(x => x.NetId == netId);
 			if (f == null || FishRandom.Next(FishOdds(f.Kind)) != 0) return;
-			int win = power * FishOdds(f.Kind);
-			a.Game += win;
 			t.Fish.Remove(f);
+			int odds = FishOdds(f.Kind), cls = SameClass(own.Game, f.Kind);
+			foreach (SwimFish same in t.Fish.Where(x => x.Kind == cls).Take(sameCount - 1).ToList()) {
+				odds += FishOdds(cls);
+				t.Fish.Remove(same);
+			}
+			int win = power * odds * (engine == 1 && s.FishEngine ? 2 : 1);
+			a.Game += win;
 			Write(s + " killed fish " + netId + " (kind " + f.Kind + ") for " + win + "; game score " + a.Game);
-			foreach (Session x in FishPlayers(t)) Send(x, 26, own.Seat, netId, f.Kind, win, power);
+			foreach (Session x in FishPlayers(t)) Send(x, 26, own.Seat, netId, f.Kind, win, power, Award(f.Kind));
+			if (f.Kind == EngineKind && !s.FishEngine) {
+				s.FishEngine = true;
+				foreach (Session x in FishPlayers(t)) Send(x, 35, own.Seat, 2);
+			}
 		}
 
-		/// <summary>Each period, every occupied table forgets the fish gone by and sends one fish, or every fourth time a group.</summary>
+		/// <summary>
+		/// Each period, every occupied table forgets the fish gone by and sends one fish, or every fourth time a group;
+		/// every WaveEvery periods a wave (30) holds the stream for WaveLength periods, then 31; a lock screen ends (48 [0]).
+		/// </summary>
 		void FishTick()
 		{
 			if (stopping) {
@@ -131,6 +149,16 @@ namespace StandInServer
 				foreach (FishTable t in FishTables.Values) {
 					if (!FishPlayers(t).Any()) continue;
 					t.Fish.RemoveAll(f => f.Gone < DateTime.Now);
+					if (t.FrozenUntil != default && t.FrozenUntil < DateTime.Now) LockScreen(t, 0);
+					if (t.WaveTicks > 0) {
+						if (--t.WaveTicks == 0) EndWave(t);
+						continue;
+					}
+					if (WaveEvery > 0 && (t.Ticks + 1) % WaveEvery == 0) {
+						t.Ticks++;
+						StartWave(t);
+						continue;
+					}
 					if (t.Fish.Count < MaxTableFish) SendFish(t, ++t.Ticks % 4 == 0);
 				}
 			}
@@ -139,12 +167,13 @@ namespace StandInServer
 		/// <summary>
 		/// 24 [kind, count, netId, x×100, y×100, angle, speed×100, steps, steps × (frames, turn×100, accel×100)]
 		/// to everyone at the table: a fish (or a group of 3 to 5 small ones with net ids counting up)
-		/// entering at one side and heading for the other along the steps.
+		/// entering at one side and heading for the other along the steps. Every fifth single fish is one of the
+		/// game's special kinds (Fish2.cs); a kind given is sent as it is.
 		/// </summary>
-		public void SendFish(FishTable t, bool group)
+		public void SendFish(FishTable t, bool group, int kind = 0)
 		{
 			Random rnd = FishRandom;
-			int kind = group ? rnd.Next(1, 7) : PickKind(rnd);
+			if (kind == 0) kind = group ? rnd.Next(1, 7) : ++t.Singles % 5 == 0 ? SpecialKind(t.Game, rnd) : PickKind(rnd);
 			int count = group ? rnd.Next(3, 6) : 1;
 			bool left = rnd.Next(2) == 0;
 			float x = left ? -11 : 10.9f, y = rnd.Next(-300, 301) / 100f;

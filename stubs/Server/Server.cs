@@ -324,6 +324,9 @@ namespace StandInServer
 		/// Operator commands (console lines): "warn &lt;text&gt;" sends 47 [1, text] to every
 		/// connection, "clear" sends 47 [0, ""], "who" lists the connections.
 		/// </summary>
+		/// <summary>Operator commands a feature adds: (word, rest) -> true when taken.</summary>
+		public event Func<string, string, bool> MoreOperator;
+
 		public void Operator(string line)
 		{
 			line = (line ?? "").Trim();
@@ -346,6 +349,7 @@ namespace StandInServer
 				}
 				break;
 			default:
+				if (MoreOperator?.Invoke(word, rest) == true) break;
 				Write("operator: unknown command '" + word + "' (warn <text> | clear | who)");
 				break;
 			}

@@ -13,7 +13,7 @@ public class UITweener : MonoBehaviour
 	float factor;
 	int direction = 1;
 
-	public float tweenFactor { get { return factor; } }
+	public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); } }
 	public void PlayForward() { direction = 1; enabled = true; }
 	public void PlayReverse() { direction = -1; enabled = true; }
 	public void ResetToBeginning() { factor = direction > 0 ? 0 : 1; OnUpdate(factor); }
