@@ -179,7 +179,7 @@ namespace StandInServer
 			float x = left ? -11 : 10.9f, y = rnd.Next(-300, 301) / 100f;
 			float ty = rnd.Next(-300, 301) / 100f;
 			int angle = (int)Math.Round(Math.Atan2(ty - y, (left ? 11 : -11) - x) * 180 / Math.PI);
-			int speed = 170 - kind * 5;
+			int speed = Math.Max(170 - kind * 5, 50);
 			int[][] steps = group ? new[] { new[] { 100000, 0, 0 } }
 				: rnd.Next(3) switch {
 					0 => new[] { new[] { 100000, 0, 0 } },

@@ -49,10 +49,20 @@ namespace StandInServer
 			Handle(34, (s, r) => Relay(s, r, 34, 1));
 			Handle(38, (s, r) => Relay(s, r, 38, 2));
 			Handle(35, OnEngineFire);
-			HandleGames(205, (s, game) => IsFishGame(game), (s, r) => OnCardBank(s, r, 205));
-			HandleGames(207, (s, game) => IsFishGame(game), (s, r) => OnCardBank(s, r, 207));
+			HandleGames(205, (s, game) => IsFishGame(game), (s, r) => OnFishBank(s, r, 205));
+			HandleGames(207, (s, game) => IsFishGame(game), (s, r) => OnFishBank(s, r, 207));
 			HandleGames(11, (s, game) => SeatOf(s) != null && IsFishGame(SeatOf(s).Game), (s, r) => Relay(s, r, 11, 0));
 			MoreOperator += FishOperator;
+		}
+
+		/// <summary>205/207 [game, amount] -> 204/206 [ok, game score, bank] as at the card table; the others at the fish table get its 21 with the new score.</summary>
+		void OnFishBank(Session s, NetBitStream r, int id)
+		{
+			OnCardBank(s, r, id);
+			TableSeat own = SeatOf(s);
+			if (own != null)
+				foreach (TableSeat x in SeatsAt(own.Game, own.Table))
+					if (x.Player != s) SendTable(x.Player, own.Game, own.Table);
 		}
 
 		/// <summary>
@@ -136,7 +146,7 @@ namespace StandInServer
 					else LockScreen(t, v);
 				}
 			}
-			Write("operator: " + word + " " + rest + " sent to the fish tables");
+			Write(("operator: " + word + " " + rest).Trim() + " sent to the fish tables");
 			return true;
 		}
 	}
