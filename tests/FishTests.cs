@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class FishTests
+	public partial class FishTests
 	{
 		const string User1 = "13800000001", Pwd1 = "123456", User2 = "13800000002", Pwd2 = "654321";
 
