@@ -79,6 +79,7 @@ namespace Tests
 
 		public void Dispose()
 		{
+			ChatClient.GetSingleton()?._chatMgr?.client?.Disconnect(0);
 			EngineHost.Reset();
 			Server?.Stop();
 			Thread.Sleep(20);
