@@ -126,11 +126,14 @@ namespace Tests
 			using (Session s = Start())
 			{
 				s.LogIn("13800000001", "123456");
-				Open(s, playShareData.GAME_FISH_giveScore);
+				s.Type("call selectGame.giveScore");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "register"), s.Screen);
 				Fill(s, "giveScore_funsName 13800000002", "giveScore_password 1000", "call register.giveScoreSubmit");
 				Answered(s, "赠分成功！");
 				Assert.Equal(99000, s.Server.Accounts["13800000001"].Bank);
 				Assert.Equal(51000, s.Server.Accounts["13800000002"].Bank);
+				s.Type("call register.onExit");
+				Assert.True(s.RunUntil(() => s.Shows("label userScore: 99000")), s.Screen);
 			}
 		}
 
