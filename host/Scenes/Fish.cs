@@ -176,6 +176,9 @@ namespace Host
 			Digits("bigWinNum", Build.Obj("bigWin", t).transform, 7);
 			Build.Add<showExplode>("explode", t).explode = Build.Art("explode");
 			t.Find("explode").gameObject.AddComponent<SpriteRenderer>();
+			t.Find("explode").gameObject.AddComponent<EffectScriptSample>();
+			t.Find("explode").gameObject.AddComponent<NcDisableDelayActive>();
+			Build.Add<NcDontActive>("preview", t.Find("explode"));
 			NcDetachObject.Create(t.Find("explode").gameObject, Build.Obj("explodeTrail" + (i + 1)));
 			Build.Add<SpriteRenderer>("lockId", t);
 			Build.Add<SpriteRenderer>("playScoreBack", Build.Obj("playBackground", t).transform);
