@@ -12,12 +12,7 @@ namespace Tests
 		static void EnterLobby(Session s, bool tourist = false)
 		{
 			s.Run(0.1f);
-			if (!s.Shows("label address_current"))
-			{
-				s.Type("type xiaoYanMa 1000");
-				s.Type("call LoginToServer.XiaoYanMa 1000");
-				Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-			}
+			if (!s.Shows("label address_current")) s.Connect();
 			s.Type("type username 13800000001");
 			s.Type("type password 123456");
 			s.Type("toggle checkbox on");
