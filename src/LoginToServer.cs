@@ -431,7 +431,7 @@ public class LoginToServer : MonoBehaviour {
 	{	
 		
 		if(!playShareData.DEBUG_GAME){
-			if (IP_CURRENT == string.Empty || port == null)
+			if (IP_CURRENT == string.Empty || port == string.Empty)
 			{
 				loginMsg.text = "请输入效验码";
 				return;
@@ -469,6 +469,7 @@ public class LoginToServer : MonoBehaviour {
 					
 					
 					loginMsg.text = "登录服务器,请稍候...";
+					getMessage = false;
 					
 					StartCoroutine("waitForLoginMessage",waitTimes);
 					
@@ -519,6 +520,7 @@ public class LoginToServer : MonoBehaviour {
 			ChatClient.GetSingleton()._chatMgr.Send(stream);
 			
 			loginMsg.text = "游客 登录服务器,请稍候...";
+			getMessage = false;
 			
 			StartCoroutine("waitForLoginMessage",waitTimes);
 			

@@ -307,10 +307,8 @@ public class MusicMngr : MonoBehaviour {
 			musicIndex = 3;
 		}
 		
-		// This goes through _playSound, so the track plays at the effect volume voicees, not
-		// volumes.
 		if(mGameAudio != null) {        
-            _playSound(mGameAudio,mGameBgMusicClip[musicIndex],true);
+            _playSoundBack(mGameAudio,mGameBgMusicClip[musicIndex],true);
         }
 	}
 	public void stopHorseBackMusic()
@@ -431,7 +429,7 @@ public class MusicMngr : MonoBehaviour {
 		}
 		
 		if(mGameAudio != null) {        
-            _playSound(mGameAudio,mGameBgMusicClip[fishIndex],true);
+            _playSoundBack(mGameAudio,mGameBgMusicClip[fishIndex],true);
         }
 	}
 	public void stopFishBackMusic()

@@ -752,6 +752,7 @@ public class onePersong : MonoBehaviour
 
         stream.ReadInt(out shareDate.play_op_result);
         stream.ReadInt(out shareDate.play_op_win);
+        shareDate.play_win = shareDate.play_op_win;
         stream.ReadInt(out shareDate.game_show_score);
         UnityEngine.Debug.Log("游戏结果" + shareDate.play_op_result + "当局得分" + shareDate.play_op_win + "玩家分数" + shareDate.game_show_score);
 

@@ -107,7 +107,8 @@ public class updateSeat : MonoBehaviour {
         // 桌子背景贴图
         table_back = seatB.transform.FindChild ("Sprite").GetComponent<UISprite> ();
 
-        // gameId values other than 1 to 5 leave the background sprite unchanged.
+        // A tourist's game id + 100 counts as the id; values other than 1 to 5 leave the background sprite unchanged.
+        gameId %= 100;
         if (gameId == 1) {
             
             table_back.spriteName = "2";

@@ -9,9 +9,9 @@ public class voiceMngr : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        // Both sliders start from the same volumes value.
+        // Each slider starts from its own volume.
         music_Slider.value = MusicMngr.GetSingleton().volumes;
-        voice_Slider.value = MusicMngr.GetSingleton().volumes;
+        voice_Slider.value = MusicMngr.GetSingleton().voicees;
 
         // The settings panel starts hidden; showButton toggles it.
         setPlaneObj.SetActive(false);

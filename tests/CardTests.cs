@@ -119,6 +119,11 @@ namespace Tests
 				s.Type("call onePersong.betButton_0");
 				Assert.Contains("label points/stake0: 5", s.Screen);
 				Advance(s);
+				// Before the card flips, the score panel (open from the start) shows the score without the round's win.
+				Assert.True(s.RunUntil(() => s.Logged.Contains("当局得分")), s.Screen);
+				s.Type("call onePersong.button_ShowScorePlane");
+				s.Type("call onePersong.button_ShowScorePlane");
+				Assert.Contains("label go_getScore/value_score: " + (1000 - 25), s.Screen);
 				Assert.True(s.RunUntil(() => s.Shows("sprite showCard/cardSprite [牌_")), s.Screen);
 				int card = playShareData.getInstance().play_op_result, point = GameServer.CardPoint(card);
 				int win = 5 * (point == 4 ? 20 : 4);
@@ -263,6 +268,13 @@ namespace Tests
 				Assert.Contains("(volume 0.25, loop)", s.Screen);
 				s.Type("call voiceMngr.showButton");
 				Assert.DoesNotContain("slider", s.Screen);
+				// A round's background plays at the music volume; back at the table each slider keeps its own value.
+				Open(s);
+				Assert.Matches(@"playing GAME_BG_horse\d \(volume 0\.25, loop\)", s.Screen);
+				Application.LoadLevel("game_onePerson");
+				s.Run(0.1f);
+				s.Type("call voiceMngr.showButton");
+				Assert.Contains("slider voice/setPlane/voiceSlider: 0.5", s.Screen);
 			}
 		}
 

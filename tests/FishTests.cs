@@ -239,6 +239,10 @@ namespace Tests
 				s.Run(2);
 				s.Type("release RightArrow");
 				Assert.Equal(270, Own().mc_cannon.transform.eulerAngles.z, 1);
+				// A key press turns it one step.
+				s.Type("key LeftArrow");
+				s.Run(0.5f);
+				Assert.Equal(273, Own().mc_cannon.transform.eulerAngles.z, 1);
 			}
 		}
 

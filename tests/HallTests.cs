@@ -65,8 +65,10 @@ namespace Tests
 		{
 			using (Session s = new Session())
 			{
-				fishHall hall = Enter(s, playShareData.GAME_FISH_YULEQUAN);
+				// A tourist's game id is + 100; its rows show the game's table.
+				fishHall hall = Enter(s, playShareData.GAME_FISH_YULEQUAN + 100);
 				Assert.True(s.RunUntil(() => TableDataIn(hall)));
+				Assert.Contains("corssSet1/Label1/Sprite: 桌子椅子", s.Screen);
 				s.Type("onclick corssSet1/Label1/Button2");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "loadProgress"));
 				Assert.Equal(2, playShareData.getInstance().play_currentTable);

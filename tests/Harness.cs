@@ -18,11 +18,11 @@ namespace Tests
 		public readonly Commands Commands = new Commands();
 		public readonly StringWriter Log = new StringWriter();
 
-		public Session(bool withServer = true, string firstScene = "login", string prefs = null, int port = 0)
+		public Session(bool withServer = true, string firstScene = "login", string prefs = null)
 		{
 			if (withServer) { Server = StartServer(0); Server.Log = null; }
 			EngineHost.Log = line => { lock (Log) Log.WriteLine(line); };
-			HostApp.Start(new Settings { ServerPort = withServer ? Server.Port : port > 0 ? port : FreePort(), PrefsFile = prefs, FirstScene = firstScene });
+			HostApp.Start(new Settings { ServerPort = withServer ? Server.Port : FreePort(), PrefsFile = prefs, FirstScene = firstScene });
 			Run(0.1f);
 		}
 

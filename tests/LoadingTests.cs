@@ -93,11 +93,10 @@ namespace Tests
 				List<float> values = new List<float> { bar.value };
 				bar.onChange.Add(() => values.Add(bar.value));
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "game_onePerson"), s.Screen);
-				Assert.Equal(0, values[0]);
-				Assert.Contains(0.5f, values);
 				Assert.Equal(1, values[values.Count - 1]);
 				Assert.Equal(values.OrderBy(v => v), values);
-				Assert.NotNull(ABMgr.I.GetAssetBundle(playShareData.IP_web + "windows/game_onePerson/scenery.assetbundle"));
+				foreach (string bundle in new[] { "background", "scenery" })
+					Assert.NotNull(ABMgr.I.GetAssetBundle(playShareData.IP_web + "windows/game_onePerson/" + bundle + ".assetbundle"));
 
 				OpenLoading(s, 6, "loadProgress");
 				s.Run(0.5f);

@@ -8,11 +8,11 @@ namespace Tests
 	{
 		static playShareData Share { get { return playShareData.getInstance(); } }
 
-		/// <summary>Server code (unless the saved one is restored), login as a member (or the tourist), until the lobby shows its figures.</summary>
+		/// <summary>Server code (unless the saved one is restored into its input), login as a member (or the tourist), until the lobby shows its figures.</summary>
 		static void EnterLobby(Session s, bool tourist = false)
 		{
 			s.Run(0.1f);
-			if (!s.Shows("label address_current")) s.Connect();
+			if (!s.Shows("input xiaoYanMa: 1000")) s.Connect();
 			s.Type("type username 13800000001");
 			s.Type("type password 123456");
 			s.Type("toggle checkbox on");
@@ -135,8 +135,8 @@ namespace Tests
 					Frame(s);
 					Assert.Equal("login", Application.loadedLevelName);
 					Assert.True(s.RunUntil(() => s.Server.OnlineCount() == 0));
+					lock (s.Server.Sync) Assert.Single(s.Server.Sessions);   // the socket stays open
 				}
-				lock (s.Server.Sync) Assert.Equal(1, Assert.Single(s.Server.Sessions).Id);   // all on the first socket
 			}
 		}
 

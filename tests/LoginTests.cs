@@ -1,6 +1,4 @@
 extern alias server;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityNetwork;
 using Xunit;
@@ -97,6 +95,19 @@ namespace Tests
 				s.Type("type password 123456");
 				s.Type("call LoginToServer.LoginServer");
 				Assert.Contains("label loginmessage: 服务器未链接", s.Screen);
+			}
+			// Back at login while still connected, the saved server has no port: a drop then asks for the code.
+			using (Session s = new Session())
+			{
+				s.Type("toggle checkbox on");
+				s.LogIn();
+				s.Type("key Escape");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
+				s.Run(0.2f);
+				s.Server.Stop();
+				Assert.True(s.RunUntil(() => s.Shows("链接服务器失败")), s.Screen);
+				s.Type("call LoginToServer.LoginServer");
+				Assert.Contains("label loginmessage: 请输入效验码", s.Screen);
 			}
 		}
 
@@ -195,20 +206,21 @@ namespace Tests
 		[Fact]
 		public void LoginTimesOutAgainstAServerThatNeverAnswers()
 		{
-			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
-			silent.Start();
-			try
+			using (Session s = new Session())
 			{
-				using Session s = new Session(withServer: false, port: ((IPEndPoint)silent.LocalEndpoint).Port);
 				s.Connect();
 				s.Type("type username 13800000001");
+				s.Type("type password wrong");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.True(s.RunUntil(() => s.Shows("label loginmessage: 用户名或者密码错误")), s.Screen);
+				// From now on the server never answers a login: each try gets its own timeout.
+				s.Server.Handle(10, (x, r) => { });
 				s.Type("type password 123456");
 				s.Type("call LoginToServer.LoginServer");
 				Assert.Contains("登录服务器,请稍候...", s.Screen);
 				s.Run(3.5f);
 				Assert.Contains("label loginmessage: 登录服务器超时", s.Screen);
 			}
-			finally { silent.Stop(); }
 		}
 	}
 }

@@ -34,14 +34,14 @@ namespace UnityEngine
 	/// <summary>Input as the host types it: keys pressed this frame, keys held, the mouse and touches.</summary>
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), pressedKeys = new HashSet<KeyCode>();
 		static readonly bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
 		public static Vector3 mousePosition { get; set; }
 
-		/// <summary>Host side: press a key for one frame, or hold it until released.</summary>
-		public static void PressKey(KeyCode k) { down.Add(k); held.Add(k); up.Add(k); }
+		/// <summary>Host side: press a key (down and held this frame, up the next), or hold it until released.</summary>
+		public static void PressKey(KeyCode k) { down.Add(k); held.Add(k); pressedKeys.Add(k); }
 		public static void HoldKey(KeyCode k, bool hold) { if (hold) { down.Add(k); held.Add(k); } else { held.Remove(k); up.Add(k); } }
 		/// <summary>Host side: a mouse button goes down (held) or up at the current mousePosition.</summary>
 		public static void SetMouseButton(int button, bool pressed)
@@ -72,6 +72,8 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down.Clear(); up.Clear();
+			foreach (KeyCode k in pressedKeys) { held.Remove(k); up.Add(k); }
+			pressedKeys.Clear();
 			for (int i = 0; i < 3; i++)
 			{
 				mouseDown[i] = false; mouseUp[i] = false;
@@ -81,7 +83,7 @@ namespace UnityEngine
 				if (touchList[i].phase == TouchPhase.Ended || touchList[i].phase == TouchPhase.Canceled) touchList.RemoveAt(i--);
 			if (touchFrames.Count > 0) SetTouches(touchFrames.Dequeue());
 		}
-		internal static void Reset() { touchFrames.Clear(); held.Clear(); EndFrame(); touchList.Clear(); for (int i = 0; i < 3; i++) mouseHeld[i] = false; }
+		internal static void Reset() { touchFrames.Clear(); held.Clear(); pressedKeys.Clear(); EndFrame(); touchList.Clear(); for (int i = 0; i < 3; i++) mouseHeld[i] = false; }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
