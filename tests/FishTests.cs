@@ -18,12 +18,7 @@ namespace Tests
 		/// <summary>Logs in, opens the hall of the game and clicks the seat at table 1; the loading screen then opens the game scene.</summary>
 		static void Sit(Session s, int seat = 2, int game = 1, string scene = "game_fishfrog")
 		{
-			s.Type("call LoginToServer.XiaoYanMa 1000");
-			Assert.True(s.RunUntil(() => s.Shows("链接服务器成功")), s.Screen);
-			s.Type("type username " + User1);
-			s.Type("type password " + Pwd1);
-			s.Type("call LoginToServer.LoginServer");
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+			s.LogIn(User1, Pwd1);
 			playShareData.getInstance().play_currentGame = game;
 			Application.LoadLevel(playShareData.FISH_HALL_FROG);
 			Assert.True(s.RunUntil(() => ((fishHall)Host.Commands.FindComponent("fishHall"))?.bGetTableMessage == true), s.Screen);
