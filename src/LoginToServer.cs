@@ -469,7 +469,6 @@ public class LoginToServer : MonoBehaviour {
 					
 					
 					loginMsg.text = "登录服务器,请稍候...";
-					getMessage = false;
 					
 					StartCoroutine("waitForLoginMessage",waitTimes);
 					
@@ -520,7 +519,6 @@ public class LoginToServer : MonoBehaviour {
 			ChatClient.GetSingleton()._chatMgr.Send(stream);
 			
 			loginMsg.text = "游客 登录服务器,请稍候...";
-			getMessage = false;
 			
 			StartCoroutine("waitForLoginMessage",waitTimes);
 			
@@ -533,6 +531,7 @@ public class LoginToServer : MonoBehaviour {
 	
 	IEnumerator waitForLoginMessage(float times)
 	{
+		getMessage = false;
 		yield return new WaitForSeconds(times);
 		
 		if (!getMessage)

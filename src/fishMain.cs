@@ -76,7 +76,7 @@ public class fishMain : MonoBehaviour
 		mgr.fastOutFishMessage += getFastOutFishMessage;         //44
 		mgr.lockScreenMessage += getLockScreenMessage;           //48
 		mgr.playGetgetWarehouseMessage += getWarehouseMessage204;    //204
-		mgr.playGetSaveWarehouseMessage += getWarehouseMessage206;   //206
+		mgr.playGetSaveWarehouseMessage += getWarehouseMessage204;   //206
 		mgr.playSystemWarningMessage += mainUI.playSystemWarningMessage; //47
 		mgr.chatMessage += getChatMessage;                       //11
 	}
@@ -98,7 +98,7 @@ public class fishMain : MonoBehaviour
 		mgr.fastOutFishMessage -= getFastOutFishMessage;
 		mgr.lockScreenMessage -= getLockScreenMessage;
 		mgr.playGetgetWarehouseMessage -= getWarehouseMessage204;
-		mgr.playGetSaveWarehouseMessage -= getWarehouseMessage206;
+		mgr.playGetSaveWarehouseMessage -= getWarehouseMessage204;
 		mgr.playSystemWarningMessage -= mainUI.playSystemWarningMessage;
 		mgr.chatMessage -= getChatMessage;
 	}
@@ -615,11 +615,10 @@ public class fishMain : MonoBehaviour
 		stream.ReadInt(out bet);
 		stream.ReadInt(out angle);
 		int id = seat - 1;
-		if (id < 0 || id >= tPlay.Length || id == iCurrentPlay || !tPlay[id].gameObject.activeSelf)
+		if (!otherSeat(id))
 		{
 			return;
 		}
-		tPlay[id].m_cannonAangle = angle / 100.0f;
 		tPlay[id].mc_cannon.transform.eulerAngles = new Vector3(0, 0, angle / 100.0f);
 		tPlay[id].fire(Time.time, bet, true);
 		addSeatScore(id, -bet);
@@ -715,7 +714,7 @@ public class fishMain : MonoBehaviour
 		bLockScreen = flag == 1;
 	}
 
-	//204 取分: 成功, 游戏分, 银行分
+	//204 取分, 206 存分: 成功, 游戏分, 银行分
 	private void getWarehouseMessage204(NetBitStream stream)
 	{
 		int ok = 0;
@@ -729,12 +728,6 @@ public class fishMain : MonoBehaviour
 		tPlay[iCurrentPlay].updatePower(shareData.game_show_score);
 		mainUI.value_score.text = shareData.game_show_score.ToString();
 		mainUI.value_coin.text = shareData.play_score.ToString();
-	}
-
-	//206 存分: 同 204
-	private void getWarehouseMessage206(NetBitStream stream)
-	{
-		getWarehouseMessage204(stream);
 	}
 
 	//11 聊天: 桌号, 广播, 一行

@@ -80,7 +80,7 @@ namespace UnityNetwork {
 			/// </summary>
 			public void BeginRead(NetPacket packet, out int id) {
 				byte[] source = (packet == null) ? null : packet._bytes;
-				int length = (source == null) ? 0 : Math.Min(packet._length, source.Length);
+				int length = (source == null) ? 0 : source.Length;
 				if (length < HeaderSize) {
 					length = 0;
 				}

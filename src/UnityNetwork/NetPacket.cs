@@ -6,11 +6,9 @@ namespace UnityNetwork {
 	public class NetPacket
 	{
 			public byte[] _bytes;
-			public int _length;
 
 			public NetPacket(byte[] bytes) {
 					_bytes = bytes;
-					_length = (bytes == null) ? 0 : bytes.Length;
 			}
 	}
 }

@@ -198,10 +198,7 @@ namespace UnityNetwork {
 			private bool TakeFrames(Link link) {
 				int offset = 0;
 				while (link.pendingLength - offset >= NetBitStream.HeaderSize) {
-					int body = BitConverter.ToInt32(link.pending, offset);
-					if (!BitConverter.IsLittleEndian) {
-						body = (int)(((uint)body >> 24) | (((uint)body >> 8) & 0xFF00) | (((uint)body << 8) & 0xFF0000) | ((uint)body << 24));
-					}
+					int body = link.pending[offset] | link.pending[offset + 1] << 8 | link.pending[offset + 2] << 16 | link.pending[offset + 3] << 24;
 					if (body < 0 || body > MaxBodySize) {
 						return false;
 					}
