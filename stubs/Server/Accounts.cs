@@ -95,14 +95,6 @@ namespace StandInServer
 			lock (Sync) return Sessions.Count(s => s.LoggedIn);
 		}
 
-		/// <summary>Finds a member by login, or a logged-in tourist by guest id.</summary>
-		public Account FindById(string id)
-		{
-			if (id == null) return null;
-			if (Accounts.TryGetValue(id, out Account a) && !a.Guest) return a;
-			return guests.TryGetValue(id, out a) ? a : null;
-		}
-
 		static bool IsPhone(string s) => s != null && s.Length == 11 && s.All(c => c >= '0' && c <= '9');
 
 		/// <summary>33 [1, online count] to every logged-in connection.</summary>

@@ -50,7 +50,7 @@ namespace StandInServer
 
 		void RegisterFish()
 		{
-			Handle(32, OnFishFire);
+			Handle(32, (s, r) => Relay(s, r, 32, 2));
 			Handle(25, OnHitFish);
 			SeatTaken += OnFishSeatTaken;
 			SeatFreed += OnFishSeatFreed;
@@ -79,20 +79,6 @@ namespace StandInServer
 			if (!FishTables.TryGetValue((seat.Game, seat.Table), out FishTable t)) return;
 			foreach (TableSeat x in SeatsAt(seat.Game, seat.Table)) SendTable(x.Player, seat.Game, seat.Table);
 			if (!SeatsAt(seat.Game, seat.Table).Any()) t.Fish.Clear();
-		}
-
-		/// <summary>32 [game, table, seat, bet, angle×100] -> 32 [seat, bet, angle×100] to the others at the table.</summary>
-		void OnFishFire(Session s, NetBitStream r)
-		{
-			r.ReadInt(out int game);
-			r.ReadInt(out int table);
-			r.ReadInt(out int seat);
-			r.ReadInt(out int bet);
-			r.ReadInt(out int angle);
-			TableSeat own = SeatOf(s);
-			if (own == null || !IsFishGame(own.Game)) return;
-			foreach (TableSeat x in SeatsAt(own.Game, own.Table))
-				if (x.Player != s) Send(x.Player, 32, own.Seat, bet, angle);
 		}
 
 		/// <summary>

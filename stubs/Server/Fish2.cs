@@ -66,8 +66,8 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// [game, table, seat, n ints] from a fish seat -> [seat, n ints] to the others at the table: 34 bet
-		/// [.., bet], 38 lock [.., netId, 1] / unlock [.., 0, 0]; chat 11 [game, table, line] -> [table, 0, line].
+		/// [game, table, seat, n ints] from a fish seat -> [seat, n ints] to the others at the table: 32 fire
+		/// [.., bet, angle×100], 34 bet [.., bet], 38 lock [.., netId, 1] / unlock [.., 0, 0]; chat 11 [game, table, line] -> [table, 0, line].
 		/// </summary>
 		void Relay(Session s, NetBitStream r, int id, int ints)
 		{

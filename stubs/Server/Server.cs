@@ -202,7 +202,7 @@ namespace StandInServer
 				bool known = handlers.TryGetValue(id, out Action<Session, NetBitStream> handler);
 				counts.TryGetValue(id, out int n);
 				counts[id] = n + 1;
-				Write(s + " <- " + id + " " + Describe(frame) + (known ? "" : "  (unknown id, ignored)"));
+				if (Log != null) Write(s + " <- " + id + " " + Describe(frame) + (known ? "" : "  (unknown id, ignored)"));
 				if (!known) return;
 				try {
 					handler(s, reader);
