@@ -40,6 +40,17 @@ namespace Host
 			s.spriteName = sprite;
 			return s;
 		}
+		/// <summary>A chat panel: the send button (OnClick) holds button_chat, with the list, the input and its label.</summary>
+		public static button_chat Chat(GameObject panel)
+		{
+			button_chat chat = Button("sendButton", panel.transform, "send").gameObject.AddComponent<button_chat>();
+			chat.chatPlane = panel;
+			chat.textList = Add<UITextList>("chatList", panel.transform);
+			UIInput say = Input("chatInput", panel.transform);
+			chat.playSayMessage = say.label = Label("chatText", say.transform);
+			return chat;
+		}
+
 		/// <summary>Blank placeholder art: an empty sprite of that name.</summary>
 		public static Sprite Art(string name) { return new Sprite(name); }
 		public static Sprite[] Art(string prefix, int count)

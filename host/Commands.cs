@@ -134,7 +134,7 @@ namespace Host
 			return sb.ToString();
 		}
 
-		static string Path(GameObject go)
+		internal static string Path(GameObject go)
 		{
 			string p = go.name;
 			for (Transform t = go.transform.parent; t != null && t.parent != null; t = t.parent) p = t.name + "/" + p;

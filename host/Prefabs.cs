@@ -21,11 +21,7 @@ namespace Host
 					music.mGameBgMusicClip[i].name = i < (int)MusicMngr.MUSIC_BG_MUSIC.GAME_BG_END ? ((MusicMngr.MUSIC_BG_MUSIC)i).ToString() : "GAME_BG_fish" + i;
 
 				LoadProgress = Build.Obj("loadProgress", null, "loadProgress");
-				setProgressBack back = LoadProgress.AddComponent<setProgressBack>();
-				back.loadBack = Build.Add<SpriteRenderer>("loadBack", LoadProgress.transform);
-				back.loadLogo = Build.Add<SpriteRenderer>("loadLogo", LoadProgress.transform);
-				back.backLogo = Build.Art("logo", 8);
-				back.backSprite = Build.Art("background", 2);
+				LoadingScenes.ProgressBack(LoadProgress.transform);
 				Transform cam = Build.Obj("Camera", LoadProgress.transform).transform;
 				cam.gameObject.AddComponent<Camera>();
 				Build.Obj("progress", Build.Obj("loadProgress", cam).transform);

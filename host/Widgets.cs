@@ -46,18 +46,11 @@ namespace Host
 			Func<Component, string> described = Commands.Describe;
 			Commands.Describe = c =>
 			{
-				if (c is UISprite s && s.spriteName.Length > 0 && c.GetComponent<UIButton>() == null) return "sprite " + Path(c.gameObject) + " [" + s.spriteName + "]";
-				if (c is UISlider sl) return "slider " + Path(c.gameObject) + ": " + sl.value.ToString(CultureInfo.InvariantCulture);
-				if (c is UITextList t) return t.lines.Count == 0 ? null : "text " + Path(c.gameObject) + ": " + string.Join(" | ", t.lines);
+				if (c is UISprite s && s.spriteName.Length > 0 && c.GetComponent<UIButton>() == null) return "sprite " + Commands.Path(c.gameObject) + " [" + s.spriteName + "]";
+				if (c is UISlider sl) return "slider " + Commands.Path(c.gameObject) + ": " + sl.value.ToString(CultureInfo.InvariantCulture);
+				if (c is UITextList t) return t.lines.Count == 0 ? null : "text " + Commands.Path(c.gameObject) + ": " + string.Join(" | ", t.lines);
 				return described(c);
 			};
-		}
-
-		static string Path(GameObject go)
-		{
-			string p = go.name;
-			for (Transform t = go.transform.parent; t != null && t.parent != null; t = t.parent) p = t.name + "/" + p;
-			return p;
 		}
 	}
 }

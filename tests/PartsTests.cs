@@ -61,7 +61,7 @@ namespace Tests
 				s.Type("call MusicMngr.SetGameMusicVolume 0.4");
 				s.Run(0.1f);
 			}
-			using (Session s = new Session(withServer: false, firstScene: "fishParts", prefs: prefs))
+			using (Session s = new Session(withServer: false, firstScene: "game_fishfrog", prefs: prefs))
 			{
 				s.Type("call music.playBackMusic");
 				s.Type("call music.playWaveStart");

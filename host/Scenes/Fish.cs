@@ -64,14 +64,9 @@ namespace Host
 			Build.Label("netMessage", chatPlane);
 			fishMainUI mainUI = MainUI(ui.transform);
 			main.mainUI = mainUI;
-			// Chat: the send button (OnClick) holds button_chat; the chat button shows and hides its panel.
+			// Chat: the chat button shows and hides its panel.
 			Build.Button("chatButton", chatPlane, "chat");
-			GameObject chatPanel = Build.Obj("chatPanel", chatPlane);
-			button_chat chat = mainUI.button_chats = Build.Button("sendButton", chatPanel.transform, "send").gameObject.AddComponent<button_chat>();
-			chat.chatPlane = chatPanel;
-			chat.textList = Build.Add<UITextList>("chatList", chatPanel.transform);
-			UIInput say = Build.Input("chatInput", chatPanel.transform);
-			chat.playSayMessage = say.label = Build.Label("chatText", say.transform);
+			mainUI.button_chats = Build.Chat(Build.Obj("chatPanel", chatPlane));
 
 			main.fishParent = Build.Obj("fishes").transform;
 			Build.Obj("fishAllBullet", null, "fishAllBullet");
@@ -174,12 +169,13 @@ namespace Host
 			Build.Obj("jiGuangParticle", cannon);
 			Build.Add<SpriteRenderer>("warning", t);
 			Digits("bigWinNum", Build.Obj("bigWin", t).transform, 7);
-			Build.Add<showExplode>("explode", t).explode = Build.Art("explode");
-			t.Find("explode").gameObject.AddComponent<SpriteRenderer>();
-			t.Find("explode").gameObject.AddComponent<EffectScriptSample>();
-			t.Find("explode").gameObject.AddComponent<NcDisableDelayActive>();
-			Build.Add<NcDontActive>("preview", t.Find("explode"));
-			NcDetachObject.Create(t.Find("explode").gameObject, Build.Obj("explodeTrail" + (i + 1)));
+			showExplode explode = Build.Add<showExplode>("explode", t);
+			explode.explode = Build.Art("explode");
+			explode.gameObject.AddComponent<SpriteRenderer>();
+			explode.gameObject.AddComponent<EffectScriptSample>();
+			explode.gameObject.AddComponent<NcDisableDelayActive>();
+			Build.Add<NcDontActive>("preview", explode.transform);
+			NcDetachObject.Create(explode.gameObject, Build.Obj("explodeTrail" + (i + 1)));
 			Build.Add<SpriteRenderer>("lockId", t);
 			Build.Add<SpriteRenderer>("playScoreBack", Build.Obj("playBackground", t).transform);
 			return p;

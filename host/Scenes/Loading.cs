@@ -73,6 +73,12 @@ namespace Host
 				load.lblStatus = Build.Label("lblStatus", root);
 				return;
 			}
+			ProgressBack(root);
+		}
+
+		/// <summary>setProgressBack with its two renderers, 8 logos and 2 backgrounds.</summary>
+		public static void ProgressBack(Transform root)
+		{
 			setProgressBack back = root.gameObject.AddComponent<setProgressBack>();
 			back.loadBack = Build.Add<SpriteRenderer>("loadBack", root);
 			back.loadLogo = Build.Add<SpriteRenderer>("loadLogo", root);

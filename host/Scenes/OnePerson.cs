@@ -105,18 +105,12 @@ namespace Host
 			Widgets.Place(Build.Button("button_getScore", g.go_getScore.transform, "getScore"), 300, 150, 100, 40);
 			Widgets.Place(Build.Button("button_saveScore", g.go_getScore.transform, "saveScore"), 450, 150, 100, 40);
 
-			// Chat.
-			// Chat: the send button (OnClick) holds button_chat; the chat button shows and hides the panel.
+			// Chat: the chat button shows and hides the panel.
 			GameObject chat = Build.Obj("chat", t);
 			Widgets.Place(Build.Button("chatButton", chat.transform, "chat"), 90, 420, 70, 56);
 			GameObject chatPlane = Build.Obj("chatPlane", chat.transform);
 			Widgets.Place(chatPlane.transform, 560, 240, 290, 170);
-			UIButton send = Build.Button("sendButton", chatPlane.transform, "send");
-			button_chat c = g.button_chats = send.gameObject.AddComponent<button_chat>();
-			c.chatPlane = chatPlane;
-			c.textList = Build.Add<UITextList>("chatList", chatPlane.transform);
-			UIInput say = Build.Input("chatInput", chatPlane.transform);
-			c.playSayMessage = say.label = Build.Label("chatText", say.transform);
+			g.button_chats = Build.Chat(chatPlane);
 
 			// Volume.
 			GameObject voice = Build.Obj("voice", t);
