@@ -22,14 +22,13 @@ namespace KBEngine
 		private int port;
 		private object userData;
 		private bool? connectResult;	// set by the pool thread, consumed by process()
-		private bool closedByUs;
 		private bool lostReported;
 
 		public void connectTo(string ip, int port, ConnectCallback cb, object userData)
 		{
 			close();
 			Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			lock (sync) { socket = s; closedByUs = false; lostReported = false; connectResult = null;
+			lock (sync) { socket = s; lostReported = false; connectResult = null;
 				pendingCallback = cb; this.ip = ip; this.port = port; this.userData = userData; }
 			try {
 				s.BeginConnect(ip, port, ar => {
@@ -58,7 +57,7 @@ namespace KBEngine
 			}
 			if (cb != null) cb(ip, port, ok, userData);
 			Socket s = socket;
-			if (s == null || closedByUs || lostReported) return;
+			if (s == null || lostReported) return;
 			try {
 				if (s.Connected && s.Available > 0) { byte[] buf = new byte[s.Available]; s.Receive(buf); return; }
 				// Readable with nothing available means the peer closed.
@@ -75,7 +74,7 @@ namespace KBEngine
 		public void close()
 		{
 			Socket s;
-			lock (sync) { s = socket; socket = null; closedByUs = true; pendingCallback = null; connectResult = null; }
+			lock (sync) { s = socket; socket = null; pendingCallback = null; connectResult = null; }
 			if (s == null) return;
 			try { if (s.Connected) s.Shutdown(SocketShutdown.Both); } catch (Exception) { }
 			s.Close();

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 	public Style style = Style.Once;
 	public float duration = 1f;
 	/// <summary>What the scene wired as the tween's finish (NGUI's onFinished).</summary>
@@ -21,8 +21,7 @@ public class UITweener : MonoBehaviour
 	void Update()
 	{
 		factor += direction * (duration > 0 ? Time.deltaTime / duration : 1);
-		if (style == Style.Loop && factor > 1) factor -= 1;
-		else if (style == Style.PingPong && (factor > 1 || factor < 0)) { direction = -direction; factor = Mathf.Clamp01(factor); }
+		if (style == Style.PingPong && (factor > 1 || factor < 0)) { direction = -direction; factor = Mathf.Clamp01(factor); }
 		bool finished = style == Style.Once && (factor >= 1 || factor <= 0);
 		factor = Mathf.Clamp01(factor);
 		OnUpdate(factor);

@@ -15,7 +15,6 @@ namespace PathologicalGames
 				throw new KeyNotFoundException("A pool with the name '" + poolName + "' not found");
 			}
 		}
-		public bool ContainsKey(string poolName) { return SpawnPool.live.TryGetValue(poolName, out SpawnPool pool) && pool != null; }
 	}
 
 	public class SpawnPool : MonoBehaviour

@@ -8,10 +8,8 @@ namespace UnityEngine
 	{
 		/// <summary>Every trigger set, in order (what the animation would have played).</summary>
 		public readonly List<string> Triggered = new List<string>();
-		readonly HashSet<string> pending = new HashSet<string>();
-		public void SetTrigger(string name) { Triggered.Add(name); pending.Add(name); }
-		public void ResetTrigger(string name) { pending.Remove(name); }
-		public bool IsSet(string name) { return pending.Contains(name); }
+		public void SetTrigger(string name) { Triggered.Add(name); }
+		public void ResetTrigger(string name) { }
 	}
 
 	public struct Keyframe

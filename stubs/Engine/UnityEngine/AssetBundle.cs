@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal readonly Dictionary<string, Object> contents = new Dictionary<string, Object>();
 		public Object Load(string name, Type type) { return contents.TryGetValue(name, out Object o) && type.IsInstanceOfType(o) ? o : null; }
-		public Object Load(string name) { return contents.TryGetValue(name, out Object o) ? o : null; }
 		public void Unload(bool unloadAllLoadedObjects) { contents.Clear(); }
 	}
 }

@@ -4,10 +4,8 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking down +z from its position; the viewport is its rect of the screen.</summary>
 	public partial class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float depth;
 		public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
 		public float aspect { get { return Screen.width * rect.width / (Screen.height * rect.height); } }
 		public Vector3 WorldToViewportPoint(Vector3 p)
@@ -45,11 +43,9 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float gravityScale = 1;
-		public bool isKinematic;
 		public RigidbodySleepMode2D sleepMode = RigidbodySleepMode2D.StartAwake;
 		internal bool sleeping;
 		public void Sleep() { sleeping = true; }
 		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 	}
 }

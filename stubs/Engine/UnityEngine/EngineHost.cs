@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static string SceneName { get; private set; } = "";
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 		public static IEnumerable<GameObject> SceneObjects { get { return Objects.ToArray(); } }
 
 		/// <summary>Forgets every object, scene and timer: a clean engine for the next run.</summary>
@@ -37,7 +36,7 @@ namespace UnityEngine
 			foreach (GameObject go in Objects.ToArray()) DestroyNow(go);
 			Objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
 			pendingLevel = null; SceneName = ""; fixedAccumulator = 0;
-			Time.Reset(); Input.Reset(); Resources.Reset(); Application.Reset();
+			Time.Reset(); Input.Reset(); Resources.Reset(); Application.Reset(); GUI.Clear();
 			FixedStep = null; FrameStep = null;
 		}
 
@@ -89,7 +88,8 @@ namespace UnityEngine
 		internal static List<Behaviour> LiveBehaviours(GameObject root)
 		{
 			List<Behaviour> list = new List<Behaviour>();
-			if (root == null) return list;
+			// While a scene is built, ActiveChanged sends nothing, so nothing is collected.
+			if (root == null || suspend > 0) return list;
 			foreach (GameObject g in Subtree(root))
 				if (g.activeInHierarchy)
 					foreach (Component c in g.components)
@@ -182,7 +182,7 @@ namespace UnityEngine
 		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
-			if (v is Array a && !(v is string))
+			if (v is Array a)
 			{
 				Array c = (Array)a.Clone();
 				for (int i = 0; i < c.Length; i++) if (c.GetValue(i) is Object e && map.TryGetValue(e, out Object me)) c.SetValue(me, i);
@@ -272,13 +272,19 @@ namespace UnityEngine
 				}
 			}
 			if (m == null) return false;
+			CallPublic(b, m, args);
+			return true;
+		}
+
+		/// <summary>Calls a method of a component as the engine does (a message, or a button's onClick), starting a returned coroutine and logging an exception.</summary>
+		public static void CallPublic(Component target, MethodInfo method, object[] args)
+		{
 			try
 			{
-				object r = m.Invoke(b, args);
-				if (r is IEnumerator e && b is MonoBehaviour mb) StartCoroutine(mb, e, null);
+				object r = method.Invoke(target, args);
+				if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
 			}
-			catch (TargetInvocationException ex) { Debug.LogError(ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + " (" + b.GetType().Name + "." + name + ")\n" + ex.InnerException.StackTrace); }
-			return true;
+			catch (TargetInvocationException ex) { Debug.LogError(ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + " (" + target.GetType().Name + "." + method.Name + ")\n" + ex.InnerException.StackTrace); }
 		}
 
 		// ---- coroutines and invokes ----
@@ -357,14 +363,14 @@ namespace UnityEngine
 		static IEnumerable<Behaviour> Live()
 		{
 			List<Behaviour> list = new List<Behaviour>();
-			foreach (GameObject g in Objects.ToArray())
+			foreach (GameObject g in Objects)
 				if (g.activeInHierarchy)
-					foreach (Component c in g.components.ToArray())
+					foreach (Component c in g.components)
 						if (c is Behaviour b && b.awoken && b.enabledFlag && !b.destroyed) list.Add(b);
 			return list;
 		}
 
-		static bool IsLive(Behaviour b) { return !b.destroyed && b.enabledFlag && b.go.activeInHierarchy; }
+		internal static bool IsLive(Behaviour b) { return !b.destroyed && b.enabledFlag && b.go.activeInHierarchy; }
 
 		/// <summary>Runs one frame of dt seconds: FixedUpdate steps, Start, Update, coroutines, LateUpdate, OnGUI, then destroys and level loads.</summary>
 		public static void Step(float dt)
@@ -398,6 +404,7 @@ namespace UnityEngine
 
 			foreach (Behaviour b in Live()) if (b.started && IsLive(b)) Call(b, "LateUpdate");
 			Event.current = new Event { type = EventType.Repaint };
+			GUI.Clear();
 			foreach (Behaviour b in Live()) if (b.started && IsLive(b)) Call(b, "OnGUI");
 			Event.current = null;
 			Input.EndFrame();
@@ -432,22 +439,5 @@ namespace UnityEngine
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-}
-
-namespace UnityEngine
-{
-	public static partial class EngineHost
-	{
-		/// <summary>Calls a public method of a component the way a button's onClick does, logging an exception as the engine does.</summary>
-		public static void CallPublic(Component target, MethodInfo method, object[] args)
-		{
-			try
-			{
-				object r = method.Invoke(target, args);
-				if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
-			}
-			catch (TargetInvocationException ex) { Debug.LogError(ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + "\n" + ex.InnerException.StackTrace); }
-		}
 	}
 }

@@ -8,17 +8,13 @@ namespace UnityEngine
 	public static partial class GUI
 	{
 		static readonly List<string> drawn = new List<string>();
-		static int frame = -1;
-		static float frameTime = -1;
 
 		/// <summary>Host side: what the OnGUI calls of the latest frame drew.</summary>
-		public static IEnumerable<string> Drawn { get { return frame == Time.frameCount && frameTime == Time.time ? drawn.ToArray() : new string[0]; } }
+		public static IEnumerable<string> Drawn { get { return drawn.ToArray(); } }
 
-		internal static void Record(string what)
-		{
-			if (frame != Time.frameCount || frameTime != Time.time) { drawn.Clear(); frame = Time.frameCount; frameTime = Time.time; }
-			drawn.Add(what);
-		}
+		/// <summary>Before each OnGUI pass, and for a clean engine.</summary>
+		internal static void Clear() { drawn.Clear(); }
+		internal static void Record(string what) { drawn.Add(what); }
 
 		internal static string Place(Rect r)
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger = true;
 		// The engine's physics step runs while any collider lives in the scene.
 		void Awake() { Physics2D.Attach(); }
 		internal virtual Rect WorldBox() { Vector3 p = transform.position; return new Rect(p.x, p.y, 0, 0); }
@@ -63,7 +62,7 @@ namespace UnityEngine
 				if (go.activeInHierarchy)
 				{
 					Rigidbody2D body = go.GetComponent<Rigidbody2D>();
-					if (body != null && !body.sleeping && !body.isKinematic)
+					if (body != null && !body.sleeping)
 						go.transform.position += new Vector3(body.velocity.x * dt, body.velocity.y * dt, 0);
 				}
 
@@ -73,23 +72,21 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider2D a = cols[i], b = cols[j];
-					if (a.gameObject == b.gameObject || !Live(a) || !Live(b) || !Overlaps(a.WorldBox(), b.WorldBox())) continue;
+					if (a.gameObject == b.gameObject || !EngineHost.IsLive(a) || !EngineHost.IsLive(b) || !Overlaps(a.WorldBox(), b.WorldBox())) continue;
 					(int, int) key = a.instanceId < b.instanceId ? (a.instanceId, b.instanceId) : (b.instanceId, a.instanceId);
 					now.Add(key);
 					string message = touching.Contains(key) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
 					Send(a, b, message);
-					if (Live(a) && Live(b)) Send(b, a, message);
+					if (EngineHost.IsLive(a) && EngineHost.IsLive(b)) Send(b, a, message);
 				}
 			touching.Clear();
 			touching.UnionWith(now);
 		}
 
-		static bool Live(Collider2D c) { return !c.destroyed && c.enabledFlag && c.gameObject.activeInHierarchy; }
-
 		static void Send(Collider2D to, Collider2D other, string message)
 		{
 			foreach (Component c in to.gameObject.components.ToArray())
-				if (c is MonoBehaviour mb && mb.enabledFlag && !mb.destroyed && Live(to))
+				if (c is MonoBehaviour mb && mb.enabledFlag && !mb.destroyed && EngineHost.IsLive(to))
 					EngineHost.Invoke(mb, message, other, true);
 		}
 

@@ -6,17 +6,13 @@ using System.IO;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 
 	public static class Time
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; private set; }
-		public static float realtimeSinceStartup { get { return (float)(DateTime.Now - started).TotalSeconds; } }
-		static DateTime started = DateTime.Now;
 		internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
 		internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; }
 	}
@@ -25,7 +21,6 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -34,20 +29,20 @@ namespace UnityEngine
 	/// <summary>Input as the host types it: keys pressed this frame, keys held, the mouse and touches.</summary>
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), pressedKeys = new HashSet<KeyCode>();
-		static readonly bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), pressedKeys = new HashSet<KeyCode>();
+		static readonly bool[] mouseDown = new bool[3], mouseHeld = new bool[3];
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
 		public static Vector3 mousePosition { get; set; }
 
 		/// <summary>Host side: press a key (down and held this frame, up the next), or hold it until released.</summary>
 		public static void PressKey(KeyCode k) { down.Add(k); held.Add(k); pressedKeys.Add(k); }
-		public static void HoldKey(KeyCode k, bool hold) { if (hold) { down.Add(k); held.Add(k); } else { held.Remove(k); up.Add(k); } }
+		public static void HoldKey(KeyCode k, bool hold) { if (hold) { down.Add(k); held.Add(k); } else held.Remove(k); }
 		/// <summary>Host side: a mouse button goes down (held) or up at the current mousePosition.</summary>
 		public static void SetMouseButton(int button, bool pressed)
 		{
 			if (pressed) { mouseDown[button] = true; mouseHeld[button] = true; }
-			else { mouseHeld[button] = false; mouseUp[button] = true; }
+			else mouseHeld[button] = false;
 		}
 		/// <summary>Host side: a click, the button down (and held) this frame and up the next.</summary>
 		public static void Click(int button) { SetMouseButton(button, true); releaseNext[button] = true; }
@@ -59,10 +54,8 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return up.Contains(k) && !held.Contains(k); }
 		public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
 		public static bool GetMouseButton(int b) { return mouseHeld[b]; }
-		public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int i) { return touchList[i]; }
@@ -71,13 +64,13 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			down.Clear(); up.Clear();
-			foreach (KeyCode k in pressedKeys) { held.Remove(k); up.Add(k); }
+			down.Clear();
+			held.ExceptWith(pressedKeys);
 			pressedKeys.Clear();
 			for (int i = 0; i < 3; i++)
 			{
-				mouseDown[i] = false; mouseUp[i] = false;
-				if (releaseNext[i]) { releaseNext[i] = false; mouseHeld[i] = false; mouseUp[i] = true; }
+				mouseDown[i] = false;
+				if (releaseNext[i]) { releaseNext[i] = false; mouseHeld[i] = false; }
 			}
 			for (int i = 0; i < touchList.Count; i++)
 				if (touchList[i].phase == TouchPhase.Ended || touchList[i].phase == TouchPhase.Canceled) touchList.RemoveAt(i--);
@@ -139,31 +132,20 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string def) { return values.TryGetValue(key, out string v) ? v : def; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int def) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def; }
-		public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float def)
 		{
 			return values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : def;
 		}
 		public static void SetFloat(string key, float value) { values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 
 	/// <summary>Assets under Resources paths, registered by the host the way the project folder would hold them.</summary>
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		public static void Register(string path, Object asset)
-		{
-			if (asset is GameObject go && !go.isAsset) EngineHost.MakePrefab(go);
-			assets[path] = asset;
-		}
+		public static void Register(string path, Object asset) { assets[path] = asset; }
 		public static Object Load(string path) { return assets.TryGetValue(path, out Object o) ? o : null; }
-		public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 		public static void UnloadAsset(Object asset) { }
 		internal static void Reset() { assets.Clear(); }
@@ -196,7 +178,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { EngineHost.Log("Warning: " + message); }
 		public static void LogError(object message) { EngineHost.Log("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -223,17 +204,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake;
-		public float pitch = 1;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 		public void Play() { isPlaying = clip != null; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
 	}
 
 	public class Sprite : Object
