@@ -25,17 +25,17 @@ namespace Tests
 		}
 
 		/// <summary>Logs 张三 in through the login screen, then takes a seat as the hall's seat click does.</summary>
-		static void Enter(Session s, int seat = 1)
+		static void Enter(Session s)
 		{
 			s.LogIn();
 			// what the hall's seat click does for the card game
 			playShareData share = playShareData.getInstance();
 			share.play_currentGame = 4;
 			share.play_currentTable = 1;
-			share.play_currentSeat = seat;
+			share.play_currentSeat = 1;
 			playShareData.GAME_LOAD_GAME = 4;
 			Application.LoadLevel("game_onePerson");
-			Assert.True(s.RunUntil(() => s.Shows("label players/name" + (seat - 1) + ": 张三") && s.Shows("label changci: 1")), s.Screen);
+			Assert.True(s.RunUntil(() => s.Shows("label players/name0: 张三") && s.Shows("label changci: 1")), s.Screen);
 		}
 
 		/// <summary>李四 at the same table, on a socket of his own.</summary>
@@ -70,13 +70,12 @@ namespace Tests
 			Assert.True(s.RunUntil(() => Starts(s) > starts), s.Screen);
 		}
 
-		/// <summary>Stops betting, draws the card and waits for the flip to reveal it; returns the card.</summary>
-		static int Reveal(Session s)
+		/// <summary>Stops betting, draws the card and waits for the flip to reveal it.</summary>
+		static void Reveal(Session s)
 		{
 			Advance(s);
 			Advance(s);
 			Assert.True(s.RunUntil(() => s.Shows("sprite showCard/cardSprite [牌_")), s.Screen);
-			return playShareData.getInstance().play_op_result;
 		}
 
 		[Fact]

@@ -15,18 +15,16 @@ namespace Tests
 	{
 		const string User1 = "13800000001", Pwd1 = "123456", User2 = "13800000002", Pwd2 = "654321";
 
-		/// <summary>Logs in, opens the hall of the game and clicks the seat at table 1; the loading screen then opens the game scene.</summary>
-		static void Sit(Session s, int seat = 2, int game = 1, string scene = "game_fishfrog")
+		/// <summary>Logs in, opens the first fish game's hall and clicks seat 2 at table 1; the loading screen then opens the game scene.</summary>
+		static void Sit(Session s)
 		{
-			s.LogIn(User1, Pwd1);
-			playShareData.getInstance().play_currentGame = game;
-			Application.LoadLevel(playShareData.FISH_HALL_FROG);
-			Assert.True(s.RunUntil(() => ((fishHall)Host.Commands.FindComponent("fishHall"))?.bGetTableMessage == true), s.Screen);
+			fishHall hall = HallTests.Enter(s, playShareData.GAME_FISH_JINCHAN);
+			Assert.True(s.RunUntil(() => hall.bGetTableMessage), s.Screen);
 			int limits = Limits(s);
-			s.Type("onclick corssSet0/Label1/Button" + (seat - 1));
+			s.Type("onclick corssSet0/Label1/Button1");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName != playShareData.FISH_HALL_FROG), s.Screen);
-			if (Application.loadedLevelName == playShareData.FISH_GAME_PROGRESS) Application.LoadLevel(scene);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == scene && Limits(s) > limits), s.Screen);
+			if (Application.loadedLevelName == playShareData.FISH_GAME_PROGRESS) Application.LoadLevel(playShareData.FISH_GAME_FROG);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == playShareData.FISH_GAME_FROG && Limits(s) > limits), s.Screen);
 		}
 
 		/// <summary>How many table limits (27) the client has had.</summary>
@@ -86,9 +84,8 @@ namespace Tests
 
 				using (RawClient other = Other(s))
 				{
-					NetBitStream limits = other.Expect(27);
-					limits.ReadInt(out int game); limits.ReadInt(out int betMin); limits.ReadInt(out int betMax);
-					Assert.Equal((1, 10, 1000), (game, betMin, betMax));
+					Ints(other, 27, out int[] limits, 3);
+					Assert.Equal(new[] { 1, 10, 1000 }, limits);
 					Assert.NotNull(TableOf(other, 2));
 					Assert.True(s.RunUntil(() => s.Shows("seat 5 [李四]: id 5, bet 10, score 700")), s.Screen);
 					Assert.Contains("label showName4: 李四", s.Screen);
@@ -96,7 +93,7 @@ namespace Tests
 					// The same seat cannot be taken twice.
 					other.Send(27, 1, 1, 2);
 					s.Run(0.5f);
-					Assert.Equal("13800000001", s.Server.SeatsAt(1, 1).Single(x => x.Seat == 2).Player.Account.Id);
+					Assert.Equal("13800000001", Seat(s, 2).Account.Id);
 				}
 			}
 		}
@@ -197,10 +194,9 @@ namespace Tests
 					Vector2 v = b.rigidbody2D.velocity;
 					Assert.True(v.x > 0 && v.y > 0, v.ToString());
 					Assert.True(s.Shows("seat 2 [张三]: id 2, bet 10, score 15"), s.Screen);
-					NetBitStream shot = other.Expect(32);
-					shot.ReadInt(out int seat); shot.ReadInt(out int bet); shot.ReadInt(out int angle);
-					Assert.Equal((2, 10), (seat, bet));
-					Assert.InRange(angle, 30000, 33000);
+					Ints(other, 32, out int[] shot, 3);
+					Assert.Equal((2, 10), (shot[0], shot[1]));
+					Assert.InRange(shot[2], 30000, 33000);
 
 					// The other player's shot fires from its seat here.
 					other.Send(32, 1, 1, 5, 10, 18000);
@@ -277,15 +273,8 @@ namespace Tests
 				using (RawClient other = Other(s))
 				{
 					// A slow fish of kind 5 (odds 6) above seat 2.
-					GameServer.FishTable table = s.Server.FishTables[(1, 1)];
-					lock (s.Server.Sync)
-					{
-						s.Server.FishRandom = new Fixed(false);
-						table.Fish.Add(new GameServer.SwimFish { NetId = 900, Kind = 5, Gone = DateTime.Now.AddMinutes(1) });
-						s.Server.Send(s.Server.SeatsAt(1, 1).Single(x => x.Seat == 2).Player, 24, 5, 1, 900, 0, 200, 0, 10, 1, 100000, 0, 0);
-					}
-					Assert.True(s.RunUntil(() => Swimming().Any(f => f.m_fishConfig.netId == 900)), s.Screen);
-					fish target = Swimming().First(f => f.m_fishConfig.netId == 900);
+					lock (s.Server.Sync) s.Server.FishRandom = new Fixed(false);
+					fish target = Place(s, 5, 900, 0, 2, speed: 10);
 					// A miss: the net opens where the bullet lands and 25 goes out; only the bullet is paid.
 					s.Type("click 427 400");
 					Assert.True(s.RunUntil(() => !Bullets().Any() && s.Server.Accounts[User1].Game == 990, 10), s.Screen);
@@ -307,9 +296,8 @@ namespace Tests
 					Assert.Matches("coins flying [1-9]", s.Screen);
 					Assert.True(s.Shows("seat 2 [张三]: id 2, bet 10, score " + (980 + win)), s.Screen);
 					Assert.Equal(980 + win, s.Server.Accounts[User1].Game);
-					NetBitStream kill = other.Expect(26);
-					kill.ReadInt(out int seat); kill.ReadInt(out int netId); kill.ReadInt(out int kind); kill.ReadInt(out int paid);
-					Assert.Equal((2, 900, 5, win), (seat, netId, kind, paid));
+					Ints(other, 26, out int[] kill, 4);
+					Assert.Equal(new[] { 2, 900, 5, win }, kill);
 					s.Run(2);
 					Assert.False(target.mc_fish.activeSelf);
 				}

@@ -15,13 +15,13 @@ namespace Tests
 	{
 		static GameServer.Session Seat(Session s, int seat) { return s.Server.SeatsAt(1, 1).Single(x => x.Seat == seat).Player; }
 
-		/// <summary>A fish of that kind standing still at (x, y), as the server sends it to seat 2.</summary>
-		static fish Place(Session s, int kind, int netId, float x, float y)
+		/// <summary>A fish of that kind at (x, y), standing still unless given a speed, as the server sends it to seat 2.</summary>
+		static fish Place(Session s, int kind, int netId, float x, float y, int speed = 0)
 		{
 			lock (s.Server.Sync)
 			{
 				s.Server.FishTables[(1, 1)].Fish.Add(new GameServer.SwimFish { NetId = netId, Kind = kind, Gone = DateTime.Now.AddMinutes(1) });
-				s.Server.Send(Seat(s, 2), 24, kind, 1, netId, (int)(x * 100), (int)(y * 100), 0, 0, 1, 100000, 0, 0);
+				s.Server.Send(Seat(s, 2), 24, kind, 1, netId, (int)(x * 100), (int)(y * 100), 0, speed, 1, 100000, 0, 0);
 			}
 			Assert.True(s.RunUntil(() => Swimming().Any(f => f.m_fishConfig.netId == netId)), s.Screen);
 			return Swimming().First(f => f.m_fishConfig.netId == netId);

@@ -8,7 +8,7 @@ namespace Tests
 	public class HallTests
 	{
 		/// <summary>Logs in as 张三 and opens the hall of a game the way the lobby's game buttons do.</summary>
-		static fishHall Enter(Session s, int game, bool login = true)
+		internal static fishHall Enter(Session s, int game, bool login = true)
 		{
 			if (login) s.LogIn();
 			playShareData.getInstance().play_currentGame = game;

@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Text;
 using UnityEngine;
 using UnityNetwork;
 using Xunit;
@@ -9,22 +7,19 @@ namespace Tests
 	/// <summary>The account forms (register scene): issue 4.</summary>
 	public class RegisterTests
 	{
-		static Session Start()
-		{
-			Session s = new Session();
-			StringBuilder heard = new StringBuilder();
-			s.Server.Log = line => { lock (heard) heard.AppendLine(line); };
-			Received = id => { lock (heard) return heard.ToString().Split('\n').Count(l => l.Contains(" <- " + id + " ")); };
-			return s;
-		}
-		/// <summary>How many messages of that id the server has received.</summary>
-		static System.Func<int, int> Received;
-
 		/// <summary>Opens a form from the lobby the way its buttons do.</summary>
 		static void Open(Session s, int mode)
 		{
 			playShareData.getInstance().play_currentGame = mode;
 			Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "register"), s.Screen);
+		}
+
+		/// <summary>Opens the register form from the login screen's register button.</summary>
+		static void FromLogin(Session s)
+		{
+			s.Connect();
+			s.Type("call LoginToServer.registerMsg");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "register"), s.Screen);
 		}
 
@@ -42,10 +37,9 @@ namespace Tests
 		[Fact]
 		public void RegisterFromLoginThenTheNewAccountLogsIn()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
-				s.Connect();
-				s.Type("call LoginToServer.registerMsg");
+				FromLogin(s);
 				Assert.True(s.RunUntil(() => s.Shows("input registerObject/register_username")), s.Screen);
 				Assert.DoesNotContain("passwordObject", s.Screen);
 				Fill(s, "register_username 13800000009", "register_funsName 王五", "register_password abc", "register_repsword 13900000000", "call register.registerSubmit");
@@ -60,11 +54,9 @@ namespace Tests
 		[Fact]
 		public void RegisterFormChecks()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
-				s.Connect();
-				s.Type("call LoginToServer.registerMsg");
-				s.RunUntil(() => Application.loadedLevelName == "register");
+				FromLogin(s);
 				Fill(s, "call register.registerSubmit");
 				Assert.Contains("register_password_msg: 密码输入错误", s.Screen);
 				Fill(s, "register_password abc", "call register.registerSubmit");
@@ -73,7 +65,7 @@ namespace Tests
 				Assert.Contains("register_username_msg: 用户名输入不对", s.Screen);
 				Fill(s, "register_username 13800000009", "call register.registerSubmit");
 				Assert.Contains("register_funsName_msg: 昵称输入不对", s.Screen);
-				Assert.Equal(0, Received(39));
+				Assert.Equal(0, s.Server.Received(39));
 				// The server's reasons: number taken, nickname taken, inviter no manager.
 				Fill(s, "register_username 13800000001", "register_funsName 王五", "call register.registerSubmit");
 				Assert.True(s.RunUntil(() => s.Shows("register_username_msg: 该号码已经存在")), s.Screen);
@@ -87,7 +79,7 @@ namespace Tests
 		[Fact]
 		public void ChangePasswordThenLogInWithTheNewOne()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_password);
@@ -103,7 +95,7 @@ namespace Tests
 		[Fact]
 		public void PasswordFormChecks()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_password);
@@ -113,7 +105,7 @@ namespace Tests
 				Assert.Contains("password_username_msg: 用户名输入不对", s.Screen);
 				Fill(s, "password_username 13800000001", "call register.passwordSubmit");
 				Assert.Contains("password_funsName_msg: 原密码输入不对", s.Screen);
-				Assert.Equal(0, Received(40));
+				Assert.Equal(0, s.Server.Received(40));
 				Fill(s, "password_funsName 000000", "call register.passwordSubmit");
 				Answered(s, "修改密码失败！");
 				Assert.Equal("123456", s.Server.Accounts["13800000001"].Password);
@@ -123,7 +115,7 @@ namespace Tests
 		[Fact]
 		public void GiveScoreMovesItAtTheServer()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				s.Type("call selectGame.giveScore");
@@ -140,7 +132,7 @@ namespace Tests
 		[Fact]
 		public void GiveScoreFormChecks()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_giveScore);
@@ -148,7 +140,7 @@ namespace Tests
 				Assert.Contains("giveScore_funsName_msg: 收分人帐号错误", s.Screen);
 				Fill(s, "giveScore_funsName 13800000002", "giveScore_password abc", "call register.giveScoreSubmit");
 				Assert.Contains("giveScore_password_msg: 分数错误", s.Screen);
-				Assert.Equal(0, Received(41));
+				Assert.Equal(0, s.Server.Received(41));
 				Fill(s, "giveScore_funsName 13800000008", "giveScore_password 10", "call register.giveScoreSubmit");
 				Answered(s, "接收人不存在！");
 				Fill(s, "giveScore_funsName 13800000002", "giveScore_password 100001", "call register.giveScoreSubmit");
@@ -160,7 +152,7 @@ namespace Tests
 		[Fact]
 		public void PointCardChecksThenIsNotPaid()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_pointScore);
@@ -168,7 +160,7 @@ namespace Tests
 				Assert.Contains("pointCard_msg: 卡号错误", s.Screen);
 				Fill(s, "pointCard 8888", "call register.pointScoreSubmit");
 				Assert.Contains("pswdCard_msg: 密码错误", s.Screen);
-				Assert.Equal(0, Received(43));
+				Assert.Equal(0, s.Server.Received(43));
 				Fill(s, "pswdCard 1234", "call register.pointScoreSubmit");
 				Answered(s, "卡号不存在！");
 				Assert.Equal(100000, s.Server.Accounts["13800000001"].Bank);
@@ -178,7 +170,7 @@ namespace Tests
 		[Fact]
 		public void ScoreRequestsArePendingOnASecondRequest()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_playUpScore);
@@ -190,10 +182,10 @@ namespace Tests
 				s.Run(30f);
 				Fill(s, "call register.playUpScoreSubmit");
 				Answered(s, "有未处理的申请，请等待处理结果！");
-				Assert.Equal(2, Received(45));
+				Assert.Equal(2, s.Server.Received(45));
 				Assert.Equal(100000, s.Server.Accounts["13800000001"].Bank);
 			}
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000002", "654321");
 				Open(s, playShareData.GAME_FISH_PlayDownScore);
@@ -206,7 +198,7 @@ namespace Tests
 		[Fact]
 		public void UpScoreFormChecks()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000001", "123456");
 				Open(s, playShareData.GAME_FISH_playUpScore);
@@ -216,14 +208,14 @@ namespace Tests
 				Assert.Contains("successObj: 分数太大,申请失败，请重新输入", s.Screen);
 				Fill(s, "playUpScore 1999999", "call register.playUpScoreSubmit");
 				Assert.Contains("successObj: 请输入申请的备注信息", s.Screen);
-				Assert.Equal(0, Received(45));
+				Assert.Equal(0, s.Server.Received(45));
 			}
 		}
 
 		[Fact]
 		public void DownScoreFormChecks()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
 				s.LogIn("13800000002", "654321");
 				Open(s, playShareData.GAME_FISH_PlayDownScore);
@@ -233,18 +225,16 @@ namespace Tests
 				Assert.Contains("successObj: 分数太大,申请失败，请重新输入", s.Screen);
 				Fill(s, "playDownScore 21", "call register.playDownScoreSubmit");
 				Assert.Contains("successObj: 请输入申请的备注信息", s.Screen);
-				Assert.Equal(0, Received(46));
+				Assert.Equal(0, s.Server.Received(46));
 			}
 		}
 
 		[Fact]
 		public void CancelClearsTheFormAndLeavingGoesBack()
 		{
-			using (Session s = Start())
+			using (Session s = new Session())
 			{
-				s.Connect();
-				s.Type("call LoginToServer.registerMsg");
-				s.RunUntil(() => Application.loadedLevelName == "register");
+				FromLogin(s);
 				Fill(s, "register_username 1", "register_funsName 2", "register_password 3", "register_repsword 4", "call register.registerSubmit");
 				Fill(s, "call register.registerCancle");
 				Assert.DoesNotContain("registerObject/register_username: 1", s.Screen);
