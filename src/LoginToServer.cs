@@ -151,11 +151,11 @@ public class LoginToServer : MonoBehaviour {
 				if (shareDate.ip_port[p,2] == IP_XIAOYAN)
 				{
 					address_current.text = "服务器" + (p + 1);
+					port = shareDate.ip_port[p,1];
 					if (!ChatClient.GetSingleton()._chatMgr.connectToServer)
 					{
 						xiaoYanMa.value = IP_XIAOYAN;
 						IP_CURRENT = shareDate.ip_port[p,0];
-						port = shareDate.ip_port[p,1];
 						return;
 					}
 				}

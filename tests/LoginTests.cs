@@ -96,7 +96,7 @@ namespace Tests
 				s.Type("call LoginToServer.LoginServer");
 				Assert.Contains("label loginmessage: 服务器未链接", s.Screen);
 			}
-			// Back at login while still connected, the saved server has no port: a drop then asks for the code.
+			// Back at login while still connected, the saved server keeps its port: login logs in again, and after a drop reconnects.
 			using (Session s = new Session())
 			{
 				s.Type("toggle checkbox on");
@@ -104,10 +104,16 @@ namespace Tests
 				s.Type("key Escape");
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
 				s.Run(0.2f);
+				s.Type("toggle checkbox on");
+				s.Type("call LoginToServer.LoginServer");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "selectGame"), s.Screen);
+				s.Type("key Escape");
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "login"), s.Screen);
+				s.Run(0.2f);
 				s.Server.Stop();
 				Assert.True(s.RunUntil(() => s.Shows("链接服务器失败")), s.Screen);
 				s.Type("call LoginToServer.LoginServer");
-				Assert.Contains("label loginmessage: 请输入效验码", s.Screen);
+				Assert.Contains("label loginmessage: 服务器未链接", s.Screen);
 			}
 		}
 
