@@ -84,7 +84,7 @@ public class AndroidTouch : MonoBehaviour {
 					// If either finger lifts, stop handling this frame.
 					if(touch.phase == TouchPhase.Ended)//一个拿开则退出
 						break;
-					if (touch.phase == TouchPhase.Moved)//移动
+					if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)//移动或不动
 					{
 						float distance = 0;//控制的缩放距离
 						if (i == 0)

@@ -82,7 +82,6 @@ public class CoinCylinderOnePlyCtrl : MonoBehaviour {
 	/// odds are kept until Update applies them.
 	/// </summary>
 	public void StartShowOneCylinder(int _value, int max_power, int odds){
-		iMax_power = max_power;
 		if(curLerpState == LerpState.lerping){
 			if(curCylinderNum_temp >= totalCylinderNum){
 				return;
@@ -104,6 +103,7 @@ public class CoinCylinderOnePlyCtrl : MonoBehaviour {
 		
 		coinValue = _value;
 		iOdds = odds;
+		iMax_power = max_power;
 	}
 	
 	void Update () {

@@ -282,13 +282,16 @@ public class fishMainUI : MonoBehaviour {
 		if(fMain.tPlay[fMain.iCurrentPlay].m_engineFlag){
 			return;
 		}
-		// Lowering the bet below play_betMin by a full step or more wraps it to play_betMax. A
-		// smaller undershoot is not clamped and stays below the minimum. Example: min 10, step 10:
-		// 10 becomes 0 and wraps to the maximum, while min 15 with 20 gives 5, which is kept.
+		// Lowering the bet below play_betMin by a full step or more wraps it to play_betMax; a
+		// smaller undershoot is clamped to play_betMin. Example: min 10, step 10: 10 becomes 0 and
+		// wraps to the maximum, while min 15 with 20 gives 5, which becomes 15.
 		fMain.tPlay[fMain.iCurrentPlay].m_iBet -= shareDate.play_betPlus;
 		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareDate.play_betMin&&
 			(fMain.tPlay[fMain.iCurrentPlay].m_iBet <= shareDate.play_betMin-shareDate.play_betPlus)){
 			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMax;
+		}
+		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareDate.play_betMin){
+			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMin;
 		}
 		// This mirrors the add path. After a decrease it only fires if play_betMax is lower than
 		// the value just assigned.

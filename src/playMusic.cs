@@ -29,11 +29,15 @@ public class playMusic : MonoBehaviour
     public float allSoundVolume = 1;
 
     /// <summary>
-    /// Every enable adds another set of sources, except for the up-score one, which is
-    /// null-checked. The volume is read from allSoundVolume only at this moment.
+    /// The first enable adds the sources; later enables keep them. The volume is read from
+    /// allSoundVolume only at this moment.
     /// </summary>
     void OnEnable()
     {
+        if (audio_fishDie != null)
+        {
+            return;
+        }
         audio_fishDie = gameObject.AddComponent<AudioSource>();
         audio_fishDie.loop = false;
         audio_fishDie.playOnAwake = false;

@@ -1183,8 +1183,6 @@ public class player : MonoBehaviour
 	public bool getLockFish(int id)//loop
 	{
         m_bPlayNetLock = true;
-        // m_bPlayNetLockId is never reset by unLockFish, so after an unlock, a third request with
-        // the same id unlocks again instead of locking.
         if (m_bPlayNetLockId != id)
         {
             m_bPlayNetLockId = id;
@@ -1363,13 +1361,13 @@ public class player : MonoBehaviour
         }
 
 
-        // The angle is read back after a lock, where it is in 0..360. Values above 270 are folded
-        // with 360 - angle, then clamped to the tower's ±90 arc. For example, with tower angle 0,
-        // 300 becomes 60.
+        // The angle is read back after a lock, where it is in 0..360. Values above 270 are taken
+        // as angle - 360, then clamped to the tower's ±90 arc. For example, with tower angle 0,
+        // 300 becomes -60.
         m_cannonAangle = mc_cannon.transform.localEulerAngles.z;
         if (m_cannonAangle > 270.0f)
         {
-            m_cannonAangle = 360.0f - m_cannonAangle;
+            m_cannonAangle = m_cannonAangle - 360.0f;
         }
         if (m_cannonAangle >= 90.0f + m_towerAngle)
         {
@@ -1383,6 +1381,7 @@ public class player : MonoBehaviour
         // The lock flags are cleared before the unlock message so Update stops calling
         // invokeLockFish. An unlock is sent only if an auto lock was active.
         m_bPlayNetLock = false;
+        m_bPlayNetLockId = 0;
         m_fishLocked = null;
         if (m_bPlayLock == true)
         {
@@ -1628,9 +1627,9 @@ public class player : MonoBehaviour
     private void changeJiGuang()
     {
         changeCannon(3);
+        bPlayJiGuang = true;
         onKeyLeftRight(0, 0, 0);
         mc_getJiGuang.SetActive(false);
-        bPlayJiGuang = true;
         StartCoroutine("waitTimeToFireJiGuang", 10.0f);
     }
 
@@ -1775,8 +1774,7 @@ public class player : MonoBehaviour
     public ArrayList getLightFlash(fish fs)
     {
         int count = 0;
-        // currentFish is shared. A second flash within 2 s replaces the list that
-        // delayKillCurrentFish will read.
+        // currentFish is shared; delayKillCurrentFish keeps its own copy of this flash's list.
         currentFish.Clear();
         float distance = 5.0f;
         bool ret = false;
@@ -1833,18 +1831,18 @@ public class player : MonoBehaviour
             fish f2 = (FISH.fish)currentFish[i];
             f2.m_fishConfig.stopCurrentFish(this, multi);
         }
-        // The fish are stopped now and killed 2 s later, using whatever currentFish holds at that
-        // moment.
+        // The fish are stopped now and killed 2 s later, from the list of this flash.
         StartCoroutine("delayKillCurrentFish", 2.0f);
     }
 
     IEnumerator delayKillCurrentFish(float times)
     {
+        ArrayList flashFish = new ArrayList(currentFish);
         yield return new WaitForSeconds(times);
 
-        for (int i = 0; i < currentFish.Count; i++)
+        for (int i = 0; i < flashFish.Count; i++)
         {
-            fish f2 = (fish)currentFish[i];
+            fish f2 = (fish)flashFish[i];
             f2.m_fishConfig.killCurrentFish();
         }
     }
@@ -1864,10 +1862,6 @@ public class player : MonoBehaviour
         m_warningMessage.SetActive(false);
     }
 
-    /// <summary>
-    /// Removing items from timeAddScores while indexing forward skips the element that follows each
-    /// removal until the next tick.
-    /// </summary>
     private void addScoreToServer()
     {
         for (int i = 0; i < timeAddScores.Count; i++)
@@ -1888,6 +1882,7 @@ public class player : MonoBehaviour
                     Debug.LogError("-------------加分为零错误-----------------------");
                 }
                 timeAddScores.Remove(ta);
+                i--;
             }
 
         }
@@ -1903,8 +1898,8 @@ public class player : MonoBehaviour
         timeAddScores.Add(ts);
 
         playGirlFishCannotFire = true;
-        // Cannot-fire is held for 15 s. A second call starts another coroutine, and the first one
-        // to finish clears the flag early.
+        // Cannot-fire is held for 15 s from the latest call: a second call restarts the wait.
+        StopCoroutine("delayAddWinScore");
         StartCoroutine("delayAddWinScore", 15.0f);
     }
 

@@ -23,6 +23,7 @@ public class shakeScreen : MonoBehaviour
 	public void stop()
 	{
 		isshakeCamera = false;
+		Camera.main.rect = new Rect(0f, 0f, 1f, 1f);
 	}
 
 	public void play(float skTime, float fpss, float fmTime, float skDelta)

@@ -76,7 +76,7 @@ public class showNum
 				showL++;
 			}
 		}
-		if (showL > length)
+		if (num > 0)
 		{
 			Debug.LogError("show nuber out of range");
 		}
@@ -131,7 +131,7 @@ public class showNum
 					showL++;
 				}
 			}
-			if (showL > length)
+			if (num > 0)
 			{
 				Debug.LogError("show nuber out of range");
 			}
@@ -187,7 +187,7 @@ public class showNum
 					showL++;
 				}
 			}
-			if (showL > length)
+			if (num > 0)
 			{
 				Debug.LogError("show nuber out of range");
 			}
@@ -228,7 +228,7 @@ public class showNum
 				showL++;
 			}
 		}
-		if (showL > length)
+		if (num > 0)
 		{
 			Debug.LogError("show nuber out of range");
 		}

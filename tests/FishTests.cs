@@ -118,6 +118,19 @@ namespace Tests
 				Assert.True(Vector3.Distance(start, first.m_pos) > 1, first.m_pos.ToString());
 				foreach (fish f in group.m_groupList) Assert.True(Vector3.Distance(f.m_pos, first.m_pos) < 2);
 
+				// A still group of three on steps of 5 frames turning +1° then -1°: each fish takes every step,
+				// and one that dies gives up only its own hold on the path.
+				lock (s.Server.Sync) s.Server.Send(Seat(s, 2), 24, 1, 3, 900, 0, 0, 0, 0, 2, 5, 100, 0, 5, -100, 0);
+				Assert.True(s.RunUntil(() => Swimming().Count(f => f.m_fishConfig.netId >= 900) == 3), s.Screen);
+				fish[] still = Swimming().Where(f => f.m_fishConfig.netId >= 900).ToArray();
+				s.Run(0.5f);
+				Assert.All(still, f => Assert.Equal(still[0].m_angle, f.m_angle));
+				still[0].m_fishConfig.m_use = false;
+				float angle = still[1].m_angle;
+				s.Run(0.1f);
+				Assert.NotEqual(angle, still[1].m_angle);
+				Assert.Equal(still[1].m_angle, still[2].m_angle);
+
 				GameObject body = first.mc_fish;
 				Assert.True(s.RunUntil(() => !group.m_groupList.Contains(first), 40), first.m_pos.ToString());
 				Assert.True(Math.Abs(body.transform.position.x) > 12 || Math.Abs(body.transform.position.y) > 7.5f);

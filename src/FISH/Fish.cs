@@ -134,6 +134,7 @@ namespace FISH
 			if(m_fishPath != null)
 			{
 				m_fishPath.delRef();
+				m_fishPath = null;
 			}
 
 			m_bLock = false;

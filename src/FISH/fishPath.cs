@@ -3,8 +3,8 @@ namespace FISH {
     using UnityEngine;
 
     /// <summary>
-    /// A looping script of fishState steps for one fish; m_index is the step now running and wraps
-    /// back to 0 after the last one.
+    /// A looping script of fishState steps, shared by the fish of a group; m_index is the step the
+    /// fish being run is on (its current state) and wraps back to 0 after the last one.
     /// </summary>
     public class fishPath {
         private int m_ref;
@@ -36,6 +36,7 @@ namespace FISH {
                 return;
             }
 
+            m_index = Mathf.Max(0, m_listState.IndexOf(fishs.m_curState));
             fishState state = (fishState) m_listState[m_index];
             fishs.m_stateFrame++;
             state.run(fishs);
@@ -74,14 +75,17 @@ namespace FISH {
         }
 
         /// <summary>
-        /// Every state is marked unused and the list emptied; the final Clear catches the entries
-        /// the remove loop skips as the list shrinks.
+        /// Releases one fish's reference; when the last is released every state is marked unused
+        /// and the list emptied.
         /// </summary>
         public void delRef() {
-            m_ref = 0;
+            m_ref--;
+            if (0 < m_ref) {
+                return;
+            }
             m_index = 0;
             if (0 < m_listState.Count) {
-                for (int i = 0; i < m_listState.Count; i++) {
+                for (int i = m_listState.Count - 1; i >= 0; i--) {
                     fishState state = (fishState) m_listState[i];
                     state.m_use = 0;
                     m_listState.Remove(state);
