@@ -415,6 +415,7 @@ public class player : MonoBehaviour
             Destroy(mc_bullet2_SP[i]);
             Destroy(mc_bullet3_SP[i]);
         }
+        bulletCount = 0;
 
         // Unloading assets and forcing a collection after destroying the bullet pools stalls the
         // frame. It runs on every disable.
@@ -1164,8 +1165,12 @@ public class player : MonoBehaviour
             {
                 fMain = GameObject.FindWithTag("MainCamera").GetComponent<fishMain>();
             }
-            fMain.bAllFire = false;
-            fMain.bAutoFire = false;
+            // The fire modes are the own seat's: another seat's lost lock leaves them as they are.
+            if (fMain.tPlay[fMain.iCurrentPlay] == this)
+            {
+                fMain.bAllFire = false;
+                fMain.bAutoFire = false;
+            }
             mc_lockPicId.SetActive(false);
             mc_lockLine.SetActive(false);
 			if (m_bPlayLock == true)
@@ -1671,7 +1676,7 @@ public class player : MonoBehaviour
     public void killRaycastFish()
     {
         // The cast runs from the seat along the barrel for twice the half-height of the screen.
-        // Every on-screen fish it hits with an enabled collider is killed, in hit order.
+        // Every on-screen fish it hits with an enabled collider is killed and released, in hit order.
         RaycastHit2D[] hit = Physics2D.RaycastAll(m_playPos, mc_cannon.transform.up, SCREEN_HEIGHT * 2);
         for (int i = 0; i < hit.Length; i++)
         {
@@ -1682,6 +1687,7 @@ public class player : MonoBehaviour
                 if (fs.m_fishConfig.box2d.enabled == true)
                 {
                     fs.m_fishConfig.bulletKillFish(this);
+                    fs.m_fishConfig.m_use = false;
                 }
             }
         }

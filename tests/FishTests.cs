@@ -215,6 +215,12 @@ namespace Tests
 					other.Send(32, 1, 1, 5, 10, 18000);
 					Assert.True(s.RunUntil(() => Main().tPlay[4].bulletCount == 1), s.Screen);
 					Assert.True(s.Shows("seat 5 [李四]: id 5, bet 10, score 990"), s.Screen);
+					// It leaves with the bullet flying and sits again: the seat starts with no bullets.
+					other.Send(28, 1, 1);
+					Assert.True(s.RunUntil(() => !Main().tPlay[4].gameObject.activeSelf), s.Screen);
+					other.Send(27, 1, 1, 5);
+					Assert.True(s.RunUntil(() => Main().tPlay[4].gameObject.activeSelf), s.Screen);
+					Assert.Equal(0, Main().tPlay[4].bulletCount);
 
 					// 15 left pays for one more bullet, then the shot is refused.
 					s.Run(0.3f);

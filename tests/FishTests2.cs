@@ -126,7 +126,9 @@ namespace Tests
 				s.Run(0.1f);
 				Assert.Equal(aim + 3, Own().mc_cannon.transform.eulerAngles.z, 1);
 
-				// The other player's lock: seat 5's line follows the fish; when the fish leaves it unlocks.
+				// The other player's lock: seat 5's line follows the fish; when the fish leaves it unlocks,
+				// and the own auto fire goes on.
+				s.Type("call fishMainUI.currentPlay_autoFire");
 				other.Send(38, 1, 1, 5, 700, 1);
 				Assert.True(s.RunUntil(() => Main().tPlay[4].m_fishLocked == big), s.Screen);
 				// Unlocked, the same fish can be locked again.
@@ -140,6 +142,7 @@ namespace Tests
 				big.m_speed = 1;
 				Assert.True(s.RunUntil(() => !Main().tPlay[4].m_bPlayNetLock, 20), s.Screen);
 				Assert.False(Main().tPlay[4].transform.Find("lockId").gameObject.activeSelf);
+				Assert.True(Main().bAutoFire);
 			}
 		}
 
@@ -183,6 +186,7 @@ namespace Tests
 				fish inLine = Place(s, 4, 811, 0.4f, 3);
 				Assert.True(s.RunUntil(() => !Own().bJiGuangFire, 15), s.Screen);
 				Assert.False(inLine.m_fishConfig.box2d.enabled);
+				Assert.True(s.RunUntil(() => !inLine.mc_fish.activeSelf, 1), s.Screen);
 				Assert.Equal(9990 + win, playShareData.getInstance().game_show_score);
 				Assert.Contains("cannon 1", s.Screen);
 
