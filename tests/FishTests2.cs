@@ -190,8 +190,10 @@ namespace Tests
 				Assert.Equal(9990 + win, playShareData.getInstance().game_show_score);
 				Assert.Contains("cannon 1", s.Screen);
 
-				// The delayed big win: the banner, no firing for 15 s, then the score.
+				// The delayed big win: the banner, no firing for 15 s, then the score. (The laser's shot
+				// restarted the cannon's cooldown: the click waits it out.)
 				Place(s, GameServer.DelayWinKind, 812, 0, 1);
+				s.Run(0.3f);
 				s.Type("click 427 300");
 				win = 10 * GameServer.FishOdds(GameServer.DelayWinKind);
 				Assert.True(s.RunUntil(() => s.Shows("big win " + win) && s.Shows("cannot fire")), s.Screen);
