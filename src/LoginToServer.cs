@@ -93,8 +93,6 @@ public class LoginToServer : MonoBehaviour {
 
 		userNamePrefs = PlayerPrefs.GetString("userName");
 		passWordPrefs = PlayerPrefs.GetString("passWord");
-		userName.value = userNamePrefs.ToString();
-		passWord.value = passWordPrefs.ToString();
 
 
 		if (userName == null)
@@ -105,6 +103,8 @@ public class LoginToServer : MonoBehaviour {
 		{
 			passWord = gameObject.transform.FindChild("password").GetComponent<UIInput>();
 		}
+		userName.value = userNamePrefs.ToString();
+		passWord.value = passWordPrefs.ToString();
 		if (checkBox == null)
 		{
 			checkBox = gameObject.transform.FindChild("checkbox").GetComponent<UIToggle>();
@@ -350,12 +350,13 @@ public class LoginToServer : MonoBehaviour {
 	{
 		if(!playShareData.TEST_GAME){
 			musicMngr.StopGameBackMusic();
-			ChatClient.GetSingleton()._chatMgr.shareData.play_loginIn=false;
+			shareDate.play_loginIn=false;
 			if(ChatClient.GetSingleton() != null)
 			{
 				if(playShareData.USING_KBE)
 				{
-					ChatClient.GetSingleton()._chatMgr.netInterFace.close();
+					if(ChatClient.GetSingleton()._chatMgr.netInterFace != null)
+						ChatClient.GetSingleton()._chatMgr.netInterFace.close();
 				}
 				else
 				{
@@ -665,7 +666,7 @@ public class LoginToServer : MonoBehaviour {
 			music1.GetComponent<setProgressBack>().updateValue();
 			DontDestroyOnLoad(music1);
 			
-			loadObj = loadProgress.transform.FindChild("Camera").gameObject;
+			loadObj = music1.transform.FindChild("Camera").gameObject;
 			loadObj.SetActive(false);
 			
 		}

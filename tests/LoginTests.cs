@@ -26,6 +26,14 @@ namespace Tests
 				Assert.Contains("input xiaoYanMa: 1000", screen);
 				Assert.Contains("label address_current: 服务器1", screen);
 				Assert.Contains("playing GAME_BG_selectgame", screen);
+				// The overlay's camera is hidden on the copy the screen made, not on the prefab.
+				Assert.True(Host.Prefabs.LoadProgress.transform.FindChild("Camera").gameObject.activeSelf);
+				// Inputs left unwired are found by name and still get the saved login.
+				LoginToServer login = (LoginToServer)Host.Commands.FindComponent("LoginToServer");
+				login.userName = login.passWord = null;
+				LoginToServer copy = ((GameObject)Object.Instantiate(login.gameObject)).GetComponent<LoginToServer>();
+				Assert.Equal("13800000001", copy.userName.value);
+				Assert.Equal("123456", copy.passWord.value);
 			}
 		}
 
@@ -169,6 +177,12 @@ namespace Tests
 				s.Type("call LoginToServer.ExitGame");
 				Assert.True(Application.isQuitting);
 				Assert.False(ChatClient.GetSingleton()._chatMgr.client._socket.Connected);
+			}
+			using (Session s = new Session())
+			{
+				playShareData.USING_KBE = true;   // its interface, too, is made only by a connect
+				s.Type("call LoginToServer.ExitGame");   // before any server was chosen
+				Assert.True(Application.isQuitting);
 			}
 		}
 
