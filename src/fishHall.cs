@@ -106,6 +106,11 @@ public class fishHall : MonoBehaviour
 			soundAtlasString[7] = "摇钱树";
 			soundAtlasString[8] = "xingyun";
 			soundAtlasString[9] = "摇钱树地贴";
+			if (MusicMngr.GetSingleton() == null)
+			{
+				GameObject musicMngrObj = Resources.Load("MusicMngr") as GameObject;
+				UnityEngine.Object.Instantiate(musicMngrObj, transform.position, transform.rotation);
+			}
 			// Sprite 1 is shown when the volume is above zero and sprite 0 when it is muted.
 			// onChangeSound toggles between the same two entries.
 			if (MusicMngr.GetSingleton().volumes > 0f)
@@ -115,12 +120,6 @@ public class fishHall : MonoBehaviour
 			else
 			{
 				currentSoundBt.normalSprite = soundAtlasString[0];
-			}
-
-			if (MusicMngr.GetSingleton() == null)
-			{
-				GameObject musicMngrObj = Resources.Load("MusicMngr") as GameObject;
-				UnityEngine.Object.Instantiate(musicMngrObj, transform.position, transform.rotation);
 			}
 		}
 	}

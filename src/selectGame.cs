@@ -84,6 +84,11 @@ public class selectGame : MonoBehaviour
             soundAtlasString[0] = "喇叭关";
             soundAtlasString[1] = "喇叭开";
 
+            if (MusicMngr.GetSingleton() == null)
+            {
+                GameObject MusicMngrObj = Resources.Load("MusicMngr") as GameObject;
+                Instantiate(MusicMngrObj, transform.position, transform.rotation);
+            }
             if (MusicMngr.GetSingleton().volumes > 0)
             {
                 currentSoundBt.normalSprite = soundAtlasString[1];

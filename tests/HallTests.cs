@@ -58,6 +58,15 @@ namespace Tests
 				Assert.True(s.RunUntil(() => !s.Shows("李四")), s.Screen);
 				Assert.True(GameObject.Find("corssSet3").transform.FindChild("Label1/Button1").gameObject.activeSelf);
 			}
+			// Opened with only the link there and no music manager yet: the hall makes one and still asks for its tables.
+			using (Session s = new Session(firstScene: "helloWorld"))
+			{
+				Object.Instantiate(Host.Prefabs.NetServer);
+				ChatClient.GetSingleton().connect("127.0.0.1", s.Server.Port.ToString());
+				Enter(s, playShareData.GAME_FISH_JINCHAN, login: false);
+				Assert.True(s.RunUntil(() => s.Server.Received(22) == 1), s.Logged);
+				Assert.Contains("playing GAME_BG_hall", s.Screen);
+			}
 		}
 
 		[Fact]

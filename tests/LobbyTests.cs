@@ -160,6 +160,15 @@ namespace Tests
 				s.Type("call selectGame.onChangeSound");
 				Assert.Contains("button soundButton [喇叭开]", s.Screen);
 			}
+			// Opened with only the link there and no music manager yet: the lobby makes one before its sound button reads it.
+			using (Session s = new Session(firstScene: "helloWorld"))
+			{
+				Object.Instantiate(Host.Prefabs.NetServer);
+				Application.LoadLevel("selectGame");
+				s.Run(0.1f);
+				Assert.DoesNotContain("Exception", s.Logged);
+				Assert.Contains("playing GAME_BG_selectgame", s.Screen);
+			}
 		}
 	}
 }
