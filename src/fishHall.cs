@@ -338,8 +338,9 @@ public class fishHall : MonoBehaviour
 			else if (Input.touches[0].phase == TouchPhase.Moved)
 			{
 			}
-			// A swipe is only applied when the touch ends. A Moved phase does nothing here.
-			if (Input.touches[0].phase == TouchPhase.Ended && Input.touches[0].phase != TouchPhase.Canceled)
+			// A swipe is only applied when the touch ends. A Moved phase does nothing here, nor does
+			// a tap that ends where it began.
+			if (Input.touches[0].phase == TouchPhase.Ended && Input.touches[0].phase != TouchPhase.Canceled && (Vector2)m_screenpos != Input.touches[0].position)
 			{
 				m_bTouchMove = true;
 				Vector2 secondpos = Input.touches[0].position;

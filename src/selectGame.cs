@@ -213,8 +213,8 @@ public class selectGame : MonoBehaviour
 			}
 
 			// The axis with the larger drag decides the direction. A drag toward smaller x or
-			// smaller y moves the bar right.
-			if( Input.touches[0].phase == TouchPhase.Moved && Input.touches[0].phase != TouchPhase.Canceled )
+			// smaller y moves the bar right; a finger back on its starting point moves nothing.
+			if( Input.touches[0].phase == TouchPhase.Moved && Input.touches[0].phase != TouchPhase.Canceled && (Vector2)m_screenpos != Input.touches[0].position )
 			{
 				m_bTouchMove = true;
 				Vector2 screenPos = Input.touches[0].position;

@@ -123,6 +123,8 @@ namespace Tests
 				s.Type("call fishHall.moveScrollBarRight");
 				s.Type("call fishHall.moveScrollBarLeft");
 				Assert.Equal(0.1f, hall.playScrollBar.value, 3);
+				s.Type("swipe 400 200 400 200");   // a tap
+				Assert.Equal(0.1f, hall.playScrollBar.value, 3);
 				s.Type("swipe 700 200 273 200");
 				Assert.Equal(0.3f, hall.playScrollBar.value, 3);
 				s.Type("swipe 273 200 700 200");
