@@ -134,24 +134,23 @@ public class ChatClient : UnityEngine.MonoBehaviour
 			disheartTimes = 0;
 			_chatMgr.bLoadingSuccess = false;
 
-			// On TCP this pushes id 3, the id Update handles as a server disconnect: back to the
-			// login scene and the socket is closed.
+			// This pushes id 3, the id Update handles as a server disconnect: back to the login
+			// scene and the link is closed. With KBEngine the interface is closed first.
 			if(!UnityNetwork.playShareData.USING_KBE)
 			 _chatMgr.client.PushPacket(3,string.Empty);
 			else
 			{			
 			 _chatMgr.netInterFace.close();
-			 byte[] buffer1	=	new byte[]{3};
-			 _chatMgr.netInterFace.send(buffer1);
+			 _chatMgr.client.PushPacket(3,string.Empty);
 			} 
 			UnityEngine.Debug.Log("主动断开重新链接服务器"+Time.time);
 			DebugM.debug("主动断开重新链接服务器"+Time.time);
 
 		}
 		
-			// This runs every tick. A lost socket is queued for reconnect in Update, and a live
-			// one gets a heartbeat.
-			if(!_chatMgr.client._socket.Connected)
+			// This runs every tick. A lost link (the TCP socket, or the KBEngine interface when
+			// that is used) is queued for reconnect in Update, and a live one gets a heartbeat.
+			if(UnityNetwork.playShareData.USING_KBE ? !_chatMgr.netInterFace.valid() : !_chatMgr.client._socket.Connected)
 				shouldConnect = true;	
 			else
 				sendHearts();		

@@ -95,5 +95,19 @@ namespace Tests
 			client.Disconnect(0);
 			Assert.Empty(WaitFor(0));
 		}
+
+		[Fact]
+		public void OnTheKBEngineLinkHeartbeatsGoOutAndASilentServerSendsTheScreenBackToLogin()
+		{
+			using (Session s = new Session())
+			{
+				playShareData.USING_KBE = true;
+				s.Server.Handle(99, (x, r) => { });
+				s.Type("call LoginToServer.XiaoYanMa 1000");
+				Assert.True(s.RunUntil(() => s.Server.Received(99) == 2, 12));
+				s.Run(31);   // eight ticks in all without an answer
+				Assert.Contains("label loginmessage: 链接服务器失败", s.Screen);
+			}
+		}
 	}
 }

@@ -41,6 +41,13 @@ namespace KBEngine
 			}
 		}
 
+		/// <summary>True while the socket is there and connected.</summary>
+		public bool valid()
+		{
+			Socket s = socket;
+			return s != null && s.Connected;
+		}
+
 		public bool send(byte[] data)
 		{
 			Socket s = socket;
