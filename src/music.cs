@@ -20,8 +20,8 @@ public class music : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        // Returns 0 when the "volumes" key was never saved, which overrides the 0.1 default.
-        volumes = PlayerPrefs.GetFloat("volumes");
+        // Until a volume is saved under "volumes", the 0.1 default stays.
+        volumes = PlayerPrefs.GetFloat("volumes", volumes);
         audioBG = gameObject.GetComponent<AudioSource>();
         audioBG.volume = volumes;
         audioBG.playOnAwake = false;

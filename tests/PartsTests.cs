@@ -56,6 +56,11 @@ namespace Tests
 		public void MusicVolumeIsKeptAndTheFishMusicPlaysAtIt()
 		{
 			string prefs = Path.GetTempFileName();
+			using (Session s = new Session(withServer: false, firstScene: "game_fishfrog", prefs: prefs))
+			{
+				s.Type("call music.playBackMusic");
+				Assert.Contains("playing backMusic1 (volume 0.1, loop)", s.Screen);   // none saved yet
+			}
 			using (Session s = new Session(prefs: prefs))
 			{
 				s.Type("call MusicMngr.SetGameMusicVolume 0.4");
