@@ -57,12 +57,12 @@ public class Loading : MonoBehaviour {
 
 		if (bDrawLoadind)
 		{
-			// Counts fixedDeltaTime rather than real frame time; when it is 0.02 or more, parts
-			// rises once per Update and the bar fills after lastTime (600) frames.
-			loadingTimeDelta += Time.fixedDeltaTime;
-			if(loadingTimeDelta >= 0.02f)
+			// parts rises once per 0.02 s of frame time, so the bar fills after lastTime (600)
+			// parts, 12 s, at any frame rate.
+			loadingTimeDelta += Time.deltaTime;
+			while(loadingTimeDelta >= 0.02f)
 			{
-				loadingTimeDelta = 0;
+				loadingTimeDelta -= 0.02f;
 				parts++;
 			}
 		}

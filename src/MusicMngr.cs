@@ -141,7 +141,7 @@ public class MusicMngr : MonoBehaviour {
 	
 	public void DestroySound(Transform sound)
 	{
-		_soundList.Remove (sound);
+		_soundList.Remove (sound.GetComponent<AudioSource>());
 	}
 	
 	public static MusicMngr GetSingleton()
@@ -298,7 +298,7 @@ public class MusicMngr : MonoBehaviour {
 	public void playHorseBackMusic()
 	{
 		//0:gameselect  1:login 2:hall  3:horse1 4:horse2   5:horse3   6:horse4
-		if(musicIndex < 7)
+		if(musicIndex < 6)
 		{
 			musicIndex++;
 		}

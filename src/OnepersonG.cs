@@ -1207,15 +1207,17 @@ public class onePersong : MonoBehaviour
         else if (shareDate.game_show_score > 0)
         {
             // Not enough points for the full re-stake: points are filled in order, and each saved
-            // stake is copied only if it fits on top of the stakes already copied before it.
+            // stake is copied only if it fits on top of the other points' current stakes (those
+            // copied before it and any placed by hand).
             // Example: free 300, saved [200,200,50,0,0] gives [200,0,50,0,0]. When a saved stake
             // does not fit, the current value is kept rather than cleared.
             for (int i = 0; i < MAX_BET_POINT; i++)
             {
                 int num = 0;
-                for (int j = 0; j < i; j++)
+                for (int j = 0; j < MAX_BET_POINT; j++)
                 {
-                    num = num + play_3d_betPoint_curr[j];
+                    if (j != i)
+                        num = num + play_3d_betPoint_curr[j];
                 }
                 if ((num + play_3d_betPoint_temp[i]) <= (shareDate.game_show_score))
                 {

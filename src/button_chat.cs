@@ -30,7 +30,8 @@ public class button_chat : MonoBehaviour {
 			{
 				Debug.LogError("获得网络消息对象错误");	
 			}
-			cclient = netObj.GetComponent<ChatClient>();
+			else
+				cclient = netObj.GetComponent<ChatClient>();
 		}
 		textList.Clear ();
 	}

@@ -49,9 +49,9 @@ public class setVolume
 		uint vc = waveOutGetVolume(0, out temp);
 		uint leftV = (temp & 0x0000FFFF);
 		uint rightV = (temp & 0xFFFF0000) >> 16;
-		// The two channel levels are OR-ed rather than averaged, so equal channels give back the
-		// level itself, e.g. 32767 * 10 / 65535 ≈ 5.
-		setV = (((int.Parse(leftV.ToString()) | int.Parse(rightV.ToString())) * PERCENT) / 0xFFFF);
+		// The two channel levels are averaged, so equal channels give back the level itself,
+		// e.g. 32767 * 10 / 65535 ≈ 5.
+		setV = (((int.Parse(leftV.ToString()) + int.Parse(rightV.ToString())) / 2f * PERCENT) / 0xFFFF);
 		Debug.Log("获取系统音量" + setV);
 		return setV;
 	}

@@ -31,5 +31,8 @@ namespace LuaInterface
 			DynValue result = script.DoString(chunk);
 			return result.IsNil() ? null : new object[] { result.ToObject() };
 		}
+
+		/// <summary>The plug-in's closes the native Lua state; this interpreter is managed, so nothing is left to free.</summary>
+		public void Dispose() { }
 	}
 }
