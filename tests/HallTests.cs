@@ -63,6 +63,7 @@ namespace Tests
 			{
 				Object.Instantiate(Host.Prefabs.NetServer);
 				ChatClient.GetSingleton().connect("127.0.0.1", s.Server.Port.ToString());
+				Assert.True(s.RunUntil(() => ChatClient.GetSingleton()._chatMgr.connectToServer));
 				Enter(s, playShareData.GAME_FISH_JINCHAN, login: false);
 				Assert.True(s.RunUntil(() => s.Server.Received(22) == 1), s.Logged);
 				Assert.Contains("playing GAME_BG_hall", s.Screen);
