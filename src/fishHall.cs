@@ -106,6 +106,11 @@ public class fishHall : MonoBehaviour
 			soundAtlasString[7] = "摇钱树";
 			soundAtlasString[8] = "xingyun";
 			soundAtlasString[9] = "摇钱树地贴";
+			if (MusicMngr.GetSingleton() == null)
+			{
+				GameObject musicMngrObj = Resources.Load("MusicMngr") as GameObject;
+				UnityEngine.Object.Instantiate(musicMngrObj, transform.position, transform.rotation);
+			}
 			// Sprite 1 is shown when the volume is above zero and sprite 0 when it is muted.
 			// onChangeSound toggles between the same two entries.
 			if (MusicMngr.GetSingleton().volumes > 0f)
@@ -115,12 +120,6 @@ public class fishHall : MonoBehaviour
 			else
 			{
 				currentSoundBt.normalSprite = soundAtlasString[0];
-			}
-
-			if (MusicMngr.GetSingleton() == null)
-			{
-				GameObject musicMngrObj = Resources.Load("MusicMngr") as GameObject;
-				UnityEngine.Object.Instantiate(musicMngrObj, transform.position, transform.rotation);
 			}
 		}
 	}
@@ -339,8 +338,9 @@ public class fishHall : MonoBehaviour
 			else if (Input.touches[0].phase == TouchPhase.Moved)
 			{
 			}
-			// A swipe is only applied when the touch ends. A Moved phase does nothing here.
-			if (Input.touches[0].phase == TouchPhase.Ended && Input.touches[0].phase != TouchPhase.Canceled)
+			// A swipe is only applied when the touch ends. A Moved phase does nothing here, nor does
+			// a tap that ends where it began.
+			if (Input.touches[0].phase == TouchPhase.Ended && Input.touches[0].phase != TouchPhase.Canceled && (Vector2)m_screenpos != Input.touches[0].position)
 			{
 				m_bTouchMove = true;
 				Vector2 secondpos = Input.touches[0].position;

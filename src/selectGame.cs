@@ -84,6 +84,11 @@ public class selectGame : MonoBehaviour
             soundAtlasString[0] = "喇叭关";
             soundAtlasString[1] = "喇叭开";
 
+            if (MusicMngr.GetSingleton() == null)
+            {
+                GameObject MusicMngrObj = Resources.Load("MusicMngr") as GameObject;
+                Instantiate(MusicMngrObj, transform.position, transform.rotation);
+            }
             if (MusicMngr.GetSingleton().volumes > 0)
             {
                 currentSoundBt.normalSprite = soundAtlasString[1];
@@ -208,8 +213,8 @@ public class selectGame : MonoBehaviour
 			}
 
 			// The axis with the larger drag decides the direction. A drag toward smaller x or
-			// smaller y moves the bar right.
-			if( Input.touches[0].phase == TouchPhase.Moved && Input.touches[0].phase != TouchPhase.Canceled )
+			// smaller y moves the bar right; a finger back on its starting point moves nothing.
+			if( Input.touches[0].phase == TouchPhase.Moved && Input.touches[0].phase != TouchPhase.Canceled && (Vector2)m_screenpos != Input.touches[0].position )
 			{
 				m_bTouchMove = true;
 				Vector2 screenPos = Input.touches[0].position;

@@ -99,6 +99,9 @@ namespace Tests
 				s.Type("drag 300 200 800 210");
 				s.Run(0.1f);
 				Assert.Equal(1f - 0.03f * 854f / 500f, bar.value, 3);
+				s.Type("drag 500 200 500 200");   // the finger comes back where it began
+				s.Run(0.1f);
+				Assert.Equal(1f - 0.03f * 854f / 500f, bar.value, 3);
 			}
 		}
 
@@ -159,6 +162,15 @@ namespace Tests
 				Assert.Contains("playing GAME_BG_selectgame (volume 0", s.Screen);
 				s.Type("call selectGame.onChangeSound");
 				Assert.Contains("button soundButton [喇叭开]", s.Screen);
+			}
+			// Opened with only the link there and no music manager yet: the lobby makes one before its sound button reads it.
+			using (Session s = new Session(firstScene: "helloWorld"))
+			{
+				Object.Instantiate(Host.Prefabs.NetServer);
+				Application.LoadLevel("selectGame");
+				s.Run(0.1f);
+				Assert.DoesNotContain("Exception", s.Logged);
+				Assert.Contains("playing GAME_BG_selectgame", s.Screen);
 			}
 		}
 	}
