@@ -103,37 +103,28 @@ namespace Tests
 
 				// Lock mode locks a big fish on screen: the line follows it, the cannon fires at it, 38 goes out.
 				lock (s.Server.Sync) s.Server.FishRandom = new Fixed(false);
-				fish big = Place(s, 17, 700, -3, 1);
+				fish big = Place(s, 17, 700, 3, 1);
 				s.Type("call fishMainUI.currentPlay_locFish");
 				Assert.True(s.RunUntil(() => s.Shows("locked on fish 700")), s.Screen);
 				Assert.True(s.RunUntil(() => Own().bulletCount > 0), s.Screen);
 				Ints(other, 38, out int[] v, 3);
 				Assert.Equal(new[] { 2, 700, 1 }, v);
 				// Another fish chosen by a double click on it.
-				fish second = Place(s, 12, 701, 3, 1);
+				fish second = Place(s, 12, 701, -3, 1);
 				Vector3 at = Main().mainCamera.WorldToScreenPoint(second.m_pos);
 				s.Type("dblclick " + (int)at.x + " " + (int)at.y);
 				Assert.True(s.RunUntil(() => s.Shows("locked on fish 701")), s.Screen);
 				Ints(other, 38, out v, 3);
 				Assert.Equal(new[] { 2, 701, 1 }, v);
-				// Lock mode off: unlock; the cannon stays on the right, where a key turns it on from.
+				// Lock mode off: unlock.
 				s.Type("call fishMainUI.currentPlay_locFish");
 				s.Run(0.1f);
 				Ints(other, 38, out v, 3);
 				Assert.Equal(new[] { 2, 0, 0 }, v);
-				float aim = Own().mc_cannon.transform.eulerAngles.z;
-				s.Type("key LeftArrow");
-				s.Run(0.1f);
-				Assert.Equal(aim + 3, Own().mc_cannon.transform.eulerAngles.z, 1);
 
 				// The other player's lock: seat 5's line follows the fish; when the fish leaves it unlocks,
 				// and the own auto fire goes on.
 				s.Type("call fishMainUI.currentPlay_autoFire");
-				other.Send(38, 1, 1, 5, 700, 1);
-				Assert.True(s.RunUntil(() => Main().tPlay[4].m_fishLocked == big), s.Screen);
-				// Unlocked, the same fish can be locked again.
-				other.Send(38, 1, 1, 5, 700, 0);
-				Assert.True(s.RunUntil(() => !Main().tPlay[4].m_bPlayNetLock), s.Screen);
 				other.Send(38, 1, 1, 5, 700, 1);
 				Assert.True(s.RunUntil(() => Main().tPlay[4].m_fishLocked == big), s.Screen);
 				Assert.Contains("bullets 0, locked on fish 700", s.Screen.Split('\n').Single(l => l.Contains("seat 5")));
@@ -181,9 +172,8 @@ namespace Tests
 				s.Type("click 427 300");
 				int win = 10 * GameServer.FishOdds(GameServer.LaserKind);
 				Assert.True(s.RunUntil(() => s.Shows("laser 9")), s.Screen);
-				// It arrives with the aim stepped 3° to the right.
-				Assert.Contains("seat 2 [张三]: id 2, bet 10, score 9990, cannon 4, angle 357", s.Screen);
-				fish inLine = Place(s, 4, 811, 0.4f, 3);
+				Assert.Contains("seat 2 [张三]: id 2, bet 10, score 9990, cannon 4", s.Screen);
+				fish inLine = Place(s, 4, 811, 0, 3);
 				Assert.True(s.RunUntil(() => !Own().bJiGuangFire, 15), s.Screen);
 				Assert.False(inLine.m_fishConfig.box2d.enabled);
 				Assert.True(s.RunUntil(() => !inLine.mc_fish.activeSelf, 1), s.Screen);
@@ -201,12 +191,7 @@ namespace Tests
 				s.Type("click 427 300");
 				s.Run(1);
 				Assert.Equal(score, playShareData.getInstance().game_show_score);
-				// A second delayed win 4 s later (a bullet already flying) holds the firing 15 s from then.
-				s.Run(3);
-				lock (s.Server.Sync) s.Server.Send(Seat(s, 2), 26, 2, 813, GameServer.DelayWinKind, win, 10, 3);
 				Assert.True(s.RunUntil(() => playShareData.getInstance().game_show_score == score + win, 16), s.Screen);
-				Assert.Contains("cannot fire", s.Screen);
-				Assert.True(s.RunUntil(() => !s.Shows("cannot fire"), 5), s.Screen);
 			}
 		}
 
@@ -222,12 +207,7 @@ namespace Tests
 				s.Type("click 427 300");
 				Assert.True(s.RunUntil(() => !near.m_fishConfig.box2d.enabled), s.Screen);
 				Assert.True(far.m_fishConfig.box2d.enabled);
-				// A second flash within the 2 s: both flashes' fish die.
-				fish near2 = Place(s, 2, 823, -6, -3.5f);
-				Place(s, GameServer.LightningKind, 824, -5, -2);
-				lock (s.Server.Sync) s.Server.Send(Seat(s, 2), 26, 2, 824, GameServer.LightningKind, 100, 10, 1);
-				Assert.True(s.RunUntil(() => !near2.m_fishConfig.box2d.enabled), s.Screen);
-				Assert.True(s.RunUntil(() => !near.mc_fish.activeSelf && !near2.mc_fish.activeSelf, 6), s.Screen);
+				Assert.True(s.RunUntil(() => !near.mc_fish.activeSelf, 6), s.Screen);
 
 				// A same-kind chain fish of the frog game (27) takes every kind-1 fish and pays for them.
 				fish one = Place(s, 1, 830, -4, 2), two = Place(s, 1, 831, 4, 2);

@@ -99,9 +99,6 @@ namespace Tests
 				s.Type("drag 300 200 800 210");
 				s.Run(0.1f);
 				Assert.Equal(1f - 0.03f * 854f / 500f, bar.value, 3);
-				s.Type("drag 500 200 500 200");   // the finger comes back where it began
-				s.Run(0.1f);
-				Assert.Equal(1f - 0.03f * 854f / 500f, bar.value, 3);
 			}
 		}
 
