@@ -30,7 +30,7 @@ public class player : MonoBehaviour
     public float m_bulletSpeed = 10.0f;
     private fishMain fMain;
     private ChatClient cclient;
-    private playShareData shardData;//数据
+    private playShareData shareData;//数据
 
     private Camera mainCamera;
     private Camera uiCam;
@@ -508,10 +508,10 @@ public class player : MonoBehaviour
 	/// This must run after OnEnable, which creates nu_id and looks up the lock sprite renderer, and
 	/// after the seat's world position is final, because m_playPos is taken from it.
 	/// </summary>
-	public void init(playShareData shData, fishManager fm, int id, float angle, ChatClient client)
+	public void init(playShareData shareData, fishManager fm, int id, float angle, ChatClient client)
 	{
         cclient = client;
-        shardData = shData;
+        this.shareData = shareData;
         fManager = fm;
 
         m_id = id;
@@ -523,8 +523,8 @@ public class player : MonoBehaviour
         m_playPos = gameObject.transform.position;
 		m_towerAngle = angle;
 		m_cannonAangle = m_towerAngle;
-        updateBullet(shardData.play_betMin);
-        updatePower(shardData.game_show_score);
+        updateBullet(shareData.play_betMin);
+        updatePower(shareData.game_show_score);
 
         sr_lockPicId.sprite = sp_fishLock[id];
 
@@ -701,9 +701,9 @@ public class player : MonoBehaviour
     public void sendEngineFire()
     {
         
-        if (shardData == null)
+        if (shareData == null)
         {
-            shardData = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
         if(!playShareData.DEBUG_GAME)
         {
@@ -711,13 +711,13 @@ public class player : MonoBehaviour
             
             // Message 35 reports the cannon type now in use for this game, table and seat.
             outData.WriteInt(35);
-            outData.WriteInt(shardData.play_currentGame);
-            outData.WriteInt(shardData.play_currentTable);
-            outData.WriteInt(shardData.play_currentSeat);
+            outData.WriteInt(shareData.play_currentGame);
+            outData.WriteInt(shareData.play_currentTable);
+            outData.WriteInt(shareData.play_currentSeat);
 			outData.WriteInt(mCurrentCannon );
             outData.EncodeHeader();
 
-            Debug.Log(shardData.play_ID + "号玩家 获得离子炮：" + mCurrentCannon+"获得的玩家"+shardData.play_currentSeat);
+            Debug.Log(shareData.play_ID + "号玩家 获得离子炮：" + mCurrentCannon+"获得的玩家"+shareData.play_currentSeat);
             cclient._chatMgr.Send(outData);
         }
     }
@@ -756,7 +756,7 @@ public class player : MonoBehaviour
             return false;
         }
 
-        if (fireValue > shardData.play_betMax)
+        if (fireValue > shareData.play_betMax)
         {
             return false;
         }
@@ -1288,18 +1288,18 @@ public class player : MonoBehaviour
 	/// </summary>
 	public void sendPlayUnlockFish()
 	{
-        if (shardData == null)
+        if (shareData == null)
         {
-            shardData = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
         if (!playShareData.DEBUG_GAME)
         {
             NetBitStream outData = new NetBitStream();
 
             outData.WriteInt(38);
-            outData.WriteInt(shardData.play_currentGame);
-            outData.WriteInt(shardData.play_currentTable);
-            outData.WriteInt(shardData.play_currentSeat);
+            outData.WriteInt(shareData.play_currentGame);
+            outData.WriteInt(shareData.play_currentTable);
+            outData.WriteInt(shareData.play_currentSeat);
             outData.WriteInt(0);
 			outData.WriteInt(0);
             outData.EncodeHeader();
@@ -1322,25 +1322,25 @@ public class player : MonoBehaviour
         }
         // Only the local player's seat sends. play_currentSeat is 1-based while m_id is 0-based,
         // which is why 1 is subtracted.
-        if (m_id != shardData.play_currentSeat - 1)
+        if (m_id != shareData.play_currentSeat - 1)
         {
             return;
         }
 
-        // shardData is dereferenced on the line above this null check, so a null shardData fails
+        // shareData is dereferenced on the line above this null check, so a null shareData fails
         // before it is reloaded here.
-        if (shardData == null)
+        if (shareData == null)
         {
-            shardData = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
         if (!playShareData.DEBUG_GAME)
         {
             NetBitStream outData = new NetBitStream();
 
             outData.WriteInt(38);
-            outData.WriteInt(shardData.play_currentGame);
-            outData.WriteInt(shardData.play_currentTable);
-            outData.WriteInt(shardData.play_currentSeat);
+            outData.WriteInt(shareData.play_currentGame);
+            outData.WriteInt(shareData.play_currentTable);
+            outData.WriteInt(shareData.play_currentSeat);
             outData.WriteInt(fishNetId);
 			outData.WriteInt(bLock);
             outData.EncodeHeader();
