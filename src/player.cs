@@ -483,7 +483,7 @@ public class player : MonoBehaviour
         }
         // The name label is placed at the seat's world position, converted through the viewport
         // into UI camera space.
-        GameObject parent = uiCam.transform.parent.FindChild("showName" + m_id).gameObject;;
+        GameObject nameObject = uiCam.transform.parent.FindChild("showName" + m_id).gameObject;;
         if (null == mainCamera)
         {
             mainCamera = GameObject.FindWithTag("MainCamera").camera;
@@ -491,8 +491,8 @@ public class player : MonoBehaviour
         Vector3 position = mainCamera.WorldToViewportPoint(namepos.position);
         position = uiCam.ViewportToWorldPoint(position);
 
-        parent.transform.position = new Vector3(position.x, position.y, 0.0f );
-        m_playNames = parent.transform.GetComponent<UILabel> ();
+        nameObject.transform.position = new Vector3(position.x, position.y, 0.0f );
+        m_playNames = nameObject.transform.GetComponent<UILabel> ();
         m_playNames.text = string.Empty;
     }
 
@@ -508,11 +508,11 @@ public class player : MonoBehaviour
 	/// This must run after OnEnable, which creates nu_id and looks up the lock sprite renderer, and
 	/// after the seat's world position is final, because m_playPos is taken from it.
 	/// </summary>
-	public void init(playShareData shareData, fishManager fm, int id, float angle, ChatClient client)
+	public void init(playShareData shareData, fishManager manager, int id, float angle, ChatClient client)
 	{
         cclient = client;
         this.shareData = shareData;
-        fManager = fm;
+        fManager = manager;
 
         m_id = id;
 
@@ -1092,9 +1092,9 @@ public class player : MonoBehaviour
         }
     }
    
-    private void showCoinMove(GameObject gb)
+    private void showCoinMove(GameObject coin)
     {
-        PathologicalGames.PoolManager.Pools["AllGold"].Despawn(gb.transform);
+        PathologicalGames.PoolManager.Pools["AllGold"].Despawn(coin.transform);
     }
 
     public fish getRaycastFish()
@@ -1974,7 +1974,7 @@ public class player : MonoBehaviour
         }
     }
 
-    public void showPlayKillFishResult(int id,int power,Vector3 fmPos,int classs,int odds)
+    public void showPlayKillFishResult(int id,int power,Vector3 fishPos,int classs,int odds)
     {
         // The die sound plays on about 1 kill in 30, because Random.Range with int arguments
         // excludes the upper bound.
@@ -2001,13 +2001,13 @@ public class player : MonoBehaviour
         {
             num = 4 + id % 4;
         }
-        showCoin(num, fmPos);
+        showCoin(num, fishPos);
 		addGoldBar(power,odds);
         if (playWinFac == null)
         {
             playWinFac = mainCamera.GetComponent<playWinNumFac>();
         }
-        playWinFac.showWinNum (power, fmPos, m_towerAngle, fmPos);
+        playWinFac.showWinNum (power, fishPos, m_towerAngle, fishPos);
     }
 
     public void showBigWinModle(int winNum)
