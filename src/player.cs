@@ -1445,13 +1445,13 @@ public class player : MonoBehaviour
         }
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fs = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fs.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sig_fs = (FISH.fish)fs.m_groupList[k];
-                if (sig_fs.m_fishConfig.ID == type && sig_fs.m_fishConfig.m_use == true && pointInScreen(sig_fs.m_pos) == true && sig_fs.m_fishConfig.box2d.enabled == true)
+                fish groupFish = (FISH.fish)group.m_groupList[k];
+                if (groupFish.m_fishConfig.ID == type && groupFish.m_fishConfig.m_use == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.box2d.enabled == true)
                 {
-                    score += sig_fs.m_fishConfig.minOdds;
+                    score += groupFish.m_fishConfig.minOdds;
                     count++;
                 }
             }
@@ -1475,13 +1475,13 @@ public class player : MonoBehaviour
         }
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fs = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fs.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sig_fs = (FISH.fish)fs.m_groupList[k];
-                if (sig_fs.m_fishConfig.ID == type && sig_fs.m_fishConfig.m_use == true && pointInScreen(sig_fs.m_pos) == true && sig_fs.m_fishConfig.box2d.enabled == true)
+                fish groupFish = (FISH.fish)group.m_groupList[k];
+                if (groupFish.m_fishConfig.ID == type && groupFish.m_fishConfig.m_use == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.box2d.enabled == true)
                 {
-                    score += sig_fs.m_fishConfig.minOdds;
+                    score += groupFish.m_fishConfig.minOdds;
                     count++;
                 }
             }
@@ -1507,14 +1507,14 @@ public class player : MonoBehaviour
         }
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fs = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fs.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sig_fs = (FISH.fish)fs.m_groupList[k];
-                if (sig_fs.m_fishConfig.ID == type && sig_fs.m_fishConfig.m_use == true && pointInScreen(sig_fs.m_pos) == true && sig_fs.m_fishConfig.box2d.enabled == true)
+                fish groupFish = (FISH.fish)group.m_groupList[k];
+                if (groupFish.m_fishConfig.ID == type && groupFish.m_fishConfig.m_use == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.box2d.enabled == true)
                 {
-                    sig_fs.m_fishConfig.playKillSameFish(this, power * sig_fs.m_fishConfig.minOdds);
-                    showSameFishLight(fishPos, sig_fs.m_pos);
+                    groupFish.m_fishConfig.playKillSameFish(this, power * groupFish.m_fishConfig.minOdds);
+                    showSameFishLight(fishPos, groupFish.m_pos);
                     count++;
                 }
             }
@@ -1550,16 +1550,16 @@ public class player : MonoBehaviour
 
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fs = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fs.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sig_fs = (FISH.fish)fs.m_groupList[k];
-                if (sig_fs.m_fishConfig.m_use == true)
+                fish groupFish = (FISH.fish)group.m_groupList[k];
+                if (groupFish.m_fishConfig.m_use == true)
                 {
-                    ret = pointOnCircle(bomb.m_pos, radius, sig_fs.m_pos);
-                    if (ret == true && pointInScreen(sig_fs.m_pos) == true && sig_fs.m_fishConfig.ID != bomb.m_fishConfig.ID && sig_fs.m_fishConfig.ID < 17 && sig_fs.m_fishConfig.box2d.enabled == true)
+                    ret = pointOnCircle(bomb.m_pos, radius, groupFish.m_pos);
+                    if (ret == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.ID != bomb.m_fishConfig.ID && groupFish.m_fishConfig.ID < 17 && groupFish.m_fishConfig.box2d.enabled == true)
                     {
-                        sig_fs.m_fishConfig.playKillSameFish(this, btPower * sig_fs.m_fishConfig.minOdds);
+                        groupFish.m_fishConfig.playKillSameFish(this, btPower * groupFish.m_fishConfig.minOdds);
                     }
                 }
             }
@@ -1757,16 +1757,16 @@ public class player : MonoBehaviour
 
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fs = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fs.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sig_fs = (FISH.fish)fs.m_groupList[k];
-                if (sig_fs.m_fishConfig.m_use == true)
+                fish groupFish = (FISH.fish)group.m_groupList[k];
+                if (groupFish.m_fishConfig.m_use == true)
                 {
-                    res = isInRegion((Vector2)(sig_fs.m_pos), killRectArray, 4);
-                    if (res == true && pointInScreen(sig_fs.m_pos) == true && sig_fs.m_fishConfig.ID < 16 && sig_fs.m_fishConfig.box2d.enabled == true)
+                    res = isInRegion((Vector2)(groupFish.m_pos), killRectArray, 4);
+                    if (res == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.ID < 16 && groupFish.m_fishConfig.box2d.enabled == true)
                     {
-                        sig_fs.m_fishConfig.bulletKillFish(this);
+                        groupFish.m_fishConfig.bulletKillFish(this);
                     }
                 }
             }
@@ -1786,37 +1786,37 @@ public class player : MonoBehaviour
         bool ret = false;
         for (int i = 0; i < fManager.m_fishPool.m_fishPoolList.Count; i++)
         {
-            fish sf = (FISH.fish)fManager.m_fishPool.m_fishPoolList[i];
-            if (sf.m_fishConfig.m_use == true)
+            fish other = (FISH.fish)fManager.m_fishPool.m_fishPoolList[i];
+            if (other.m_fishConfig.m_use == true)
             {
-                ret = pointOnCircle(fs.m_pos, distance, sf.m_pos);
-                if (ret == true && pointInScreen(sf.m_pos) == true && sf.m_fishConfig.ID < MAX_WIN_LIGHT && sf.m_fishConfig.box2d.enabled)
+                ret = pointOnCircle(fs.m_pos, distance, other.m_pos);
+                if (ret == true && pointInScreen(other.m_pos) == true && other.m_fishConfig.ID < MAX_WIN_LIGHT && other.m_fishConfig.box2d.enabled)
                 {
                     //作用范围内有其他鱼
                     count++;
                     if (count < 19)
                     {
-                        currentFish.Add(sf);
+                        currentFish.Add(other);
                     }
                 }
             }
         }
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fsw = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fsw.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sf = (FISH.fish)fsw.m_groupList[k];
-                if (sf.m_fishConfig.m_use == true)
+                fish other = (FISH.fish)group.m_groupList[k];
+                if (other.m_fishConfig.m_use == true)
                 {
-                    ret = pointOnCircle(fs.m_pos, distance, sf.m_pos);
-                    if (ret == true && pointInScreen(sf.m_pos) == true && sf.m_fishConfig.ID < MAX_WIN_LIGHT && sf.m_fishConfig.box2d.enabled == true)
+                    ret = pointOnCircle(fs.m_pos, distance, other.m_pos);
+                    if (ret == true && pointInScreen(other.m_pos) == true && other.m_fishConfig.ID < MAX_WIN_LIGHT && other.m_fishConfig.box2d.enabled == true)
                     {
                         //作用范围内有其他鱼
                         count++;
                         if (count < 19)
                         {
-                            currentFish.Add(sf);
+                            currentFish.Add(other);
                         }
                     }
                 }
@@ -1834,8 +1834,8 @@ public class player : MonoBehaviour
         currentFish = getLightFlash(curFish);
         for (int i = 0; i < currentFish.Count; i++)
         {
-            fish f2 = (FISH.fish)currentFish[i];
-            f2.m_fishConfig.stopCurrentFish(this, multi);
+            fish flashedFish = (FISH.fish)currentFish[i];
+            flashedFish.m_fishConfig.stopCurrentFish(this, multi);
         }
         // The fish are stopped now and killed 2 s later, from the list of this flash.
         StartCoroutine("delayKillCurrentFish", 2.0f);
@@ -1848,8 +1848,8 @@ public class player : MonoBehaviour
 
         for (int i = 0; i < flashFish.Count; i++)
         {
-            fish f2 = (fish)flashFish[i];
-            f2.m_fishConfig.killCurrentFish();
+            fish flashedFish = (fish)flashFish[i];
+            flashedFish.m_fishConfig.killCurrentFish();
         }
     }
 
@@ -2114,17 +2114,17 @@ public class player : MonoBehaviour
 
         for (int i = 0; i < fManager.m_fishPool.m_fishGroupList.Count; i++)
         {
-            fishGroup fs = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
-            for (int k = 0; k < fs.m_groupList.Count; k++)
+            fishGroup group = (FISH.fishGroup)fManager.m_fishPool.m_fishGroupList[i];
+            for (int k = 0; k < group.m_groupList.Count; k++)
             {
-                fish sig_fs = (FISH.fish)fs.m_groupList[k];
-                if (sig_fs.m_fishConfig.m_use == true)
+                fish groupFish = (FISH.fish)group.m_groupList[k];
+                if (groupFish.m_fishConfig.m_use == true)
                 {
-                    res = pointOnCircle(pos, radius, sig_fs.m_pos);
-                    if (res == true && pointInScreen(sig_fs.m_pos) == true && sig_fs.m_fishConfig.ID > MAX_BULLET && sig_fs.m_fishConfig.ID > bigId)
+                    res = pointOnCircle(pos, radius, groupFish.m_pos);
+                    if (res == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.ID > MAX_BULLET && groupFish.m_fishConfig.ID > bigId)
                     {
-                        bigId = sig_fs.m_fishConfig.ID;
-                        bigPlayId = sig_fs.m_fishConfig.netId;
+                        bigId = groupFish.m_fishConfig.ID;
+                        bigPlayId = groupFish.m_fishConfig.netId;
                         Debug.Log("范围内鱼的ID" + bigPlayId);
                     }
                 }
