@@ -1698,30 +1698,30 @@ public class player : MonoBehaviour
     /// of a convex polygon. The corners must be given in order around the shape, and N must not be
     /// larger than the list.
     /// </summary>
-    private bool isInRegion(Vector2 p, ArrayList polygons, int N)
+    private bool isInRegion(Vector2 p, ArrayList corners, int N)
     {
         int j, i;
-        bool c = false;
-        int a = 0, b = 0;
+        bool inside = false;
+        int positive = 0, negative = 0;
         i = 0;
         j = N - 1;
         while (i < N)
         {
-            Vector2 pi = (Vector2)polygons[i];
-            Vector2 pj = (Vector2)polygons[j];
-            double abc = ((p.x - pj.x) * (pi.y - pj.y) - (p.y - pj.y) * (pi.x - pj.x));
-            if (abc > 0)
-                a++;
-            else if (abc < 0)
-                b++;
+            Vector2 current = (Vector2)corners[i];
+            Vector2 previous = (Vector2)corners[j];
+            double cross = ((p.x - previous.x) * (current.y - previous.y) - (p.y - previous.y) * (current.x - previous.x));
+            if (cross > 0)
+                positive++;
+            else if (cross < 0)
+                negative++;
             j = i;
             i++;
         }
         // If every cross product is zero, as with a degenerate polygon, the point counts as
         // inside.
-        if (a == 0 || b == 0)
-            c = true;
-        return c;
+        if (positive == 0 || negative == 0)
+            inside = true;
+        return inside;
     }
 
     public void killRectFish()
