@@ -2091,7 +2091,7 @@ public class player : MonoBehaviour
     public int getCircleBigFish(Vector3 pos,float radius)
     {
         int bigId = 0;
-        int bigPlayId=0;
+        int bigNetId=0;
         bool res = false;
         for (int i = 0; i < fManager.m_fishPool.m_fishPoolList.Count; i++)
         {
@@ -2105,8 +2105,8 @@ public class player : MonoBehaviour
                     if (fs.m_fishConfig.ID > MAX_BULLET && fs.m_fishConfig.ID > bigId)
                     {
                         bigId = fs.m_fishConfig.ID;
-                        bigPlayId = fs.m_fishConfig.netId;
-                        Debug.Log("范围内鱼的ID" + bigPlayId);
+                        bigNetId = fs.m_fishConfig.netId;
+                        Debug.Log("范围内鱼的ID" + bigNetId);
                     }                
                 }
             }
@@ -2124,12 +2124,12 @@ public class player : MonoBehaviour
                     if (res == true && pointInScreen(groupFish.m_pos) == true && groupFish.m_fishConfig.ID > MAX_BULLET && groupFish.m_fishConfig.ID > bigId)
                     {
                         bigId = groupFish.m_fishConfig.ID;
-                        bigPlayId = groupFish.m_fishConfig.netId;
-                        Debug.Log("范围内鱼的ID" + bigPlayId);
+                        bigNetId = groupFish.m_fishConfig.netId;
+                        Debug.Log("范围内鱼的ID" + bigNetId);
                     }
                 }
             }
         }
-        return bigPlayId;
+        return bigNetId;
     }
 }
