@@ -710,7 +710,7 @@ public class player : MonoBehaviour
             NetBitStream outData = new NetBitStream();
             
             // Message 35 reports the cannon type now in use for this game, table and seat.
-            outData.WriteInt(35);
+            outData.WriteInt((int)MessageIdentifiers.ID.ID_GET_SEND_ENGINE_FIRE);
             outData.WriteInt(shareData.play_currentGame);
             outData.WriteInt(shareData.play_currentTable);
             outData.WriteInt(shareData.play_currentSeat);
@@ -1296,7 +1296,7 @@ public class player : MonoBehaviour
         {
             NetBitStream outData = new NetBitStream();
 
-            outData.WriteInt(38);
+            outData.WriteInt((int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_LOCK_FISH);
             outData.WriteInt(shareData.play_currentGame);
             outData.WriteInt(shareData.play_currentTable);
             outData.WriteInt(shareData.play_currentSeat);
@@ -1337,7 +1337,7 @@ public class player : MonoBehaviour
         {
             NetBitStream outData = new NetBitStream();
 
-            outData.WriteInt(38);
+            outData.WriteInt((int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_LOCK_FISH);
             outData.WriteInt(shareData.play_currentGame);
             outData.WriteInt(shareData.play_currentTable);
             outData.WriteInt(shareData.play_currentSeat);
