@@ -94,11 +94,11 @@ public class bullet : MonoBehaviour {
 					if(play.m_fishLocked.m_fishConfig.box2d.enabled)
 					{
 
-						Vector3 tang =play.m_fishLocked.m_pos-gameObject.transform.position;
-						float sitange = Vector3.Distance(play.m_fishLocked.m_pos, gameObject.transform.position);
+						Vector3 toFish =play.m_fishLocked.m_pos-gameObject.transform.position;
+						float distance = Vector3.Distance(play.m_fishLocked.m_pos, gameObject.transform.position);
 						// Pointing local up at the fish sets the z rotation that the velocity is
 						// then rebuilt from.
-						gameObject.transform.up =tang;
+						gameObject.transform.up =toFish;
 						float  angle=gameObject.transform.eulerAngles.z;
 						ang = ang%360;
 
