@@ -39,7 +39,7 @@ public class showNum
 
 	public void showNoZero(int num)
 	{
-		int showL = 0;
+		int digitCount = 0;
 		if (showObj == null) Debug.LogError("show object null");
 		// Zero clears every slot and shows nothing, unlike the other show methods.
 		if (num == 0)
@@ -53,27 +53,27 @@ public class showNum
 
 		// Digits are stored least significant first; slots beyond the number's length keep -1 to
 		// mark them empty.
-		int[] disN = new int[length];
-		int tempN = num;
+		int[] digits = new int[length];
+		int original = num;
 		for (int i = 0; i < length; i++)
 		{
 			picRender[i].sprite = null;
-			disN[i] = -1;
+			digits[i] = -1;
 			// Once num reaches zero the remaining slots stay empty, so leading zeros are never
 			// stored.
 			if (num == 0)
 			{
 				continue;
 			}
-			disN[i] = (num % 10);
+			digits[i] = (num % 10);
 			num /= 10;
 		}
 
 		for (int i = 0; i < length; i++)
 		{
-			if (disN[i] >= 0)
+			if (digits[i] >= 0)
 			{
-				showL++;
+				digitCount++;
 			}
 		}
 		if (num > 0)
@@ -82,18 +82,18 @@ public class showNum
 		}
 
 		// Example: 5 slots and a 2-digit number gives start 1, so the digits fill slots 1 and 2.
-		int start = (length - showL) / 2;
-		if (tempN == 0)
+		int start = (length - digitCount) / 2;
+		if (original == 0)
 		{
 			picRender[start].sprite = numPic[0];
 		}
 		else
 		{
-			for (int i = 0; i < showL; i++)
+			for (int i = 0; i < digitCount; i++)
 			{
-				if (disN[i] >= 0)
+				if (digits[i] >= 0)
 				{
-					picRender[i + start].sprite = numPic[disN[i]];
+					picRender[i + start].sprite = numPic[digits[i]];
 				}
 			}
 		}
@@ -101,23 +101,23 @@ public class showNum
 
 	public void show(int num)
 	{
-		int showL = 0;
+		int digitCount = 0;
 		if (showObj == null) Debug.LogError("show object null");
 
-		int[] disN = new int[length];
-		int tempN = num;
+		int[] digits = new int[length];
+		int original = num;
 		for (int i = 0; i < length; i++)
 		{
 			picRender[i].sprite = null;
-			disN[i] = -1;
+			digits[i] = -1;
 			if (num == 0)
 			{
 				continue;
 			}
-			disN[i] = (num % 10);
+			digits[i] = (num % 10);
 			num /= 10;
 		}
-		if (tempN == 0)
+		if (original == 0)
 		{
 			// Zero is drawn as a single 0 in slot 0, the ones position.
 			picRender[0].sprite = numPic[0];
@@ -126,9 +126,9 @@ public class showNum
 		{
 			for (int i = 0; i < length; i++)
 			{
-				if (disN[i] >= 0)
+				if (digits[i] >= 0)
 				{
-					showL++;
+					digitCount++;
 				}
 			}
 			if (num > 0)
@@ -138,9 +138,9 @@ public class showNum
 
 			for (int i = 0; i < length; i++)
 			{
-				if (disN[i] >= 0)
+				if (digits[i] >= 0)
 				{
-					picRender[i].sprite = numPic[disN[i]];
+					picRender[i].sprite = numPic[digits[i]];
 				}
 				else if (showZero)
 				{
@@ -156,23 +156,23 @@ public class showNum
 
 	public void showLeft(int num)
 	{
-		int showL = 0;
+		int digitCount = 0;
 		if (showObj == null) Debug.LogError("show object null");
 
-		int[] disN = new int[length];
-		int tempN = num;
+		int[] digits = new int[length];
+		int original = num;
 		for (int i = 0; i < length; i++)
 		{
 			picRender[i].sprite = null;
-			disN[i] = -1;
+			digits[i] = -1;
 			if (num == 0)
 			{
 				continue;
 			}
-			disN[i] = (num % 10);
+			digits[i] = (num % 10);
 			num /= 10;
 		}
-		if (tempN == 0)
+		if (original == 0)
 		{
 			// Zero is drawn in the last slot, matching where the highest digit goes for other
 			// numbers.
@@ -182,9 +182,9 @@ public class showNum
 		{
 			for (int i = 0; i < length; i++)
 			{
-				if (disN[i] >= 0)
+				if (digits[i] >= 0)
 				{
-					showL++;
+					digitCount++;
 				}
 			}
 			if (num > 0)
@@ -192,40 +192,40 @@ public class showNum
 				Debug.LogError("show nuber out of range");
 			}
 
-			for (int i = 0; i < showL; i++)
+			for (int i = 0; i < digitCount; i++)
 			{
 				// Digits are shifted up so the highest digit lands in the last slot; example: 5
 				// slots, 2 digits puts them in slots 3 and 4.
-				int seq = length - showL + i;
-				picRender[seq].sprite = numPic[disN[i]];
+				int slot = length - digitCount + i;
+				picRender[slot].sprite = numPic[digits[i]];
 			}
 		}
 	}
 
 	public void showCenter(int num)
 	{
-		int showL = 0;
+		int digitCount = 0;
 		if (showObj == null) Debug.LogError("show object null");
 
-		int[] disN = new int[length];
-		int tempN = num;
+		int[] digits = new int[length];
+		int original = num;
 		for (int i = 0; i < length; i++)
 		{
 			picRender[i].sprite = null;
-			disN[i] = -1;
+			digits[i] = -1;
 			if (num == 0)
 			{
 				continue;
 			}
-			disN[i] = (num % 10);
+			digits[i] = (num % 10);
 			num /= 10;
 		}
 
 		for (int i = 0; i < length; i++)
 		{
-			if (disN[i] >= 0)
+			if (digits[i] >= 0)
 			{
-				showL++;
+				digitCount++;
 			}
 		}
 		if (num > 0)
@@ -235,18 +235,18 @@ public class showNum
 
 		// The start slot is the same centring offset used in showNoZero; zero takes a single slot
 		// at that offset.
-		int start = (length - showL) / 2;
-		if (tempN == 0)
+		int start = (length - digitCount) / 2;
+		if (original == 0)
 		{
 			picRender[start].sprite = numPic[0];
 		}
 		else
 		{
-			for (int i = 0; i < showL; i++)
+			for (int i = 0; i < digitCount; i++)
 			{
-				if (disN[i] >= 0)
+				if (digits[i] >= 0)
 				{
-					picRender[i + start].sprite = numPic[disN[i]];
+					picRender[i + start].sprite = numPic[digits[i]];
 				}
 			}
 		}
