@@ -25,7 +25,7 @@ public class playWinNumFac : MonoBehaviour
 
     }
 
-    public void showWinNum(int win, Vector3 pos, float m_towerAngle, Vector3 killPos)
+    public void showWinNum(int win, Vector3 pos, float towerAngle, Vector3 killPos)
     {
         Vector3 scale = new Vector3(0, 0, 1);
 
@@ -69,7 +69,7 @@ public class playWinNumFac : MonoBehaviour
         playWinNum playWin = src.GetComponent<playWinNum>();
         // The popup moves from pos, and killPos is only passed along. The tower angle sets the
         // rotation around z.
-        playWin.play(src, scale, pos, killPos, m_towerAngle);
+        playWin.play(src, scale, pos, killPos, towerAngle);
     }
 }
 
