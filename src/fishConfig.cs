@@ -56,7 +56,7 @@ public class fishConfig : MonoBehaviour
     public BoxCollider2D box2d;//鱼碰撞区域
     
     private ChatClient cclient = null;
-    private playShareData shareDate;
+    private playShareData shareData;
 
     public int ID;
     public bool m_use;  //当前鱼是否可用
@@ -107,11 +107,11 @@ public class fishConfig : MonoBehaviour
 	
 	        cclient = msobj.GetComponent<ChatClient>();
 			
-			shareDate = cclient._chatMgr.shareData;
+			shareData = cclient._chatMgr.shareData;
 		}
 		else
 		{
-			shareDate =playShareData.getInstance();
+			shareData =playShareData.getInstance();
 		}
 		
         // Sorting values are captured once in Awake. Effects later switch the layer to "fish1" by
@@ -400,7 +400,7 @@ public class fishConfig : MonoBehaviour
 
         // The special-fish ID ranges differ in each game mode. A mode value plus 100 is treated as
         // the same game mode.
-        if (shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareDate.play_currentGame==playShareData.GAME_FISH_JINCHAN+100)
+        if (shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareData.play_currentGame==playShareData.GAME_FISH_JINCHAN+100)
         {
             if (ID > 26 && ID < 36)
             {
@@ -430,7 +430,7 @@ public class fishConfig : MonoBehaviour
             }
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN+100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN+100)
         {
             if (ID == 19)
             {
@@ -451,7 +451,7 @@ public class fishConfig : MonoBehaviour
                 play.showPlayKillFishResult(ID, power, gameObject.transform.position, classs, power / bulletValue);
             }
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareDate.play_currentGame == playShareData.GAME_FISH_MONEY_TREE+100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareData.play_currentGame == playShareData.GAME_FISH_MONEY_TREE+100)
         {
             if (ID > 24 && ID < 35)
             {
@@ -476,7 +476,7 @@ public class fishConfig : MonoBehaviour
                 play.showPlayKillFishResult(ID, power, gameObject.transform.position, classs, power / bulletValue);
             }
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_NMW || shareDate.play_currentGame == playShareData.GAME_FISH_NMW + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_NMW || shareData.play_currentGame == playShareData.GAME_FISH_NMW + 100)
         {
             if (ID > 25 && ID < 32)
             {
@@ -553,7 +553,7 @@ public class fishConfig : MonoBehaviour
         }
 
         // A power outside 1..play_betMax is dropped and never sent or rolled.
-        if (bulletCode.m_power <= 0 || bulletCode.m_power > shareDate.play_betMax)
+        if (bulletCode.m_power <= 0 || bulletCode.m_power > shareData.play_betMax)
         {
             Debug.LogError("玩家炮值超出范围");
             return;

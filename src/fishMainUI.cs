@@ -9,7 +9,7 @@ public class fishMainUI : MonoBehaviour {
 	public const int MAX_BET_POINT = 2; // 最多两倍积分
 	private GameObject UIRoot_obj = null; //UIRoot根对象
 	private fishMain fMain = null; // 游戏主控制程序
-	private playShareData shareDate = null; //游戏共享数据
+	private playShareData shareData = null; //游戏共享数据
 	private ChatClient cclient = null; //聊天管理器对象
 
 	//============================================================
@@ -61,23 +61,23 @@ public class fishMainUI : MonoBehaviour {
 				Debug.LogError("获得网络消息对象错误");
 			}
 			cclient = netObj.GetComponent<ChatClient>();
-			shareDate = cclient._chatMgr.shareData;
+			shareData = cclient._chatMgr.shareData;
 		}
 
-		if(shareDate == null){
-			shareDate = playShareData.getInstance();
+		if(shareData == null){
+			shareData = playShareData.getInstance();
 		}
 		showMultis.SetActive(false);
 		tween_button_a.SetActive(true);
 		tween_button_b.SetActive(false);
 	}
 	/// <summary>
-	/// OnEnable runs before Start, so shareDate may be set here from the singleton before Start can
+	/// OnEnable runs before Start, so shareData may be set here from the singleton before Start can
 	/// replace it with the chat manager's copy.
 	/// </summary>
 	void OnEnable(){
-		if(shareDate == null){
-			shareDate = playShareData.getInstance();
+		if(shareData == null){
+			shareData = playShareData.getInstance();
 		}
 		UIRoot_obj = GameObject.FindGameObjectWithTag("UIROOT");
 		UIRoot_obj.transform.eulerAngles = new Vector3(0,0,0);
@@ -106,7 +106,7 @@ public class fishMainUI : MonoBehaviour {
 		spriteLock.normalSprite = spriteAtlasString[0];
 		value_coin = go_getScore.transform.FindChild("value_coin").GetComponent<UILabel>();
 		value_score = go_getScore.transform.FindChild("value_score").GetComponent<UILabel>();
-		value_coin.text = shareDate.play_score.ToString();
+		value_coin.text = shareData.play_score.ToString();
 		value_score.text = string.Empty;
 		go_getScore.SetActive(false);
 		systemmessage.text = string.Empty;
@@ -120,7 +120,7 @@ public class fishMainUI : MonoBehaviour {
 		MusicMngr.GetSingleton().playButtonMusic(MusicMngr.BUTTON_MUSIC.clickButton); //播放音效
 		// A withdraw request is sent only when there is score to withdraw. Zero or negative sends
 		// nothing.
-		if(shareDate.play_score > 0){
+		if(shareData.play_score > 0){
 			//发送取分请求
 			fMain.sendGetWareScore205();
 		}
@@ -132,7 +132,7 @@ public class fishMainUI : MonoBehaviour {
 		}
 		MusicMngr.GetSingleton().playButtonMusic(MusicMngr.BUTTON_MUSIC.clickButton); //播放音效
 		// A deposit is sent only when the in-game score is positive.
-		if(shareDate.game_show_score > 0){
+		if(shareData.game_show_score > 0){
 			//发送存分请求
 			fMain.sendGetWareScore207();
 		}
@@ -147,8 +147,8 @@ public class fishMainUI : MonoBehaviour {
 
 		}else{
 			go_getScore.SetActive(true);
-			value_coin.text = shareDate.play_score.ToString();
-			value_score.text = shareDate.game_show_score.ToString();
+			value_coin.text = shareData.play_score.ToString();
+			value_score.text = shareData.game_show_score.ToString();
 		}
 		//停止自动发炮按钮
 		fMain.bAutoFire = false;
@@ -230,15 +230,15 @@ public class fishMainUI : MonoBehaviour {
 		// Raising the bet past play_betMax by less than one step clamps it to play_betMax; from
 		// play_betMax itself it wraps to play_betMin. Example: min 10, max 95, step 10: 90 goes to
 		// 95, then 95 goes to 10.
-		fMain.tPlay[fMain.iCurrentPlay].m_iBet += shareDate.play_betPlus;
-		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet > shareDate.play_betMax&&
-			(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareDate.play_betMax+shareDate.play_betPlus)){
-			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMax;
+		fMain.tPlay[fMain.iCurrentPlay].m_iBet += shareData.play_betPlus;
+		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet > shareData.play_betMax&&
+			(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareData.play_betMax+shareData.play_betPlus)){
+			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareData.play_betMax;
 		}
 		// Any value still above play_betMax here was already at the maximum before the step, so
 		// the bet wraps round to the minimum.
-		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet > shareDate.play_betMax){
-			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMin;
+		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet > shareData.play_betMax){
+			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareData.play_betMin;
 		}
 		fMain.tPlay[fMain.iCurrentPlay].updateBullet(fMain.tPlay[fMain.iCurrentPlay].m_iBet);
 		//如果改变了炮台炮弹
@@ -285,18 +285,18 @@ public class fishMainUI : MonoBehaviour {
 		// Lowering the bet below play_betMin by a full step or more wraps it to play_betMax; a
 		// smaller undershoot is clamped to play_betMin. Example: min 10, step 10: 10 becomes 0 and
 		// wraps to the maximum, while min 15 with 20 gives 5, which becomes 15.
-		fMain.tPlay[fMain.iCurrentPlay].m_iBet -= shareDate.play_betPlus;
-		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareDate.play_betMin&&
-			(fMain.tPlay[fMain.iCurrentPlay].m_iBet <= shareDate.play_betMin-shareDate.play_betPlus)){
-			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMax;
+		fMain.tPlay[fMain.iCurrentPlay].m_iBet -= shareData.play_betPlus;
+		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareData.play_betMin&&
+			(fMain.tPlay[fMain.iCurrentPlay].m_iBet <= shareData.play_betMin-shareData.play_betPlus)){
+			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareData.play_betMax;
 		}
-		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareDate.play_betMin){
-			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMin;
+		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet < shareData.play_betMin){
+			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareData.play_betMin;
 		}
 		// This mirrors the add path. After a decrease it only fires if play_betMax is lower than
 		// the value just assigned.
-		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet > shareDate.play_betMax){
-			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareDate.play_betMin;
+		if(fMain.tPlay[fMain.iCurrentPlay].m_iBet > shareData.play_betMax){
+			fMain.tPlay[fMain.iCurrentPlay].m_iBet = shareData.play_betMin;
 		}
 		fMain.tPlay[fMain.iCurrentPlay].updateBullet(fMain.tPlay[fMain.iCurrentPlay].m_iBet);
 		//如果改变了炮台炮弹
