@@ -102,10 +102,10 @@ public class fishConfig : MonoBehaviour
 		if (playShareData.DEBUG_GAME == false)
 		{
 	        //获的网络消息管理对象
-	        var msobj = GameObject.FindGameObjectWithTag("NetMessage");
-	        if (msobj == null) { Debug.LogError("获得网络消息对象错误"); }
+	        var netObj = GameObject.FindGameObjectWithTag("NetMessage");
+	        if (netObj == null) { Debug.LogError("获得网络消息对象错误"); }
 	
-	        cclient = msobj.GetComponent<ChatClient>();
+	        cclient = netObj.GetComponent<ChatClient>();
 			
 			shareData = cclient._chatMgr.shareData;
 		}
@@ -544,12 +544,12 @@ public class fishConfig : MonoBehaviour
 
     private void judgeFishDie(player play, bullet bulletCode)
     {
-        // tempNum counts this fish plus every other fish of the same class, so 3 others give 4. A
+        // fishCount counts this fish plus every other fish of the same class, so 3 others give 4. A
         // classs of -1 means the fish has no class and counts as 1.
-        int tempNum = 1;
+        int fishCount = 1;
         if (classs > -1)
         {
-            tempNum = play.getSameFishCount(classs) + 1;
+            fishCount = play.getSameFishCount(classs) + 1;
         }
 
         // A power outside 1..play_betMax is dropped and never sent or rolled.
@@ -574,7 +574,7 @@ public class fishConfig : MonoBehaviour
                 stream.WriteInt(ID);
                 stream.WriteInt(netId);
                 stream.WriteInt(bulletCode.m_power);
-                stream.WriteInt(tempNum);
+                stream.WriteInt(fishCount);
                 if (play.m_engineFlag)
                 {
                     stream.WriteInt(1);
