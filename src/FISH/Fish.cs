@@ -171,16 +171,13 @@ namespace FISH
 		public void setPosition(float x, float y, float angle)
 		{
 			m_angle = angle;
-			Vector3 tempAngle = new Vector3(0, 0, angle);
-			Vector3 tempV = new Vector3(x, y, 0);
-			mc_fish.transform.position = tempV;
-			mc_fish.transform.eulerAngles = tempAngle;
+			mc_fish.transform.position = new Vector3(x, y, 0);
+			mc_fish.transform.eulerAngles = new Vector3(0, 0, angle);
 		}
 		
 		public void setPosition(float x, float y)
 		{
-			Vector3 tempV = new Vector3(x, y, 0);
-			mc_fish.transform.position = tempV;
+			mc_fish.transform.position = new Vector3(x, y, 0);
 		}
 
 		public void setPosition(Vector3 pos)
@@ -191,8 +188,7 @@ namespace FISH
 		public void setAngle(float angle)
 		{
 			m_angle = angle;
-			Vector3 tempAngle = new Vector3(0, 0, angle);
-			mc_fish.transform.eulerAngles = tempAngle;
+			mc_fish.transform.eulerAngles = new Vector3(0, 0, angle);
 		}
 		
 		//render
@@ -229,8 +225,7 @@ namespace FISH
 				setAngle(m_angle);
 				
 				//set speed function
-				Vector2 vector = new Vector2(Mathf.Cos(m_angle * Mathf.PI / 180) * m_speed, Mathf.Sin(m_angle * Mathf.PI / 180) * m_speed);
-				mc_fish.gameObject.rigidbody2D.velocity = vector;
+				mc_fish.gameObject.rigidbody2D.velocity = new Vector2(Mathf.Cos(m_angle * Mathf.PI / 180) * m_speed, Mathf.Sin(m_angle * Mathf.PI / 180) * m_speed);
 			}
 
 			return 0;
@@ -245,12 +240,10 @@ namespace FISH
 			{
 				m_fishPath = fp;
 				fp.addRef();
-				Vector3 temp = new Vector3(x,y,0);
 				m_speed = speed;
-				setPosition(temp);
+				setPosition(new Vector3(x,y,0));
 				setAngle(angle);
-				fishState state = (fishState)fp.m_listState[0];
-				changeState(state);
+				changeState((fishState)fp.m_listState[0]);
 			}
 			else
 			{
@@ -273,8 +266,7 @@ namespace FISH
 				m_speed = speed;
 				setPosition(pos);
 				setAngle(angle);
-				fishState state = (fishState)fp.m_listState[0];
-				changeState(state);
+				changeState((fishState)fp.m_listState[0]);
 			}
 			else
 			{
