@@ -51,15 +51,13 @@ namespace FISH {
             if (1 == m_runFun) {
                 float cx = m_startX;
                 float cy = m_startY;
-                float ar = m_param;
+                float radius = m_param;
                 fishs.m_angle = fishs.m_angle + m_angleChange;
-                float difX = ar * Mathf.Cos((fishs.m_angle - 90) * Mathf.Deg2Rad) + cx;
+                float posX = radius * Mathf.Cos((fishs.m_angle - 90) * Mathf.Deg2Rad) + cx;
 
-                float difY = ar * Mathf.Sin((fishs.m_angle - 90) * Mathf.Deg2Rad) + cy;
-                Vector3 fishPos = new Vector3(difX, difY, 0);
-                fishs.mc_fish.transform.position = fishPos;
-                Vector3 rotation = new Vector3(0, 0, fishs.m_angle);
-                fishs.mc_fish.transform.eulerAngles = rotation;
+                float posY = radius * Mathf.Sin((fishs.m_angle - 90) * Mathf.Deg2Rad) + cy;
+                fishs.mc_fish.transform.position = new Vector3(posX, posY, 0);
+                fishs.mc_fish.transform.eulerAngles = new Vector3(0, 0, fishs.m_angle);
             } else if (2 == m_runFun) {
 
             } else {
