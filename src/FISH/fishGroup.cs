@@ -52,12 +52,12 @@ namespace FISH
         }
 
         //加载N条特定的鱼
-        public int init(fishManager fms, int id, int count)
+        public int init(fishManager manager, int id, int count)
         {
-            fm = fms;
+            fm = manager;
             for (int i = 0; i < count; i++)
             {
-                fish fs = fms.newFish(id,false);
+                fish fs = manager.newFish(id,false);
                 m_groupList.Add(fs);
             }
 

@@ -28,8 +28,8 @@ namespace FISH {
             return group;
         }
 
-        public void init(fishManager fmg) {
-            fm = fmg;
+        public void init(fishManager manager) {
+            fm = manager;
         }
 
         /// <summary>
