@@ -57,8 +57,7 @@ namespace FISH
             fm = manager;
             for (int i = 0; i < count; i++)
             {
-                fish fs = manager.newFish(id,false);
-                m_groupList.Add(fs);
+                m_groupList.Add(manager.newFish(id,false));
             }
 
             return 0;
@@ -201,8 +200,7 @@ namespace FISH
 
             // The velocity follows the fish's own m_angle rather than direction, so only the speed
             // comes from the steering above.
-            Vector2 velocity = new Vector2(Mathf.Cos(fs.m_angle*Mathf.Deg2Rad) * forwardSpeed, Mathf.Sin(fs.m_angle*Mathf.Deg2Rad) * forwardSpeed);
-            fs.mc_fish.gameObject.rigidbody2D.velocity =velocity;
+            fs.mc_fish.gameObject.rigidbody2D.velocity =new Vector2(Mathf.Cos(fs.m_angle*Mathf.Deg2Rad) * forwardSpeed, Mathf.Sin(fs.m_angle*Mathf.Deg2Rad) * forwardSpeed);
         }
     
     }
