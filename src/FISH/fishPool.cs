@@ -132,19 +132,19 @@ namespace FISH {
         /// Picks a random start index and scans forward only, so fish before that index are never
         /// picked in this call.
         /// </summary>
-        public fish getBigLiveFish(int index, Camera mainCamera) {
-            int orderFish = 0;
+        public fish getBigLiveFish(int minId, Camera mainCamera) {
+            int startIndex = 0;
             fish liveFish;
             // The size floor is raised by 0 to 4; Range with ints excludes the upper bound.
-            int sindex = index + UnityEngine.Random.Range(0, 5);
+            int idFloor = minId + UnityEngine.Random.Range(0, 5);
             if (fm != null) {
-                orderFish = rand.Next(0, m_fishPoolList.Count);
-                for (int i = orderFish; i < m_fishPoolList.Count; i++) {
+                startIndex = rand.Next(0, m_fishPoolList.Count);
+                for (int i = startIndex; i < m_fishPoolList.Count; i++) {
                     liveFish = (fish) m_fishPoolList[i];
                     Vector3 pos = mainCamera.WorldToViewportPoint(liveFish.m_pos);
                     // The fish must lie strictly inside the viewport (0 to 1 on both axes), reach
                     // the raised ID floor and have its collider on.
-                    if (pos.x < 1 && pos.x > 0 && pos.y < 1 && pos.y > 0 && liveFish.m_fishConfig.ID >= sindex && liveFish.m_fishConfig.box2d.enabled) {
+                    if (pos.x < 1 && pos.x > 0 && pos.y < 1 && pos.y > 0 && liveFish.m_fishConfig.ID >= idFloor && liveFish.m_fishConfig.box2d.enabled) {
                         return liveFish;
                     }
                 }
