@@ -20,15 +20,15 @@ namespace FISH {
         /// The new state goes to the front and runs at once, so any step that was running is pushed
         /// back one place.
         /// </summary>
-        public void insertStateRun(fish fishs, fishState fishStates) {
+        public void insertStateRun(fish fishs, fishState state) {
             m_index = 0;
-            m_listState.Insert(0, fishStates);
+            m_listState.Insert(0, state);
             fishs.changeState((fishState) m_listState[m_index]);
             fishs.m_curState = (fishState) m_listState[m_index];
         }
 
-        public void pushFishState(fishState fishStates) {
-            m_listState.Add(fishStates);
+        public void pushFishState(fishState state) {
+            m_listState.Add(state);
         }
 
         public void run(fish fishs) {
