@@ -10,7 +10,7 @@ public class music : MonoBehaviour
 
     AudioSource audioBG;
 
-    AudioSource audioBB;
+    AudioSource audioWaveStart;
 
     public AudioClip[] backMusic;
 
@@ -28,10 +28,10 @@ public class music : MonoBehaviour
         // Music starts only when playBackMusic is called.
         audioBG.Stop();
 
-        audioBB = gameObject.AddComponent<AudioSource>();
-        audioBB.loop = false;
-        audioBB.volume = volumes;
-        audioBB.playOnAwake = false;
+        audioWaveStart = gameObject.AddComponent<AudioSource>();
+        audioWaveStart.loop = false;
+        audioWaveStart.volume = volumes;
+        audioWaveStart.playOnAwake = false;
     }
 
     //播放背景音乐
@@ -61,9 +61,9 @@ public class music : MonoBehaviour
     public void playWaveStart()
     {
         // Re-enables the source in case something disabled it since Awake.
-        audioBB.enabled = true;
-        audioBB.clip = waveStart;
-        audioBB.loop = false;
-        audioBB.Play();
+        audioWaveStart.enabled = true;
+        audioWaveStart.clip = waveStart;
+        audioWaveStart.loop = false;
+        audioWaveStart.Play();
     }
 }
