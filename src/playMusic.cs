@@ -95,8 +95,7 @@ public class playMusic : MonoBehaviour
     public void play_fishDieSound()
     {
         // The upper bound is exclusive, so any clip can be picked. An empty array throws.
-        int i = UnityEngine.Random.Range(0, fishDieMusic.Length);
-        audio_fishDie.clip = fishDieMusic[i];
+        audio_fishDie.clip = fishDieMusic[UnityEngine.Random.Range(0, fishDieMusic.Length)];
         audio_fishDie.Play();
     }
 
