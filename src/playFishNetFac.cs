@@ -57,40 +57,40 @@ public class playFishNetFac : MonoBehaviour
             // Every child must have a SpriteRenderer, or setting its colour throws.
             foreach (Transform tr in obj.transform)
             {
-                SpriteRenderer spr2 = tr.GetComponent<SpriteRenderer>();
+                SpriteRenderer netSprite = tr.GetComponent<SpriteRenderer>();
                 // Player ids 0 to 9 get a colour. Any other id keeps the colour the pooled child
                 // already had.
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color32(0, 114, 28, 255);
+                        netSprite.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color32(220, 0, 28, 255);
+                        netSprite.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color32(43, 211, 0, 255);
+                        netSprite.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color32(0, 22, 231, 255);
+                        netSprite.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color32(255, 0, 129, 255);
+                        netSprite.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color32(22, 207, 0, 255);
+                        netSprite.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
-                        spr2.color = Color.grey;
+                        netSprite.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color32(128, 100, 255, 255);
+                        netSprite.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
-                        spr2.color = Color.red;
+                        netSprite.color = Color.red;
                         break;
                     case 9:
-                        spr2.color = Color.magenta;
+                        netSprite.color = Color.magenta;
                         break;
                 }
             }
@@ -102,38 +102,38 @@ public class playFishNetFac : MonoBehaviour
             obj.transform.localScale = scale;
             foreach (Transform tr in obj.transform)
             {
-                SpriteRenderer spr2 = tr.GetComponent<SpriteRenderer>();
+                SpriteRenderer netSprite = tr.GetComponent<SpriteRenderer>();
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color32(0, 114, 28, 255);
+                        netSprite.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color32(220, 0, 28, 255);
+                        netSprite.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color32(43, 211, 0, 255);
+                        netSprite.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color32(0, 22, 231, 255);
+                        netSprite.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color32(255, 0, 129, 255);
+                        netSprite.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color32(22, 207, 0, 255);
+                        netSprite.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
-                        spr2.color = Color.grey;
+                        netSprite.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color32(128, 100, 255, 255);
+                        netSprite.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
-                        spr2.color = Color.red;
+                        netSprite.color = Color.red;
                         break;
                     case 9:
-                        spr2.color = Color.magenta;
+                        netSprite.color = Color.magenta;
                         break;
                 }
             }
@@ -145,38 +145,38 @@ public class playFishNetFac : MonoBehaviour
             obj.transform.localScale = scale;
             foreach (Transform tr in obj.transform)
             {
-                SpriteRenderer spr2 = tr.GetComponent<SpriteRenderer>();
+                SpriteRenderer netSprite = tr.GetComponent<SpriteRenderer>();
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color32(0, 114, 28, 255);
+                        netSprite.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color32(220, 0, 28, 255);
+                        netSprite.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color32(43, 211, 0, 255);
+                        netSprite.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color32(0, 22, 231, 255);
+                        netSprite.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color32(255, 0, 129, 255);
+                        netSprite.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color32(22, 207, 0, 255);
+                        netSprite.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
-                        spr2.color = Color.grey;
+                        netSprite.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color32(128, 100, 255, 255);
+                        netSprite.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
-                        spr2.color = Color.red;
+                        netSprite.color = Color.red;
                         break;
                     case 9:
-                        spr2.color = Color.magenta;
+                        netSprite.color = Color.magenta;
                         break;
                 }
             }
@@ -189,38 +189,38 @@ public class playFishNetFac : MonoBehaviour
             obj.transform.localScale = scale;
             foreach (Transform tr in obj.transform)
             {
-                SpriteRenderer spr2 = tr.GetComponent<SpriteRenderer>();
+                SpriteRenderer netSprite = tr.GetComponent<SpriteRenderer>();
                 switch (m_id)
                 {
                     case 0:
-                        spr2.color = new Color32(0, 114, 28, 255);
+                        netSprite.color = new Color32(0, 114, 28, 255);
                         break;
                     case 1:
-                        spr2.color = new Color32(220, 0, 28, 255);
+                        netSprite.color = new Color32(220, 0, 28, 255);
                         break;
                     case 2:
-                        spr2.color = new Color32(43, 211, 0, 255);
+                        netSprite.color = new Color32(43, 211, 0, 255);
                         break;
                     case 3:
-                        spr2.color = new Color32(0, 22, 231, 255);
+                        netSprite.color = new Color32(0, 22, 231, 255);
                         break;
                     case 4:
-                        spr2.color = new Color32(255, 0, 129, 255);
+                        netSprite.color = new Color32(255, 0, 129, 255);
                         break;
                     case 5:
-                        spr2.color = new Color32(22, 207, 0, 255);
+                        netSprite.color = new Color32(22, 207, 0, 255);
                         break;
                     case 6:
-                        spr2.color = Color.grey;
+                        netSprite.color = Color.grey;
                         break;
                     case 7:
-                        spr2.color = new Color32(128, 100, 255, 255);
+                        netSprite.color = new Color32(128, 100, 255, 255);
                         break;
                     case 8:
-                        spr2.color = Color.red;
+                        netSprite.color = Color.red;
                         break;
                     case 9:
-                        spr2.color = Color.magenta;
+                        netSprite.color = Color.magenta;
                         break;
                 }
             }
