@@ -15,9 +15,9 @@ public class NcDetachObject : NcEffectBehaviour
 	{
 		// The component goes on parentObj, while the effect it controls is the separate
 		// linkObject.
-		NcDetachObject ncdao = parentObj.AddComponent<NcDetachObject>();
-		ncdao.m_LinkGameObject = linkObject;
-		return ncdao;
+		NcDetachObject detachObject = parentObj.AddComponent<NcDetachObject>();
+		detachObject.m_LinkGameObject = linkObject;
+		return detachObject;
 	}
 
 	public override void OnUpdateEffectSpeed(float fSpeedRate, bool bRuntime)
