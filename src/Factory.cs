@@ -43,9 +43,8 @@ public class Factory : MonoBehaviour {
 			else
 			{
 				lastOne = (Transform)Instantiate(obj, pos, rot);
-				int lins = lastOne.GetInstanceID();
 				// Only clones made here are registered, so Recycle destroys any other object.
-				originID.Add(lins, insid);
+				originID.Add(lastOne.GetInstanceID(), insid);
 				if(mySelf)
 				{
 					lastOne.parent = mySelf;
@@ -54,12 +53,10 @@ public class Factory : MonoBehaviour {
 		}
 		else
 		{
-			List<Transform> ful = new List<Transform>();
-			buffer.Add(insid, ful);
+			buffer.Add(insid, new List<Transform>());
 			
 			lastOne = (Transform)Instantiate(obj, pos, rot);
-			int lins = lastOne.GetInstanceID();
-			originID.Add(lins, insid);
+			originID.Add(lastOne.GetInstanceID(), insid);
 			if(mySelf)
 			{
 				lastOne.parent = mySelf;
