@@ -20,16 +20,16 @@ public class Factory : MonoBehaviour {
 		
 		Transform lastOne = null;
 		
-		int insid = obj.GetInstanceID();
+		int prefabId = obj.GetInstanceID();
 		
-		if(buffer.ContainsKey(insid))
+		if(buffer.ContainsKey(prefabId))
 		{
-			if(buffer[insid].Count>0)			
+			if(buffer[prefabId].Count>0)			
 			{							
-				List<Transform> ful = buffer[insid];
+				List<Transform> freeList = buffer[prefabId];
 				// Reuses the most recently recycled clone first.
-				lastOne = ful[ful.Count-1];
-				ful.RemoveAt(ful.Count-1);			
+				lastOne = freeList[freeList.Count-1];
+				freeList.RemoveAt(freeList.Count-1);			
 				lastOne.position = pos;
 				lastOne.rotation = rot;
 				
@@ -44,7 +44,7 @@ public class Factory : MonoBehaviour {
 			{
 				lastOne = (Transform)Instantiate(obj, pos, rot);
 				// Only clones made here are registered, so Recycle destroys any other object.
-				originID.Add(lastOne.GetInstanceID(), insid);
+				originID.Add(lastOne.GetInstanceID(), prefabId);
 				if(mySelf)
 				{
 					lastOne.parent = mySelf;
@@ -53,10 +53,10 @@ public class Factory : MonoBehaviour {
 		}
 		else
 		{
-			buffer.Add(insid, new List<Transform>());
+			buffer.Add(prefabId, new List<Transform>());
 			
 			lastOne = (Transform)Instantiate(obj, pos, rot);
-			originID.Add(lastOne.GetInstanceID(), insid);
+			originID.Add(lastOne.GetInstanceID(), prefabId);
 			if(mySelf)
 			{
 				lastOne.parent = mySelf;
@@ -68,18 +68,18 @@ public class Factory : MonoBehaviour {
 	
 	public static void Recycle(Transform obj)
 	{
-		int insid = obj.GetInstanceID();
-		if(originID.ContainsKey(insid))
+		int cloneId = obj.GetInstanceID();
+		if(originID.ContainsKey(cloneId))
 		{
 			
 			obj.gameObject.SetActive(false);
 			
 			obj.parent = mySelf;
 			
-			List<Transform> li = buffer[originID[insid]];
-			if(li!=null)
+			List<Transform> freeList = buffer[originID[cloneId]];
+			if(freeList!=null)
 			{		
-				li.Add(obj);
+				freeList.Add(obj);
 				return;
 			}
 		}
@@ -91,16 +91,16 @@ public class Factory : MonoBehaviour {
 	/// </summary>
 	public static void Recycle(Transform obj, bool setParentNull)
 	{
-		int insid = obj.GetInstanceID();
-		if(originID.ContainsKey(insid))
+		int cloneId = obj.GetInstanceID();
+		if(originID.ContainsKey(cloneId))
 		{
 			
 			obj.gameObject.SetActive(false);
 			
-			List<Transform> li = buffer[originID[insid]];
-			if(li!=null)
+			List<Transform> freeList = buffer[originID[cloneId]];
+			if(freeList!=null)
 			{		
-				li.Add(obj);
+				freeList.Add(obj);
 				return;
 			}
 		}
