@@ -32,7 +32,6 @@ public class CylinderMoveUp : MonoBehaviour {
 		FlyCoin.SetActive(true);
 		lerpValue = 0f;
 		startValue = 0f;
-		float constValue = 1f;
 		// Height is odds over a scale picked by max_power, times 160, capped at 160. Ratios under
 		// 0.1 are boosted so small wins stay visible. Example: max_power 500 and odds 20 give
 		// 0.04, boosted to 0.4, so 64.
