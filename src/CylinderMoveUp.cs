@@ -36,26 +36,26 @@ public class CylinderMoveUp : MonoBehaviour {
 		// 0.1 are boosted so small wins stay visible. Example: max_power 500 and odds 20 give
 		// 0.04, boosted to 0.4, so 64.
 		if(max_power <= 1000){
-			float power = iOdds / (float)max_power;
-			if(power < 0.1f){
-				power *= 10;
+			float ratio = iOdds / (float)max_power;
+			if(ratio < 0.1f){
+				ratio *= 10;
 			}
-			endValue = power * 160f;
+			endValue = ratio * 160f;
 			
 		}
 		else if(max_power <= 10000){
-			float power = iOdds / 10000f;
-			if(power < 0.1f){
-				power *= 5f;
+			float ratio = iOdds / 10000f;
+			if(ratio < 0.1f){
+				ratio *= 5f;
 			}
-			endValue = power * 160f;
+			endValue = ratio * 160f;
 		}
 		else{
-			float power = iOdds / 100000f;
-			if(power < 0.1f){
-				power *= 5f;
+			float ratio = iOdds / 100000f;
+			if(ratio < 0.1f){
+				ratio *= 5f;
 			}
-			endValue = power * 160f;
+			endValue = ratio * 160f;
 		}
 		if(endValue > 160f){
 			endValue = 160f;
