@@ -21,7 +21,7 @@ public class LoginToServer : MonoBehaviour {
 	float standard_width = 1024;
 	float standard_height = 768;
 	
-	public playShareData shareDate;
+	public playShareData shareData;
 
 	public UILabel GamePublic; 
 	public int GamePublicHead = 1;
@@ -83,9 +83,9 @@ public class LoginToServer : MonoBehaviour {
 		ChatClient.GetSingleton()._chatMgr.loginDispatch +=new ChatManager.DispatchLoginMessage(updateLoginMessage);
 		ChatClient.GetSingleton()._chatMgr.loginMessageDispatch2 +=new ChatManager.DispatchLoginMessage2(updateLoginMessage2);
 		
-		if (shareDate == null)
+		if (shareData == null)
 		{
-			shareDate = playShareData.getInstance();
+			shareData = playShareData.getInstance();
 		}
 		
 
@@ -148,14 +148,14 @@ public class LoginToServer : MonoBehaviour {
 		{
 			for (int p = 0; p < 79; p++)
 			{
-				if (shareDate.ip_port[p,2] == IP_XIAOYAN)
+				if (shareData.ip_port[p,2] == IP_XIAOYAN)
 				{
 					address_current.text = "服务器" + (p + 1);
-					port = shareDate.ip_port[p,1];
+					port = shareData.ip_port[p,1];
 					if (!ChatClient.GetSingleton()._chatMgr.connectToServer)
 					{
 						xiaoYanMa.value = IP_XIAOYAN;
-						IP_CURRENT = shareDate.ip_port[p,0];
+						IP_CURRENT = shareData.ip_port[p,0];
 						return;
 					}
 				}
@@ -272,38 +272,38 @@ public class LoginToServer : MonoBehaviour {
 		Debug.Log ("----------------------updateLoginMessage2-----------------------");
 		getMessage = true;
 
-		if (shareDate == null)
+		if (shareData == null)
 		{
-			shareDate = playShareData.getInstance ();
+			shareData = playShareData.getInstance ();
 		} 
 
-		stream.ReadInt (out shareDate.play_onLine);
+		stream.ReadInt (out shareData.play_onLine);
 
-		if (shareDate.play_onLine == 1) {
-			shareDate.play_loginIn=true;
+		if (shareData.play_onLine == 1) {
+			shareData.play_loginIn=true;
 
-			stream.ReadString (out shareDate.play_ID); 
+			stream.ReadString (out shareData.play_ID); 
 			
-			stream.ReadInt (out shareDate.play_score);
+			stream.ReadInt (out shareData.play_score);
 
-			stream.ReadInt (out shareDate.play_betAll);
+			stream.ReadInt (out shareData.play_betAll);
 			
-			stream.ReadInt (out shareDate.play_winAll);
+			stream.ReadInt (out shareData.play_winAll);
 			
-			stream.ReadInt (out shareDate.play_upAll);
+			stream.ReadInt (out shareData.play_upAll);
 			
-			stream.ReadInt (out shareDate.play_downAll);
+			stream.ReadInt (out shareData.play_downAll);
 
 
-			stream.ReadString (out shareDate.play_funs_name );
+			stream.ReadString (out shareData.play_funs_name );
 
 			stream.ReadInt (out numbers1);
 			stream.ReadInt (out numbers2);
 
 			Application.LoadLevel (playShareData.FISH_SELECT);
-			shareDate.play_currentGame = 0;
-			shareDate.play_password =passWord.value ;
-			if (shareDate.play_ID.Length < 10)
+			shareData.play_currentGame = 0;
+			shareData.play_password =passWord.value ;
+			if (shareData.play_ID.Length < 10)
 			{
 				playShareData.TOURIST_LOGIN = true;
 			}else{
@@ -325,7 +325,7 @@ public class LoginToServer : MonoBehaviour {
 				PlayerPrefs.SetString("IP_xiaoyan", string.Empty);
 			}
 			
-		} else if (shareDate.play_onLine == 0) {
+		} else if (shareData.play_onLine == 0) {
 			int good = -1;
 			stream.ReadInt (out good);
 			
@@ -350,7 +350,7 @@ public class LoginToServer : MonoBehaviour {
 	{
 		if(!playShareData.TEST_GAME){
 			musicMngr.StopGameBackMusic();
-			shareDate.play_loginIn=false;
+			shareData.play_loginIn=false;
 			if(ChatClient.GetSingleton() != null)
 			{
 				if(playShareData.USING_KBE)
@@ -387,10 +387,10 @@ public class LoginToServer : MonoBehaviour {
 
 			for (int p = 0; p<79;p++)
 			{
-				if(shareDate.ip_port[p,2] == xiaoyan)
+				if(shareData.ip_port[p,2] == xiaoyan)
 				{
-					IP_CURRENT = shareDate.ip_port[p,0];
-					port = shareDate.ip_port[p,1];
+					IP_CURRENT = shareData.ip_port[p,0];
+					port = shareData.ip_port[p,1];
 					IP_XIAOYAN = xiaoyan;
 					address_current.text = "服务器"+(p + 1);
 					StartCoroutine("delayconnect",p);
@@ -412,7 +412,7 @@ public class LoginToServer : MonoBehaviour {
 
 		ChatClient.GetSingleton()._chatMgr.client.Disconnect(0);
 
-		ChatClient.GetSingleton().connect ( shareDate.ip_port[id,0],  shareDate.ip_port[id,1]);
+		ChatClient.GetSingleton().connect ( shareData.ip_port[id,0],  shareData.ip_port[id,1]);
 		yield return new WaitForSeconds(0.1f);
 		string hashMac = PlayerPrefs.GetString ("sourceCodeVersion");
 		string hashMac2 = getPublicId.getPublicIdentifle ();
@@ -497,7 +497,7 @@ public class LoginToServer : MonoBehaviour {
 				
 				loginMsg.text = "服务器未链接";
 
-				ChatClient.GetSingleton().connect ( shareDate.ip_port[0,0],  shareDate.ip_port[0,1]);
+				ChatClient.GetSingleton().connect ( shareData.ip_port[0,0],  shareData.ip_port[0,1]);
 
 				return;
 			}
@@ -553,11 +553,11 @@ public class LoginToServer : MonoBehaviour {
 			
 			if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
 			{
-				if (shareDate == null)
+				if (shareData == null)
 				{
-					shareDate = playShareData.getInstance();
+					shareData = playShareData.getInstance();
 				}
-				shareDate.play_currentGame = playShareData.GAME_FISH_register;
+				shareData.play_currentGame = playShareData.GAME_FISH_register;
 				Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
 			}
 		}
@@ -565,11 +565,11 @@ public class LoginToServer : MonoBehaviour {
 		{
 			if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
 			{
-				if (shareDate == null)
+				if (shareData == null)
 				{
-					shareDate = playShareData.getInstance();
+					shareData = playShareData.getInstance();
 				}
-				shareDate.play_currentGame = playShareData.GAME_FISH_register;
+				shareData.play_currentGame = playShareData.GAME_FISH_register;
 				Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
 			}
 		}
