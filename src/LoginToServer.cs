@@ -146,7 +146,7 @@ public class LoginToServer : MonoBehaviour {
 
 		if (IP_CURRENT != string.Empty && IP_XIAOYAN != null)
 		{
-			for (int p = 0; p < 79; p++)
+			for (int p = 0; p < playShareData.IP_COUNT; p++)
 			{
 				if (shareData.ip_port[p,2] == IP_XIAOYAN)
 				{
@@ -385,7 +385,7 @@ public class LoginToServer : MonoBehaviour {
 	{
 		if (xiaoyan != null) {
 
-			for (int p = 0; p<79;p++)
+			for (int p = 0; p<playShareData.IP_COUNT;p++)
 			{
 				if(shareData.ip_port[p,2] == xiaoyan)
 				{
