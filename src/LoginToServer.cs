@@ -454,7 +454,7 @@ public class LoginToServer : MonoBehaviour {
 				if (userName.value != null && passWord.value != null)
 				{
 					NetBitStream stream = new NetBitStream();
-					stream.WriteInt(10);
+					stream.WriteInt((int)MessageIdentifiers.ID.ID_GET_LOGIN);
 					
 					stream.WriteString(userName.value);
 					
@@ -505,7 +505,7 @@ public class LoginToServer : MonoBehaviour {
 			playShareData.TOURIST_LOGIN = true;
 			
 			NetBitStream stream = new NetBitStream();
-			stream.WriteInt(10);
+			stream.WriteInt((int)MessageIdentifiers.ID.ID_GET_LOGIN);
 			
 			stream.WriteString(tourist_userName);
 			
