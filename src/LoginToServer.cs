@@ -115,10 +115,7 @@ public class LoginToServer : MonoBehaviour {
 		}
 
 
-		string publicNumber = "";
-		publicNumber = GamePublicHead.ToString() + GamePublicString + GamePublicEnd.ToString();
-
-		GamePublic.text = publicNumber;
+		GamePublic.text = GamePublicHead.ToString() + GamePublicString + GamePublicEnd.ToString();
 		 
 
 		soundAtlasString = new string[2]{"喇叭关","喇叭开"};
@@ -596,8 +593,7 @@ public class LoginToServer : MonoBehaviour {
 	public static bool IsMouseOverUI {
 		get {
 
-			Vector3 vv = Input.mousePosition;
-			GameObject go = (UICamera.Raycast (vv) ? UICamera.lastHit.collider.gameObject : null);
+			GameObject go = (UICamera.Raycast (Input.mousePosition) ? UICamera.lastHit.collider.gameObject : null);
 			if (go != null) {
 				return true;
 			}
