@@ -323,18 +323,18 @@ public class LoginToServer : MonoBehaviour {
 			}
 			
 		} else if (shareData.play_onLine == 0) {
-			int good = -1;
-			stream.ReadInt (out good);
+			int failReason = -1;
+			stream.ReadInt (out failReason);
 			
-			if (good == 0) {
+			if (failReason == 0) {
 				
 				loginMsg.text = "用户名或者密码错误";
-			}else if (good == 1) {
+			}else if (failReason == 1) {
 				
 				loginMsg.text = "帐号已经登录";
-			}else if (good == 2) {
+			}else if (failReason == 2) {
 				loginMsg.text = "登录的服务器错误，请选择正确的服务器登录";
-			}else if(good == 3){
+			}else if(failReason == 3){
 				loginMsg.text = "游戏版本太低，请升级游戏";
 				downLoadButton.SetActive (true);
 			}
@@ -618,18 +618,18 @@ public class LoginToServer : MonoBehaviour {
 	void initSound()
 	{
 		
-		GameObject music1 = GameObject.FindGameObjectWithTag("MusicMngr");
+		GameObject musicObject = GameObject.FindGameObjectWithTag("MusicMngr");
 		
-		if(music1 == null)
+		if(musicObject == null)
 		{
-			music1 = (GameObject)Instantiate(musicServer, transform.position, transform.rotation);
+			musicObject = (GameObject)Instantiate(musicServer, transform.position, transform.rotation);
 			Debug.Log("创建声音管理");
-			musicMngr = music1.GetComponent<MusicMngr>();
+			musicMngr = musicObject.GetComponent<MusicMngr>();
 			
 		}
 		else
 		{
-			musicMngr = music1.GetComponent<MusicMngr>();
+			musicMngr = musicObject.GetComponent<MusicMngr>();
 		}
 	}
 	
@@ -654,22 +654,22 @@ public class LoginToServer : MonoBehaviour {
 
 	void initLoadProgress()
 	{
-		GameObject music1 = GameObject.FindGameObjectWithTag("loadProgress");
+		GameObject progressObject = GameObject.FindGameObjectWithTag("loadProgress");
 		
-		if(music1 == null)
+		if(progressObject == null)
 		{
-			music1 = (GameObject)Instantiate(loadProgress, transform.position, transform.rotation);
-			music1.GetComponent<setProgressBack>().updateValue();
-			DontDestroyOnLoad(music1);
+			progressObject = (GameObject)Instantiate(loadProgress, transform.position, transform.rotation);
+			progressObject.GetComponent<setProgressBack>().updateValue();
+			DontDestroyOnLoad(progressObject);
 			
-			loadObj = music1.transform.FindChild("Camera").gameObject;
+			loadObj = progressObject.transform.FindChild("Camera").gameObject;
 			loadObj.SetActive(false);
 			
 		}
 		else
 		{
-			music1 = GameObject.FindGameObjectWithTag("loadProgress");
-			GameObject obj = music1.transform.FindChild("Camera").gameObject;
+			progressObject = GameObject.FindGameObjectWithTag("loadProgress");
+			GameObject obj = progressObject.transform.FindChild("Camera").gameObject;
 			
 			if(obj != null)
 			{
