@@ -18,7 +18,7 @@ public class ChatClient : UnityEngine.MonoBehaviour
 	[HideInInspector]
 	public bool bConnect=false;
 
-	private int disheartTimes = 0;
+	private int missedHeartbeats = 0;
 	bool shouldConnect = false;
 	private string IP =string.Empty;	
 	public int port =10001;
@@ -126,12 +126,12 @@ public class ChatClient : UnityEngine.MonoBehaviour
 		if (IP == string.Empty)
 			return;
 		
-		disheartTimes++;
+		missedHeartbeats++;
 		// Any heartbeat reply resets the counter. Eight ticks of 5 seconds means about 40 seconds
 		// without a reply.
-		if(disheartTimes>=8)//一定时间未接收信息主动断开
+		if(missedHeartbeats>=8)//一定时间未接收信息主动断开
 		{	
-			disheartTimes = 0;
+			missedHeartbeats = 0;
 			_chatMgr.bLoadingSuccess = false;
 
 			// This pushes id 3, the id Update handles as a server disconnect: back to the login
@@ -213,7 +213,7 @@ public class ChatClient : UnityEngine.MonoBehaviour
 		int time =0;
 		// The payload is read to advance the stream; the reply's arrival gives the latency.
 		stream.ReadInt(out time);
-		disheartTimes = 0;
+		missedHeartbeats = 0;
 		UnityNetwork.playShareData.getInstance().ping_recve_time = System.DateTime.Now.Millisecond;
 		UnityNetwork.playShareData.getInstance().ping_time = UnityNetwork.playShareData.getInstance().ping_recve_time - UnityNetwork.playShareData.getInstance().ping_start_time;
 	}
