@@ -200,11 +200,9 @@ public class ChatClient : UnityEngine.MonoBehaviour
 			stream.EncodeHeader();
 			_chatMgr.Send(stream);		
 			
-			System.DateTime CurTime = new System.DateTime();
-			CurTime = System.DateTime.Now;
 			// Only the millisecond part (0 to 999) is kept, so a ping measured across a second
 			// boundary wraps: sent at 12.950 s and answered at 13.050 s gives 50 minus 950.
-			UnityNetwork.playShareData.getInstance().ping_start_time = CurTime.Millisecond;
+			UnityNetwork.playShareData.getInstance().ping_start_time = System.DateTime.Now.Millisecond;
 		}
 	}
 
