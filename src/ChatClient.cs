@@ -227,8 +227,8 @@ public class ChatManager : NetworkManager
 {
 	public playShareData shareData;
 
-	private int m_old=0;
-	private int new1=0;
+	private int lastTestCount=0;
+	private int testCount=0;
 
 	public NetTCPClient client ;
 	public KBEngine.NetworkInterface netInterFace;
@@ -832,13 +832,13 @@ public class ChatManager : NetworkManager
 						// Reply to the T-key test: a counter and one id are read, then the test
 						// count goes up.
 						case 3000:
-							stream.ReadInt(out new1);
+							stream.ReadInt(out testCount);
 							int id;
 							for (int i=0;i<1;++i)
 							{
 								stream.ReadInt(out id);
 							}
-							m_old=new1;
+							lastTestCount=testCount;
 							UnityNetwork.playShareData.play_test_count++;
 							break;
 						case 47:
