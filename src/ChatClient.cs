@@ -137,11 +137,11 @@ public class ChatClient : UnityEngine.MonoBehaviour
 			// This pushes id 3, the id Update handles as a server disconnect: back to the login
 			// scene and the link is closed. With KBEngine the interface is closed first.
 			if(!UnityNetwork.playShareData.USING_KBE)
-			 _chatMgr.client.PushPacket(3,string.Empty);
+			 _chatMgr.client.PushPacket((int)MessageIdentifiers.ID.CONNECTION_LOST,string.Empty);
 			else
 			{			
 			 _chatMgr.netInterFace.close();
-			 _chatMgr.client.PushPacket(3,string.Empty);
+			 _chatMgr.client.PushPacket((int)MessageIdentifiers.ID.CONNECTION_LOST,string.Empty);
 			} 
 			UnityEngine.Debug.Log("主动断开重新链接服务器"+Time.time);
 			DebugM.debug("主动断开重新链接服务器"+Time.time);
@@ -176,7 +176,7 @@ public class ChatClient : UnityEngine.MonoBehaviour
         {
 			NetBitStream stream = new NetBitStream();	
             // The server answers id 3000 with a 3000 reply, and each reply bumps play_test_count.
-            stream.WriteInt (3000);
+            stream.WriteInt ((int)MessageIdentifiers.ID.ID_TEST_MESSAGE);
             stream.WriteInt (1);
             stream.EncodeHeader();
 			_chatMgr.Send(stream);
@@ -195,7 +195,7 @@ public class ChatClient : UnityEngine.MonoBehaviour
 		{
 			NetBitStream stream =	new NetBitStream();	
 			// Id 99 is the heartbeat. The reply arrives as packet 99 and reaches heartMessage.
-			stream.WriteInt(99);
+			stream.WriteInt((int)MessageIdentifiers.ID.ID_GET_HEART);
 			stream.WriteInt(1);
 			stream.EncodeHeader();
 			_chatMgr.Send(stream);		
