@@ -483,7 +483,7 @@ public class ChatManager : NetworkManager
 					switch(packetID)
 					{
 					
-					case 	1:		//链接成功
+					case 	(int)MessageIdentifiers.ID.CONNECTION_REQUEST_ACCEPTED:		//链接成功
                         UnityEngine.Debug.Log("----------------------链接成功-----------------------");
 						if(this.loginDispatch!=null)
 						{
@@ -495,7 +495,7 @@ public class ChatManager : NetworkManager
 						connectToServer = true;
 						break;
 						
-					case 2://链接失败
+					case (int)MessageIdentifiers.ID.CONNECTION_ATTEMPT_FAILED://链接失败
                         // Both connect failure and server disconnect send the player back to the
                         // login scene unless already there. They then clear the login state and
                         // close whichever transport is active.
@@ -525,7 +525,7 @@ public class ChatManager : NetworkManager
 						}
 						break;
 						
-					case 3:	//断开 服务器主动断开连接
+					case (int)MessageIdentifiers.ID.CONNECTION_LOST:	//断开 服务器主动断开连接
                         if (UnityEngine.Application.loadedLevelName != UnityNetwork.playShareData.FISH_LOGIN)
 							{
 								
@@ -551,14 +551,14 @@ public class ChatManager : NetworkManager
 						}
 						break;
 				
-					case 10://新玩家成功进入游戏
+					case (int)MessageIdentifiers.ID.ID_GET_LOGIN://新玩家成功进入游戏
 					    if(this.loginMessageDispatch2!=null)
 					    {
 						    loginMessageDispatch2(stream);
 							
 				         }	
 						break;
-					case 11://聊天
+					case (int)MessageIdentifiers.ID.ID_CHAT://聊天
 						if(chatMessage!=null)
 						{
 							chatMessage(stream);
@@ -567,27 +567,27 @@ public class ChatManager : NetworkManager
 					case 12://广播
 
 						break;
-					case 21://桌子信息
+					case (int)MessageIdentifiers.ID.ID_GET_PLAY_POSITION://桌子信息
 						if(tableDispatch!= null)
 						{
 							tableDispatch(stream);
 						}
 						break;
 						
-					case 99://心跳检测
+					case (int)MessageIdentifiers.ID.ID_GET_HEART://心跳检测
 						if(heartMessage != null)
 						{
 							heartMessage (stream);
 						}
 						break;
 						
-					case 24://背后减去子弹
+					case (int)MessageIdentifiers.ID.ID_GET_OUT_FISH://背后减去子弹
 						if(outFishDispatch!=null)
 						{
 							outFishDispatch(stream);
 						}
 						break;
-					case 26://碰撞检测
+					case (int)MessageIdentifiers.ID.ID_GET_HIT_FISH://碰撞检测
 						
 						if(hitFishDispatch!=null)
 						{
@@ -595,14 +595,14 @@ public class ChatManager : NetworkManager
 						}
 						break;
 						
-					case 22://选择游戏的回应
+					case (int)MessageIdentifiers.ID.ID_GET_SELECT_GAME://选择游戏的回应
                         UnityEngine.Debug.Log("----------------------收到选择游戏的消息----------------------");
 						if (selectGameDispatch != null && stream != null)
 						{
 							selectGameDispatch(stream);
 						}
 						break;
-					case 27://进入鱼机界面
+					case (int)MessageIdentifiers.ID.ID_SEND_ENTER_FISH://进入鱼机界面
                         UnityEngine.Debug.Log("----------------------收到进入鱼机界面消息-----------------------");
 						if(fishInitMessage!=null&&stream!=null)
 						{
@@ -610,7 +610,7 @@ public class ChatManager : NetworkManager
 						}
 						break;
 						
-					case 30://进入鱼机过场
+					case (int)MessageIdentifiers.ID.ID_WAVE_START://进入鱼机过场
                         UnityEngine.Debug.Log("----------------------收到进入鱼机过场开始消息-----------------------");
 						// The wave id and background id are consumed here, so waveStartMessage
 						// reads the fields after them.
@@ -623,54 +623,54 @@ public class ChatManager : NetworkManager
 							waveStartMessage(stream);
 						}
 						break;
-					case 31://进入鱼机过场
+					case (int)MessageIdentifiers.ID.ID_WAVE_END://进入鱼机过场
                         UnityEngine.Debug.Log("----------------------收到进入鱼机过场结束消息-----------------------");
 						if(waveEndMessage!=null)
 						{
 							waveEndMessage(stream);
 						}
 						break;
-					case 33://公共消息界面更新
+					case (int)MessageIdentifiers.ID.ID_GET_PUBLIC_MESSAGE://公共消息界面更新
                         UnityEngine.Debug.Log("----------------------收到公共消息界面接收并更新消息-----------------------");
 						if(publicMessage!=null)
 						{
 							publicMessage(stream);
 						}						
 						break;
-					case 32://其他玩家的炮出手
+					case (int)MessageIdentifiers.ID.ID_SEND_PLAY_FIRE://其他玩家的炮出手
 						if(playFireMessage!=null)
 						{
 							playFireMessage(stream);
 						}
 						break;
 					
-					case 34://其他玩家玩家下注
+					case (int)MessageIdentifiers.ID.ID_SEND_ADD_CANNON://其他玩家玩家下注
 						if(otherPlayBetMessage!=null)
 						{
 							otherPlayBetMessage(stream);
 						}
 						break;
 						
-					case 35://自动发射同步信息
+					case (int)MessageIdentifiers.ID.ID_GET_SEND_ENGINE_FIRE://自动发射同步信息
 						if(engineFireMessage!=null)
 						{
 							engineFireMessage(stream);
 						}
 						break;	
-					case 38://自动锁定信息
+					case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_LOCK_FISH://自动锁定信息
 						if(playLockFishMessage!=null)
 						{
 							playLockFishMessage(stream);
 						}
 						break;	
 						
-					case 44://快速给鱼加钱
+					case (int)MessageIdentifiers.ID.ID_GET_PLAY_FAST_OUT_FISH://快速给鱼加钱
 						if(fastOutFishMessage!=null)
 						{
 							fastOutFishMessage(stream);
 						}
 						break;
-					case 48:
+					case (int)MessageIdentifiers.ID.ID_GET_PLAY_LOCK_SCREEN:
 
 							UnityEngine.Debug.Log("----------------------定屏消息-----------------------");
 							if(lockScreenMessage!=null)
@@ -680,149 +680,149 @@ public class ChatManager : NetworkManager
 						break;
 				
 				
-					case 100:	//定场开始
+					case (int)MessageIdentifiers.ID.ID_GET_GAME_START:	//定场开始
 	
 						if(gameStartMessage!=null)
 						{
 							gameStartMessage(stream);
 						}
 						break;
-					case 101:	//自己的下注返回 
+					case (int)MessageIdentifiers.ID.ID_SEND_BET_INFO:	//自己的下注返回 
 				
 					    if(totalBetMessage!=null)
 					    {
 						    totalBetMessage(stream);
 					    }
 						break;
-					case 105:	//返还下注 
+					case (int)MessageIdentifiers.ID.ID_SEND_BET_FAILD:	//返还下注 
 				
 					    if(faildBetMessage!=null)
 					    {
 						    faildBetMessage(stream);
 					    }
 						break;
-					case 102:	//停止押注
+					case (int)MessageIdentifiers.ID.ID_GET_STOP_BET:	//停止押注
 						UnityEngine.Debug.Log("----------------------停止押注消息-----------------------");
 					    if(stopBetMessage!=null)
 					    {
 						    stopBetMessage(stream);
 					    }
 						break;
-					case 103:
+					case (int)MessageIdentifiers.ID.ID_GET_GAME_RESULT:
 						UnityEngine.Debug.Log("----------------------获得游戏结果消息-----------------------");
 					    if(gameResultMessage!=null)
 					    {
 						    gameResultMessage(stream);
 					    }					
 						break;
-					case 104:
+					case (int)MessageIdentifiers.ID.ID_GET_GAME_HISTORY:
 						UnityEngine.Debug.Log("----------------------获得游戏历史记录消息-----------------------");
 					    if(gameHistoryMessage!=null)
 					    {
 						    gameHistoryMessage(stream);
 					    }
 						break;					
-					case 111:
+					case (int)MessageIdentifiers.ID.ID_GET_CATTLE_REALLDY:
 						UnityEngine.Debug.Log("----------------------牛牛同步准备消息-----------------------");
 						if(cattleWaitMessage!=null)
 						{
 							cattleWaitMessage(stream);
 						}
 						break;
-					case 112:
+					case (int)MessageIdentifiers.ID.ID_GET_CATTLE_ENDTIME:
                         UnityEngine.Debug.Log("----------------------牛牛同步倒计时消息-----------------------");
 						if(cattleTimeMessage!=null)
 						{
 							cattleTimeMessage(stream);
 						}
 						break;
-                        case 36:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_ALL_PLAY_COUNT:
                         if(getPlayCountMessage!=null)
                           {
                               getPlayCountMessage(stream);
                           }
                         break;
-                        case 39:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_REGISTER:
                                UnityEngine.Debug.Log("----------------------玩家注册帐号消息-----------------------");
                                if(playRegisterMessage!=null)
                                {
                                    playRegisterMessage(stream);
                                }
                         break;
-                        case 40:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_PASSWORD:
                              UnityEngine.Debug.Log("----------------------玩家修改密码消息-----------------------"); 
                              if(playPasswordMessage!=null)
                              {
                                  playPasswordMessage(stream);
                              }
                         break;
-                        case 41:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_GIVESCORE:
                                UnityEngine.Debug.Log("----------------------玩家相互赠分消息-----------------------"); 
                                if(playGiveScoreMessage!=null)
                                {
                                    playGiveScoreMessage(stream);
                                }
                         break;
-                        case 42:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_RECHARGE:
                              UnityEngine.Debug.Log("----------------------玩家充值消息-----------------------");
                              if(playGetPayMessage!=null)
                              {
                                 playGetPayMessage(stream);
                              }
                          break;
-                        case 43:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_POINTSCORE:
                                 UnityEngine.Debug.Log("----------------------玩家点卡充值消息-----------------------"); 
                                 if(playGetPointScoreMessage != null)
                                 {
                                     playGetPointScoreMessage(stream);
                                 }
                         break;
-                        case 45:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_UPSCORE:
                                UnityEngine.Debug.Log("----------------------玩家申请上分消息-----------------------");
                                if(playUpScoreMessage!=null)
                                {
                                     playUpScoreMessage(stream);
                                }
                         break;
-                        case 46:
+                        case (int)MessageIdentifiers.ID.ID_SEND_GET_PLAY_DOWNSCORE:
                               UnityEngine.Debug.Log("----------------------玩家申请下分消息-----------------------"); 
                               if(playDownScoreMessage!= null)
                               {
                                 playDownScoreMessage(stream);
                               }
                         break;
-                        case 200:
+                        case (int)MessageIdentifiers.ID.ID_GET_ONE_PLAY_SCORE:
                               UnityEngine.Debug.Log("----------------------服务器返回玩家分数消息-----------------------");
                               if(playGetOneScoreMessage!= null)
                               {
                                 playGetOneScoreMessage(stream);
                               }
                         break;
-                        case 202:
+                        case (int)MessageIdentifiers.ID.ID_GET_ALL_PLAY_SCORE:
                              if(playGetAllScoreMessage!= null)
                               {
                                 playGetAllScoreMessage(stream);
                               }
 						break;
-                        case 204:
+                        case (int)MessageIdentifiers.ID.ID_GET_GET_WAREHOUSE_SCORE:
                             if(playGetgetWarehouseMessage!= null)
                               {
                                   playGetgetWarehouseMessage(stream);
                               }
 						break;
-                        case 206:
+                        case (int)MessageIdentifiers.ID.ID_GET_SAVE_WAREHOUSE_SCORE:
                              if(playGetSaveWarehouseMessage!= null)
                               {
                                   playGetSaveWarehouseMessage(stream);
                               }
 						break;
-                        case 208:
+                        case (int)MessageIdentifiers.ID.ID_GET_GET_PERSONAL_SCORE:
                              if(playGetPersonalMessage!= null)
                               {
                                   playGetPersonalMessage(stream);
                               }
 						break;
-                        case 210:
+                        case (int)MessageIdentifiers.ID.ID_GET_SAVE_ALL_SCORE:
                              if(playGetSaveAllMessage!= null)
                               {
                                    playGetSaveAllMessage(stream);
@@ -831,7 +831,7 @@ public class ChatManager : NetworkManager
 
 						// Reply to the T-key test: a counter and one id are read, then the test
 						// count goes up.
-						case 3000:
+						case (int)MessageIdentifiers.ID.ID_TEST_MESSAGE:
 							stream.ReadInt(out testCount);
 							int id;
 							for (int i=0;i<1;++i)
@@ -841,7 +841,7 @@ public class ChatManager : NetworkManager
 							lastTestCount=testCount;
 							UnityNetwork.playShareData.play_test_count++;
 							break;
-						case 47:
+						case (int)MessageIdentifiers.ID.ID_GET_PLAY_SYSTEM_WARN:
 							if(playSystemWarningMessage!=null)
 							{
 							    playSystemWarningMessage(stream);
