@@ -13,7 +13,7 @@ public class pressButtonEvent : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		button = this.GetComponent<UIButton>() as UIButton;
+		button = this.GetComponent<UIButton>();
 	}
 	
 	// Update is called once per frame
