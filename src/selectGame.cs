@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public class selectGame : MonoBehaviour
 {
     private ChatClient cclient;
-	private playShareData shareDate;
+	private playShareData shareData;
     AsyncOperation mAsync;
     public UIAtlas selectGameAtlas;
 	public UIAtlas publicAtlas;
@@ -67,11 +67,11 @@ public class selectGame : MonoBehaviour
             cclient._chatMgr.getPlayCountMessage += getPlayCountMessage;
             cclient._chatMgr.playGetOneScoreMessage += playGetOneScoreMessage;
             cclient._chatMgr.playSystemWarningMessage += playSystemWarningMessage;
-            shareDate = cclient._chatMgr.shareData;
+            shareData = cclient._chatMgr.shareData;
         }
         else
         {
-            shareDate = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
 		
 		// The reply to this request arrives in getPlayCountMessage.
@@ -124,13 +124,13 @@ public class selectGame : MonoBehaviour
     {
         if (playShareData.DEBUG_GAME == false)
         {
-            userOnline.text = shareDate.play_onLine_count.ToString();
-            userScore.text = shareDate.play_score.ToString();
+            userOnline.text = shareData.play_onLine_count.ToString();
+            userScore.text = shareData.play_score.ToString();
 
             MusicMngr.GetSingleton().PlayGameBackMusic(MusicMngr.MUSIC_BG_MUSIC.GAME_BG_selectgame);
 
             //获得玩家当前分数的条件 分数为负数
-            if (shareDate.play_score < 0)
+            if (shareData.play_score < 0)
             {
                 Debug.LogError("玩家分数错误");
             }
@@ -148,12 +148,12 @@ public class selectGame : MonoBehaviour
 		{
             if (playShareData.DEBUG_GAME == false)
             {
-                userID.text = shareDate.play_funs_name;
-                userScore.text = shareDate.play_score.ToString();
-                userOnline.text = shareDate.play_onLine_count.ToString();
+                userID.text = shareData.play_funs_name;
+                userScore.text = shareData.play_score.ToString();
+                userOnline.text = shareData.play_onLine_count.ToString();
 
                 //获得玩家当前分数的条件 分数为负数
-                if (shareDate.play_score < 0)
+                if (shareData.play_score < 0)
                 {
                     Debug.LogError("玩家分数错误");
                 }
@@ -254,9 +254,9 @@ public class selectGame : MonoBehaviour
     /// </summary>
     public void onclck(int buttonId)
     {
-        if (shareDate == null)
+        if (shareData == null)
         {
-            shareDate = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
 
         if (playShareData.TEST_GAME)
@@ -273,7 +273,7 @@ public class selectGame : MonoBehaviour
             }
 
             // Resets the shown score before any game is entered.
-            shareDate.game_show_score = 0;
+            shareData.game_show_score = 0;
             MusicMngr.GetSingleton().playButtonMusic(MusicMngr.BUTTON_MUSIC.clickButton);
         }
 
@@ -282,22 +282,22 @@ public class selectGame : MonoBehaviour
             case 0:
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_JINCHAN + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_JINCHAN + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_JINCHAN;
+                    shareData.play_currentGame = playShareData.GAME_FISH_JINCHAN;
                 }
                 onClickGame();
                 break;
             case 1:
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_YULEQUAN + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_YULEQUAN + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_YULEQUAN;
+                    shareData.play_currentGame = playShareData.GAME_FISH_YULEQUAN;
                 }
                 onClickGame();
                 break;
@@ -305,11 +305,11 @@ public class selectGame : MonoBehaviour
                 
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_3dHORSE + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_3dHORSE + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_3dHORSE;
+                    shareData.play_currentGame = playShareData.GAME_FISH_3dHORSE;
                 }
 
                 onClickGame();
@@ -317,33 +317,33 @@ public class selectGame : MonoBehaviour
             case 3:
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_PERSON + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_PERSON + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_PERSON;
+                    shareData.play_currentGame = playShareData.GAME_FISH_PERSON;
                 }
                 onClickGame();
                 break;
             case 4:
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_CATTLE + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_CATTLE + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_CATTLE;
+                    shareData.play_currentGame = playShareData.GAME_FISH_CATTLE;
                 }
                 onClickGame();
                 break;
             case 5:
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_MONEY_TREE + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_MONEY_TREE + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_MONEY_TREE;
+                    shareData.play_currentGame = playShareData.GAME_FISH_MONEY_TREE;
                 }
                 onClickGame();
                 break;
@@ -353,11 +353,11 @@ public class selectGame : MonoBehaviour
             case 7:
                 if (playShareData.TOURIST_LOGIN == true)
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_NMW + 100;
+                    shareData.play_currentGame = playShareData.GAME_FISH_NMW + 100;
                 }
                 else
                 {
-                    shareDate.play_currentGame = playShareData.GAME_FISH_NMW;
+                    shareData.play_currentGame = playShareData.GAME_FISH_NMW;
                 }
                 onClickGame();
                 break;
@@ -366,7 +366,7 @@ public class selectGame : MonoBehaviour
 
     void onClickGame()
     {
-        // Every game button loads the same scene. Only shareDate.play_currentGame differs between
+        // Every game button loads the same scene. Only shareData.play_currentGame differs between
         // them.
         Application.LoadLevel(playShareData.FISH_HALL_FROG);
         getPressButton = true;
@@ -459,19 +459,19 @@ public class selectGame : MonoBehaviour
         
         if (playShareData.DEBUG_GAME == false)
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = playShareData.getInstance();
+                shareData = playShareData.getInstance();
             }
 
             // The message is an id followed by a value. Only id 1 carries the online count. Other
             // ids are stored but change nothing on screen.
-            stream.ReadInt(out shareDate.play_public_message_id);
-            stream.ReadInt(out shareDate.play_public_message);
-            if (shareDate.play_public_message_id == 1)
+            stream.ReadInt(out shareData.play_public_message_id);
+            stream.ReadInt(out shareData.play_public_message);
+            if (shareData.play_public_message_id == 1)
             {
-                shareDate.play_onLine_count = shareDate.play_public_message;
-                userOnline.text = shareDate.play_onLine_count.ToString();
+                shareData.play_onLine_count = shareData.play_public_message;
+                userOnline.text = shareData.play_onLine_count.ToString();
             }
         }
 	}
@@ -492,9 +492,9 @@ public class selectGame : MonoBehaviour
     //发送数据更新在线人数
     public void sendGetPlayCountMessage()
     {
-        if (shareDate == null)
+        if (shareData == null)
         {
-            shareDate = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
 
 		if(playShareData.DEBUG_GAME == false)
@@ -512,14 +512,14 @@ public class selectGame : MonoBehaviour
     {
         Debug.Log("----------------------更新玩家在线人数-----------------------");
         // Read order must match the server: online count, score, then shown score.
-        stream.ReadInt(out shareDate.play_onLine_count);
-        stream.ReadInt(out shareDate.play_score);
-        stream.ReadInt(out shareDate.game_show_score);
-        userOnline.text = shareDate.play_onLine_count.ToString();
-        userScore.text = shareDate.play_score.ToString();
+        stream.ReadInt(out shareData.play_onLine_count);
+        stream.ReadInt(out shareData.play_score);
+        stream.ReadInt(out shareData.game_show_score);
+        userOnline.text = shareData.play_onLine_count.ToString();
+        userScore.text = shareData.play_score.ToString();
 
         //获得玩家当前分数的条件 分数为负数
-        if (shareDate.play_score < 0)
+        if (shareData.play_score < 0)
         {
             Debug.LogError("玩家分数错误");
         }
@@ -533,12 +533,12 @@ public class selectGame : MonoBehaviour
         // open.
         if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = playShareData.getInstance();
+                shareData = playShareData.getInstance();
             }
 
-            shareDate.play_currentGame = playShareData.GAME_FISH_password;
+            shareData.play_currentGame = playShareData.GAME_FISH_password;
             Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
         }
     }
@@ -548,12 +548,12 @@ public class selectGame : MonoBehaviour
     {
         if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = playShareData.getInstance();
+                shareData = playShareData.getInstance();
             }
 
-            shareDate.play_currentGame = playShareData.GAME_FISH_giveScore;
+            shareData.play_currentGame = playShareData.GAME_FISH_giveScore;
             Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
         }
     }
@@ -563,12 +563,12 @@ public class selectGame : MonoBehaviour
     {
         if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = playShareData.getInstance();
+                shareData = playShareData.getInstance();
             }
 
-            shareDate.play_currentGame = playShareData.GAME_FISH_pointScore;
+            shareData.play_currentGame = playShareData.GAME_FISH_pointScore;
             Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
         }
     }
@@ -578,12 +578,12 @@ public class selectGame : MonoBehaviour
     {
         if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = playShareData.getInstance();
+                shareData = playShareData.getInstance();
             }
 
-            shareDate.play_currentGame = playShareData.GAME_FISH_playUpScore;
+            shareData.play_currentGame = playShareData.GAME_FISH_playUpScore;
             Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
         }
     }
@@ -593,12 +593,12 @@ public class selectGame : MonoBehaviour
     {
         if (Application.loadedLevelName != playShareData.FISH_GAME_REGISTER)
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = playShareData.getInstance();
+                shareData = playShareData.getInstance();
             }
 
-            shareDate.play_currentGame = playShareData.GAME_FISH_PlayDownScore;
+            shareData.play_currentGame = playShareData.GAME_FISH_PlayDownScore;
             Application.LoadLevel(playShareData.FISH_GAME_REGISTER);
         }
     }
@@ -632,8 +632,8 @@ public class selectGame : MonoBehaviour
         stream.ReadString(out message);
         
         //更新玩家分数
-        shareDate.play_score = message_id;
-        userScore.text = shareDate.play_score.ToString();
+        shareData.play_score = message_id;
+        userScore.text = shareData.play_score.ToString();
     }
 
     void playSystemWarningMessage(NetBitStream stream)
