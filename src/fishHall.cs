@@ -22,7 +22,7 @@ public class fishHall : MonoBehaviour
 	private const int INIT_HIGH = 900;
 	public UIAtlas hallAtlas;
 	private ChatClient cclient;
-	private playShareData shareDate;
+	private playShareData shareData;
 	public UILabel userID;
 	public UILabel userScore;
 	public UILabel userOnline;
@@ -82,16 +82,16 @@ public class fishHall : MonoBehaviour
 			cclient._chatMgr.getPlayCountMessage += getPlayCountMessage;
 			cclient._chatMgr.playGetOneScoreMessage += playGetOneScoreMessage;
 			cclient._chatMgr.playSystemWarningMessage += playSystemWarningMessage;
-			shareDate = cclient._chatMgr.shareData;
+			shareData = cclient._chatMgr.shareData;
 		}
 		else
 		{
-			shareDate = playShareData.getInstance();
+			shareData = playShareData.getInstance();
 		}
 
 		if (!playShareData.TEST_GAME)
 		{
-			shareDate.play_currentTable = 0;
+			shareData.play_currentTable = 0;
 			bGetTableMessage = false;
 
 			//声音按钮设置
@@ -127,9 +127,9 @@ public class fishHall : MonoBehaviour
 	void Start()
 	{
 		Debug.Log("hall 大厅 调用 OnEnable 函数");
-		if (shareDate == null)
+		if (shareData == null)
 		{
-			shareDate = playShareData.getInstance();
+			shareData = playShareData.getInstance();
 		}
 		if (!playShareData.TEST_GAME)
 		{
@@ -161,13 +161,13 @@ public class fishHall : MonoBehaviour
 				seatIndex = corssSetGO.GetComponent<updateSeat>();
 				// Each game id also has a variant at id + 100, and both are handled the same way.
 				// GAME_FISH_PERSON tables have 8 seats and every other game has 6.
-				if (shareDate.play_currentGame == playShareData.GAME_FISH_PERSON || shareDate.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
+				if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
 				{
-					seatIndex.setIndex(this, i, shareDate.play_currentGame, 8);
+					seatIndex.setIndex(this, i, shareData.play_currentGame, 8);
 				}
 				else
 				{
-					seatIndex.setIndex(this, i, shareDate.play_currentGame, 6);
+					seatIndex.setIndex(this, i, shareData.play_currentGame, 6);
 				}
 			}
 
@@ -183,8 +183,8 @@ public class fishHall : MonoBehaviour
 			sendMessageGetPlayScore();
 
 
-			userOnline.text = shareDate.play_onLine_count.ToString();
-			userScore.text = shareDate.play_score.ToString();
+			userOnline.text = shareData.play_onLine_count.ToString();
+			userScore.text = shareData.play_score.ToString();
 
 			bDealOnClickMessage = false;
 			if (corssSetObj == null)
@@ -196,50 +196,50 @@ public class fishHall : MonoBehaviour
 			{
 				corssSetObj2 = Resources.Load("AllPrefab/hall/corssSet2") as GameObject;
 			}
-			userID.text = shareDate.play_funs_name;
-			userScore.text = shareDate.play_score.ToString();
-			userOnline.text = shareDate.play_onLine_count.ToString();
+			userID.text = shareData.play_funs_name;
+			userScore.text = shareData.play_score.ToString();
+			userOnline.text = shareData.play_onLine_count.ToString();
 		}
 
 
-		if (shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareDate.play_currentGame == (playShareData.GAME_FISH_JINCHAN + 100))
+		if (shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareData.play_currentGame == (playShareData.GAME_FISH_JINCHAN + 100))
 		{
 			Debug.Log("进入金蟾捕鱼游戏。。。。。");
 			// Logo sprite names reuse soundAtlasString from index 2 onward, with one index per
 			// game in the order of the branches below.
 			logoSprite.spriteName = soundAtlasString[2];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareDate.play_currentGame == (playShareData.GAME_FISH_YULEQUAN + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareData.play_currentGame == (playShareData.GAME_FISH_YULEQUAN + 100))
 		{
 			Debug.Log("进入娱乐圈游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[3];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareDate.play_currentGame == (playShareData.GAME_FISH_3dHORSE + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareData.play_currentGame == (playShareData.GAME_FISH_3dHORSE + 100))
 		{
 			Debug.Log("进入3D宝马游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[4];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_PERSON || shareDate.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
 		{
 			Debug.Log("进入单挑游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[5];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_CATTLE || shareDate.play_currentGame == (playShareData.GAME_FISH_CATTLE + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_CATTLE || shareData.play_currentGame == (playShareData.GAME_FISH_CATTLE + 100))
 		{
 			Debug.Log("进入牛牛游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[6];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareDate.play_currentGame == (playShareData.GAME_FISH_MONEY_TREE + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareData.play_currentGame == (playShareData.GAME_FISH_MONEY_TREE + 100))
 		{
 			Debug.Log("进入摇钱树游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[7];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_LUCK_LION || shareDate.play_currentGame == (playShareData.GAME_FISH_LUCK_LION + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_LUCK_LION || shareData.play_currentGame == (playShareData.GAME_FISH_LUCK_LION + 100))
 		{
 			Debug.Log("进入幸运六狮游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[8];
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_NMW || shareDate.play_currentGame == (playShareData.GAME_FISH_NMW + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_NMW || shareData.play_currentGame == (playShareData.GAME_FISH_NMW + 100))
 		{
 			Debug.Log("进入牛魔王游戏。。。。。");
 			logoSprite.spriteName = soundAtlasString[9];
@@ -249,8 +249,8 @@ public class fishHall : MonoBehaviour
 
 		// play_seat is cleared on the shared instance so that occupied seats from an earlier visit
 		// do not block clicks before fresh table data arrives.
-		shareDate = playShareData.getInstance();
-		shareDate.play_seat.Clear();
+		shareData = playShareData.getInstance();
+		shareData.play_seat.Clear();
 
 
 		warnMessage.text = string.Empty;
@@ -383,7 +383,7 @@ public class fishHall : MonoBehaviour
 
 	private void addCorssSet(int seatCount)
 	{
-		if (shareDate.play_currentGame == playShareData.GAME_FISH_PERSON || shareDate.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
+		if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
 		{
 			Debug.Log("hall 大厅 调用 addCorssSet 函数");
 			Debug.Log(seatCount + "个桌子，需要的座位数量" + (seatCount * 8));
@@ -419,7 +419,7 @@ public class fishHall : MonoBehaviour
 						corssSetList.Add(corssSetGO);
 						corssSetGO.SetActive(true);
 						seatIndex = corssSetGO.GetComponent<updateSeat>();
-						seatIndex.setIndex(this, index, shareDate.play_currentGame, 8);
+						seatIndex.setIndex(this, index, shareData.play_currentGame, 8);
 						index++;
 					}
 				}
@@ -453,7 +453,7 @@ public class fishHall : MonoBehaviour
 						corssSetList.Add(corssSetGO);
 						corssSetGO.SetActive(true);
 						seatIndex = corssSetGO.GetComponent<updateSeat>();
-						seatIndex.setIndex(this, index, shareDate.play_currentGame, 6);
+						seatIndex.setIndex(this, index, shareData.play_currentGame, 6);
 						index++;
 					}
 				}
@@ -490,14 +490,14 @@ public class fishHall : MonoBehaviour
 	{
 		hallAtlas = null;
 		Debug.Log("hall 大厅 调用 onExit 函数");
-		shareDate.play_currentTable = 0;
+		shareData.play_currentTable = 0;
 		if (!playShareData.DEBUG_GAME)
 		{
 			NetBitStream stream = new NetBitStream();
 			// The request id is written first and then the game id. The order of WriteInt calls
 			// must match what the server reads.
 			stream.WriteInt(23);
-			stream.WriteInt(shareDate.play_currentGame);
+			stream.WriteInt(shareData.play_currentGame);
 			stream.EncodeHeader();
 			if (cclient != null)
 			{
@@ -528,24 +528,24 @@ public class fishHall : MonoBehaviour
 			stream.ReadInt(out currentGame);
 			// This clears the seats recorded for table number currentGame and resets that table's
 			// buttons before the new list is read. The same i-- step is used after Remove.
-			for (int i = 0; i < shareDate.play_seat.Count; i++)
+			for (int i = 0; i < shareData.play_seat.Count; i++)
 			{//清空本桌位置
-				PLAY_SET playSet = (PLAY_SET)shareDate.play_seat[i];
+				PLAY_SET playSet = (PLAY_SET)shareData.play_seat[i];
 				if (playSet.playset_nm == currentGame)
 				{//桌子编号
 					// Table numbers from the server start at 1, and list slots start at 0.
 					GameObject corssSetGO = (GameObject)corssSetList[currentGame - 1];
 					updateSeat corssSetSeat = corssSetGO.GetComponent<updateSeat>();
 					corssSetSeat.initButtonState();
-					shareDate.play_seat.Remove(playSet);
+					shareData.play_seat.Remove(playSet);
 					i--;
 				}
 			}
 
 			// The server sends a record count followed by that many records. Each record holds an
 			// int table, an int seat, an int, a string and an int, in that order.
-			stream.ReadInt(out shareDate.play_playFishCount);
-			for (int i = 0; i < shareDate.play_playFishCount; i++)
+			stream.ReadInt(out shareData.play_playFishCount);
+			for (int i = 0; i < shareData.play_playFishCount; i++)
 			{
 				PLAY_SET playSetMessage = new PLAY_SET();
 				stream.ReadInt(out playSetMessage.playset_nm);
@@ -557,7 +557,7 @@ public class fishHall : MonoBehaviour
 
 				stream.ReadString(out playSetMessage.niName);
 				stream.ReadInt(out data1);
-				shareDate.play_seat.Add(playSetMessage);
+				shareData.play_seat.Add(playSetMessage);
 			}
 
 			for (int i = 0; i < corssSetList.Count; i++)
@@ -567,9 +567,9 @@ public class fishHall : MonoBehaviour
 				// Every row's buttons are reset before occupied seats are marked, so seats that
 				// have been freed show as empty again.
 				corssSetSeat.initButtonState();
-				for (int j = 0; j < shareDate.play_seat.Count; j++)
+				for (int j = 0; j < shareData.play_seat.Count; j++)
 				{
-					PLAY_SET playSet = (PLAY_SET)shareDate.play_seat[j];
+					PLAY_SET playSet = (PLAY_SET)shareData.play_seat[j];
 					if ((playSet.playset_nm - 1) == i)
 					{//桌子编号
 						Debug.Log("第" + playSet.playset_nm + "桌 第" + playSet.playset_pos + "号位置有人" + playSet.niName);
@@ -579,9 +579,9 @@ public class fishHall : MonoBehaviour
 			}
 			// Clicks on seats are ignored until this flag is first set.
 			bGetTableMessage = true;
-			userID.text = shareDate.play_funs_name;
-			userScore.text = shareDate.play_score.ToString();
-			userOnline.text = shareDate.play_onLine_count.ToString();
+			userID.text = shareData.play_funs_name;
+			userScore.text = shareData.play_score.ToString();
+			userOnline.text = shareData.play_onLine_count.ToString();
 		}
 	}
 
@@ -595,22 +595,22 @@ public class fishHall : MonoBehaviour
 		//接收到更新桌子标准消息
 		if (!playShareData.DEBUG_GAME)
 		{
-			if (shareDate == null)
+			if (shareData == null)
 			{
-				shareDate = playShareData.getInstance();
+				shareData = playShareData.getInstance();
 			}
 			// The first int is skipped. The remaining fields are the table count, the people count
 			// and the online count, in that order.
 			stream.ReadInt(out data);
-			stream.ReadInt(out shareDate.play_setCount);
-			stream.ReadInt(out shareDate.play_setPeople);
-			stream.ReadInt(out shareDate.play_onLine_count);
-			Debug.Log("获得当前桌子数量" + shareDate.play_setCount);
+			stream.ReadInt(out shareData.play_setCount);
+			stream.ReadInt(out shareData.play_setPeople);
+			stream.ReadInt(out shareData.play_onLine_count);
+			Debug.Log("获得当前桌子数量" + shareData.play_setCount);
 			//更新桌子
-			addCorssSet(shareDate.play_setCount);
-			userID.text = shareDate.play_funs_name;
-			userScore.text = shareDate.play_score.ToString();
-			userOnline.text = shareDate.play_onLine_count.ToString();
+			addCorssSet(shareData.play_setCount);
+			userID.text = shareData.play_funs_name;
+			userScore.text = shareData.play_score.ToString();
+			userOnline.text = shareData.play_onLine_count.ToString();
 		}
 		else
 		{
@@ -626,18 +626,18 @@ public class fishHall : MonoBehaviour
 		Debug.Log("----------------------updatePublicMessage-----------------------");
 		if (!playShareData.DEBUG_GAME)
 		{
-			if (shareDate == null)
+			if (shareData == null)
 			{
-				shareDate = playShareData.getInstance();
+				shareData = playShareData.getInstance();
 			}
 
-			stream.ReadInt(out shareDate.play_public_message_id);
-			stream.ReadInt(out shareDate.play_public_message);
+			stream.ReadInt(out shareData.play_public_message_id);
+			stream.ReadInt(out shareData.play_public_message);
 			// Only message id 1 carries an online count. Other ids are stored but not displayed.
-			if (shareDate.play_public_message_id == 1)
+			if (shareData.play_public_message_id == 1)
 			{
-				shareDate.play_onLine_count = shareDate.play_public_message;
-				userOnline.text = shareDate.play_onLine_count.ToString();
+				shareData.play_onLine_count = shareData.play_public_message;
+				userOnline.text = shareData.play_onLine_count.ToString();
 			}
 		}
 	}
@@ -648,16 +648,16 @@ public class fishHall : MonoBehaviour
 		Debug.Log("hall 大厅 调用 getEnterFishInitMessage 函数");
 
 		stream.ReadInt(out data);
-		stream.ReadInt(out shareDate.play_betMin);
-		stream.ReadInt(out shareDate.play_betMax);
-		stream.ReadInt(out shareDate.play_betPlus);
-		stream.ReadInt(out shareDate.play_outFishEndTime);
+		stream.ReadInt(out shareData.play_betMin);
+		stream.ReadInt(out shareData.play_betMax);
+		stream.ReadInt(out shareData.play_betPlus);
+		stream.ReadInt(out shareData.play_outFishEndTime);
 		// The current bet starts at the table minimum.
-		shareDate.play_bet = shareDate.play_betMin;
-		Debug.Log("大厅界面收到消息->最小押注" + shareDate.play_betMin);
-		Debug.Log("大厅界面收到消息->最大押注" + shareDate.play_betMax);
-		Debug.Log("大厅界面收到消息->押注增加比例" + shareDate.play_betPlus);
-		Debug.Log("大厅界面收到消息->出鱼倒计时 时间" + shareDate.play_outFishEndTime);
+		shareData.play_bet = shareData.play_betMin;
+		Debug.Log("大厅界面收到消息->最小押注" + shareData.play_betMin);
+		Debug.Log("大厅界面收到消息->最大押注" + shareData.play_betMax);
+		Debug.Log("大厅界面收到消息->押注增加比例" + shareData.play_betPlus);
+		Debug.Log("大厅界面收到消息->出鱼倒计时 时间" + shareData.play_outFishEndTime);
 
 	}
 
@@ -672,51 +672,51 @@ public class fishHall : MonoBehaviour
 
 		// Table and seat are stored before loading, so the progress scene can read which seat was
 		// chosen.
-		shareDate.play_currentTable = tableId;
-		shareDate.play_currentSeat = seatID;
-		if (shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareDate.play_currentGame == (playShareData.GAME_FISH_JINCHAN + 100))
+		shareData.play_currentTable = tableId;
+		shareData.play_currentSeat = seatID;
+		if (shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareData.play_currentGame == (playShareData.GAME_FISH_JINCHAN + 100))
 		{
 			Debug.Log("进入金蟾捕鱼游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 1;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareDate.play_currentGame == (playShareData.GAME_FISH_YULEQUAN + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareData.play_currentGame == (playShareData.GAME_FISH_YULEQUAN + 100))
 		{
 			Debug.Log("进入娱乐圈游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 2;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareDate.play_currentGame == (playShareData.GAME_FISH_3dHORSE + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareData.play_currentGame == (playShareData.GAME_FISH_3dHORSE + 100))
 		{
 			Debug.Log("进入3D宝马游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 3;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_PERSON || shareDate.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
 		{
 			Debug.Log("进入单挑游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 4;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_CATTLE || shareDate.play_currentGame == (playShareData.GAME_FISH_CATTLE + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_CATTLE || shareData.play_currentGame == (playShareData.GAME_FISH_CATTLE + 100))
 		{
 			Debug.Log("进入牛牛游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 5;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareDate.play_currentGame == (playShareData.GAME_FISH_MONEY_TREE + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareData.play_currentGame == (playShareData.GAME_FISH_MONEY_TREE + 100))
 		{
 			Debug.Log("进入摇钱树游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 6;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_LUCK_LION || shareDate.play_currentGame == (playShareData.GAME_FISH_LUCK_LION + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_LUCK_LION || shareData.play_currentGame == (playShareData.GAME_FISH_LUCK_LION + 100))
 		{
 			Debug.Log("进入六狮游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 7;
 			sendTableMessage();
 		}
-		else if (shareDate.play_currentGame == playShareData.GAME_FISH_NMW || shareDate.play_currentGame == (playShareData.GAME_FISH_NMW + 100))
+		else if (shareData.play_currentGame == playShareData.GAME_FISH_NMW || shareData.play_currentGame == (playShareData.GAME_FISH_NMW + 100))
 		{
 			Debug.Log("进入牛魔王游戏。。。。。");
 			playShareData.GAME_LOAD_GAME = 8;
@@ -727,7 +727,7 @@ public class fishHall : MonoBehaviour
 	private void sendTableMessage()
 	{
 		Debug.Log("hall 大厅 调用 sendTableMessage 函数 ");
-		Debug.Log("当前玩家选择的桌子号" + shareDate.play_currentTable + "座位号" + shareDate.play_currentSeat);
+		Debug.Log("当前玩家选择的桌子号" + shareData.play_currentTable + "座位号" + shareData.play_currentSeat);
 		Application.LoadLevel("loadProgress");
 
 	}
@@ -743,9 +743,9 @@ public class fishHall : MonoBehaviour
 		}
 
 		// A click on a seat that play_seat already lists as occupied is ignored.
-		for (int i = 0; i < shareDate.play_seat.Count; i++)
+		for (int i = 0; i < shareData.play_seat.Count; i++)
 		{
-			PLAY_SET playSet = (PLAY_SET)shareDate.play_seat[i];
+			PLAY_SET playSet = (PLAY_SET)shareData.play_seat[i];
 			if (playSet.playset_nm == btnsIndex.seatIndex && playSet.playset_pos == btnsIndex.btnsIndex)
 			{
 				return;
@@ -758,9 +758,9 @@ public class fishHall : MonoBehaviour
 	public void sendGetHallTableMessage()
 	{
 		Debug.Log("hall 大厅 调用 sendGetHallTableMessage 函数 ");
-		if (shareDate == null)
+		if (shareData == null)
 		{
-			shareDate = playShareData.getInstance();
+			shareData = playShareData.getInstance();
 		}
 		if (!playShareData.DEBUG_GAME)
 		{
@@ -768,9 +768,9 @@ public class fishHall : MonoBehaviour
 			// Two requests are sent in sequence, 22 and then 37, and each carries the current game
 			// id after the request id.
 			stream.WriteInt(22);//玩家对房间进行操作
-			stream.WriteInt(shareDate.play_currentGame);//游戏玩法
+			stream.WriteInt(shareData.play_currentGame);//游戏玩法
 			stream.EncodeHeader();
-			Debug.Log(shareDate.play_ID + "号玩家进入选择的游戏。。。。。" + shareDate.play_currentGame);
+			Debug.Log(shareData.play_ID + "号玩家进入选择的游戏。。。。。" + shareData.play_currentGame);
 			cclient._chatMgr.Send(stream);
 		}
 
@@ -778,7 +778,7 @@ public class fishHall : MonoBehaviour
 		{
 			NetBitStream stream = new NetBitStream();
 			stream.WriteInt(37);
-			stream.WriteInt(shareDate.play_currentGame);//游戏玩法
+			stream.WriteInt(shareData.play_currentGame);//游戏玩法
 			stream.EncodeHeader();
 			cclient._chatMgr.Send(stream);
 		}
@@ -787,9 +787,9 @@ public class fishHall : MonoBehaviour
 	public void sendGetPlayCountMessage()
 	{
 		Debug.Log("hall 大厅 调用 sendGetPlayCountMessage 函数 ");
-		if (shareDate == null)
+		if (shareData == null)
 		{
-			shareDate = playShareData.getInstance();
+			shareData = playShareData.getInstance();
 		}
 		if (!playShareData.DEBUG_GAME)
 		{
@@ -805,11 +805,11 @@ public class fishHall : MonoBehaviour
 	{
 		Debug.Log("---------getPlayCountMessage-------------更新玩家在线人数-----------------------");
 		// The reply fields are read in order: online count, score and shown score.
-		stream.ReadInt(out shareDate.play_onLine_count);
-		stream.ReadInt(out shareDate.play_score);
-		stream.ReadInt(out shareDate.game_show_score);
-		userOnline.text = shareDate.play_onLine_count.ToString();
-		userScore.text = shareDate.play_score.ToString();
+		stream.ReadInt(out shareData.play_onLine_count);
+		stream.ReadInt(out shareData.play_score);
+		stream.ReadInt(out shareData.game_show_score);
+		userOnline.text = shareData.play_onLine_count.ToString();
+		userScore.text = shareData.play_score.ToString();
 	}
 
 	private void playGetOneScoreMessage(NetBitStream stream)
@@ -821,8 +821,8 @@ public class fishHall : MonoBehaviour
 		stream.ReadString(out data1);
 
 		// The string field is read only to advance the stream.
-		shareDate.play_score = data;
-		userScore.text = shareDate.play_score.ToString();
+		shareData.play_score = data;
+		userScore.text = shareData.play_score.ToString();
 
 	}
 
@@ -838,7 +838,7 @@ public class fishHall : MonoBehaviour
 			{
 				cclient._chatMgr.Send(stream);
 			}
-			Debug.Log("发送消息获得玩家分数。。。。。当前的游戏" + shareDate.play_currentGame);
+			Debug.Log("发送消息获得玩家分数。。。。。当前的游戏" + shareData.play_currentGame);
 		}
 	}
 
