@@ -777,7 +777,7 @@ public class fishHall : MonoBehaviour
 		if (!playShareData.DEBUG_GAME)
 		{
 			NetBitStream stream = new NetBitStream();
-			stream.WriteInt(37);
+			stream.WriteInt((int)NetMessageID.NMSG_TableMessage);
 			stream.WriteInt(shareData.play_currentGame);//游戏玩法
 			stream.EncodeHeader();
 			cclient._chatMgr.Send(stream);
@@ -795,7 +795,7 @@ public class fishHall : MonoBehaviour
 		{
 			NetBitStream stream = new NetBitStream();
 			// The reply to this request arrives in getPlayCountMessage.
-			stream.WriteInt(36);//更新玩家在线人数
+			stream.WriteInt((int)NetMessageID.PLAYER_GET_PLAYCOUNT_36);//更新玩家在线人数
 			stream.EncodeHeader();
 			cclient._chatMgr.Send(stream);
 		}
@@ -832,7 +832,7 @@ public class fishHall : MonoBehaviour
 		if (!playShareData.DEBUG_GAME)
 		{
 			NetBitStream stream = new NetBitStream();
-			stream.WriteInt(201);
+			stream.WriteInt((int)NetMessageID.PLAYER_GET_PlAYER_SCORE_201);
 			stream.EncodeHeader();
 			if (cclient != null)
 			{

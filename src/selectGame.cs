@@ -501,7 +501,7 @@ public class selectGame : MonoBehaviour
 		{
 			NetBitStream message = new NetBitStream();
 			// Message 36 asks for the online count. The reply is handled by getPlayCountMessage.
-			message.WriteInt(36);
+			message.WriteInt((int)NetMessageID.PLAYER_GET_PLAYCOUNT_36);
 			message.EncodeHeader();
 			cclient._chatMgr.Send(message);
 		}
@@ -610,7 +610,7 @@ public class selectGame : MonoBehaviour
         {
             NetBitStream message = new NetBitStream();
             // Message 201 asks for the real score. The reply is handled by playGetOneScoreMessage.
-            message.WriteInt(201);
+            message.WriteInt((int)NetMessageID.PLAYER_GET_PlAYER_SCORE_201);
             message.EncodeHeader();
             if (cclient != null)
             {
