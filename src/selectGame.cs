@@ -33,7 +33,7 @@ public class selectGame : MonoBehaviour
     public Transform currentCenterObj;
     defineId currentCenterId;
     UIButton currentCenterBt;
-    private int tempId = -1;
+    private int lastCenterId = -1;
 
     //游戏按钮
     public UISprite[] selectGameSp;
@@ -429,9 +429,9 @@ public class selectGame : MonoBehaviour
         if (currentCenterObj != null)
         {
             currentCenterId = currentCenterObj.gameObject.GetComponent<defineId>();
-            // tempId holds the last centered button, so the sound and resize run only when the
+            // lastCenterId holds the last centered button, so the sound and resize run only when the
             // centered game changes.
-            if (currentCenterId.buttonId != tempId)
+            if (currentCenterId.buttonId != lastCenterId)
             {
                 if (playShareData.DEBUG_GAME == false)
                 {
@@ -445,7 +445,7 @@ public class selectGame : MonoBehaviour
                     selectGameSp[i].width = 160;
                 }
                 selectGameSp[currentCenterId.buttonId].width = 200;
-                tempId = currentCenterId.buttonId;
+                lastCenterId = currentCenterId.buttonId;
             }
         }
     }
@@ -625,14 +625,14 @@ public class selectGame : MonoBehaviour
     private void playGetOneScoreMessage(NetBitStream stream)
     {
         Debug.Log("----------------------获得玩家真实分数-----------------------");
-        int message_id = 0;
+        int score = 0;
         string message = string.Empty;
         // The int field is the score. The string after it is read and not shown.
-        stream.ReadInt(out message_id);
+        stream.ReadInt(out score);
         stream.ReadString(out message);
         
         //更新玩家分数
-        shareData.play_score = message_id;
+        shareData.play_score = score;
         userScore.text = shareData.play_score.ToString();
     }
 
