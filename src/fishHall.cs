@@ -400,12 +400,12 @@ public class fishHall : MonoBehaviour
 			// children stay in place.
 			if (seatCount >= corssChildCount)
 			{
-				int setSeat = (seatCount - corssChildCount) / 8;
+				int addCount = (seatCount - corssChildCount) / 8;
 				if (corssSetObj2 == null)
 				{
 					corssSetObj2 = Resources.Load("AllPrefab/hall/corssSett") as GameObject;
 				}
-				for (int i = 0; i < setSeat; i++)
+				for (int i = 0; i < addCount; i++)
 				{
 					GameObject corssSetGO = Instantiate(corssSetObj2) as GameObject;
 					if (corssSetGO != null)
@@ -435,13 +435,13 @@ public class fishHall : MonoBehaviour
 			int corssChildCount = corssSetFather.transform.childCount * 6;
 			if (seatCount >= corssChildCount)
 			{
-				int setSeat = (seatCount - corssChildCount) / 6;
+				int addCount = (seatCount - corssChildCount) / 6;
 				if (corssSetObj == null)
 				{
 					corssSetObj = Resources.Load("AllPrefab/hall/corssSet") as GameObject;
 				}
 
-				for (int i = 0; i < setSeat; i++)
+				for (int i = 0; i < addCount; i++)
 				{
 					GameObject corssSetGO = Instantiate(corssSetObj) as GameObject;
 					if (corssSetGO != null)
@@ -520,21 +520,21 @@ public class fishHall : MonoBehaviour
 		Debug.Log("hall 大厅 调用 updateTableMessage 函数");
 		Debug.Log("----------------------updateTableMessage-----------------------");
 		Debug.Log("更新桌子的摆放位置");
-		int data = 0;
-		int data1 = 0;
-		int currentGame = 0;
+		int roundScore = 0;
+		int unusedValue = 0;
+		int tableNumber = 0;
 		if (!playShareData.DEBUG_GAME)
 		{
-			stream.ReadInt(out currentGame);
-			// This clears the seats recorded for table number currentGame and resets that table's
+			stream.ReadInt(out tableNumber);
+			// This clears the seats recorded for table tableNumber and resets that table's
 			// buttons before the new list is read. The same i-- step is used after Remove.
 			for (int i = 0; i < shareData.play_seat.Count; i++)
 			{//清空本桌位置
 				PLAY_SET playSet = (PLAY_SET)shareData.play_seat[i];
-				if (playSet.playset_nm == currentGame)
+				if (playSet.playset_nm == tableNumber)
 				{//桌子编号
 					// Table numbers from the server start at 1, and list slots start at 0.
-					GameObject corssSetGO = (GameObject)corssSetList[currentGame - 1];
+					GameObject corssSetGO = (GameObject)corssSetList[tableNumber - 1];
 					updateSeat corssSetSeat = corssSetGO.GetComponent<updateSeat>();
 					corssSetSeat.initButtonState();
 					shareData.play_seat.Remove(playSet);
@@ -551,12 +551,12 @@ public class fishHall : MonoBehaviour
 				stream.ReadInt(out playSetMessage.playset_nm);
 				stream.ReadInt(out playSetMessage.playset_pos);
 				Debug.Log(playSetMessage.playset_id + "号玩家在" + playSetMessage.playset_nm + "号桌子的" + playSetMessage.playset_pos + "号位置");
-				// This value and data1 are not stored, but they must still be read to keep the
+				// This value and unusedValue are not stored, but they must still be read to keep the
 				// stream aligned for the next record.
-				stream.ReadInt(out data);//一局掉分数
+				stream.ReadInt(out roundScore);//一局掉分数
 
 				stream.ReadString(out playSetMessage.niName);
-				stream.ReadInt(out data1);
+				stream.ReadInt(out unusedValue);
 				shareData.play_seat.Add(playSetMessage);
 			}
 
@@ -588,7 +588,7 @@ public class fishHall : MonoBehaviour
 	//更新所有的桌子数量
 	private void updateAllMessage(NetBitStream stream)
 	{
-		int data = 0;
+		int gameId = 0;
 		Debug.Log("hall 大厅 调用 updateAllMessage 函数");
 		Debug.Log("----------------------updateAllMessage-----------------------");
 		Debug.Log("收到更新桌子桌子数量的消息");
@@ -601,7 +601,7 @@ public class fishHall : MonoBehaviour
 			}
 			// The first int is skipped. The remaining fields are the table count, the people count
 			// and the online count, in that order.
-			stream.ReadInt(out data);
+			stream.ReadInt(out gameId);
 			stream.ReadInt(out shareData.play_setCount);
 			stream.ReadInt(out shareData.play_setPeople);
 			stream.ReadInt(out shareData.play_onLine_count);
@@ -644,10 +644,10 @@ public class fishHall : MonoBehaviour
 
 	private void getEnterFishInitMessage(NetBitStream stream)
 	{
-		int data = 0;
+		int gameId = 0;
 		Debug.Log("hall 大厅 调用 getEnterFishInitMessage 函数");
 
-		stream.ReadInt(out data);
+		stream.ReadInt(out gameId);
 		stream.ReadInt(out shareData.play_betMin);
 		stream.ReadInt(out shareData.play_betMax);
 		stream.ReadInt(out shareData.play_betPlus);
@@ -735,8 +735,8 @@ public class fishHall : MonoBehaviour
 	public void buttonClick(GameObject button)
 	{
 		Debug.Log("hall 大厅 调用 buttonClick 函数 ");
-		fishHallButton btnsIndex = button.GetComponent<fishHallButton>();
-		Debug.Log("按下按键桌子->" + button.name + "桌子编号" + btnsIndex.seatIndex + "按键编号" + btnsIndex.btnsIndex);
+		fishHallButton hallButton = button.GetComponent<fishHallButton>();
+		Debug.Log("按下按键桌子->" + button.name + "桌子编号" + hallButton.seatIndex + "按键编号" + hallButton.btnsIndex);
 		if (!bGetTableMessage)
 		{
 			return;
@@ -746,12 +746,12 @@ public class fishHall : MonoBehaviour
 		for (int i = 0; i < shareData.play_seat.Count; i++)
 		{
 			PLAY_SET playSet = (PLAY_SET)shareData.play_seat[i];
-			if (playSet.playset_nm == btnsIndex.seatIndex && playSet.playset_pos == btnsIndex.btnsIndex)
+			if (playSet.playset_nm == hallButton.seatIndex && playSet.playset_pos == hallButton.btnsIndex)
 			{
 				return;
 			}
 		}
-		onclck(btnsIndex.seatIndex, btnsIndex.btnsIndex);
+		onclck(hallButton.seatIndex, hallButton.btnsIndex);
 	}
 
 
@@ -815,13 +815,13 @@ public class fishHall : MonoBehaviour
 	private void playGetOneScoreMessage(NetBitStream stream)
 	{
 		Debug.Log("-----------playGetOneScoreMessage-----------playGetOneScoreMessage-----------------------");
-		int data = 0;
-		string data1 = string.Empty;
-		stream.ReadInt(out data);
-		stream.ReadString(out data1);
+		int score = 0;
+		string message = string.Empty;
+		stream.ReadInt(out score);
+		stream.ReadString(out message);
 
 		// The string field is read only to advance the stream.
-		shareData.play_score = data;
+		shareData.play_score = score;
 		userScore.text = shareData.play_score.ToString();
 
 	}
