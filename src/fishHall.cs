@@ -50,7 +50,7 @@ public class fishHall : MonoBehaviour
 	private ArrayList corssSetList;
 
 	private Vector3 corssScale = new Vector3(1.0f, 1.0f, 1.0f);
-	private updateSeat seatIndex;
+	private updateSeat seatRow;
 
 	public UIButton currentSoundBt;
 	[HideInInspector]
@@ -158,16 +158,16 @@ public class fishHall : MonoBehaviour
 				corssSetList.Add(corssSetGO);
 				corssSetGO.transform.localPosition = new Vector3(i * INIT_HIGH, 0f, 0f);
 				corssSetGO.SetActive(true);
-				seatIndex = corssSetGO.GetComponent<updateSeat>();
+				seatRow = corssSetGO.GetComponent<updateSeat>();
 				// Each game id also has a variant at id + 100, and both are handled the same way.
 				// GAME_FISH_PERSON tables have 8 seats and every other game has 6.
 				if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == (playShareData.GAME_FISH_PERSON + 100))
 				{
-					seatIndex.setIndex(this, i, shareData.play_currentGame, 8);
+					seatRow.setIndex(this, i, shareData.play_currentGame, 8);
 				}
 				else
 				{
-					seatIndex.setIndex(this, i, shareData.play_currentGame, 6);
+					seatRow.setIndex(this, i, shareData.play_currentGame, 6);
 				}
 			}
 
@@ -418,8 +418,8 @@ public class fishHall : MonoBehaviour
 						corssSetGO.transform.name = "corssSett" + index;
 						corssSetList.Add(corssSetGO);
 						corssSetGO.SetActive(true);
-						seatIndex = corssSetGO.GetComponent<updateSeat>();
-						seatIndex.setIndex(this, index, shareData.play_currentGame, 8);
+						seatRow = corssSetGO.GetComponent<updateSeat>();
+						seatRow.setIndex(this, index, shareData.play_currentGame, 8);
 						index++;
 					}
 				}
@@ -452,8 +452,8 @@ public class fishHall : MonoBehaviour
 						corssSetGO.transform.name = "corssSet" + index;
 						corssSetList.Add(corssSetGO);
 						corssSetGO.SetActive(true);
-						seatIndex = corssSetGO.GetComponent<updateSeat>();
-						seatIndex.setIndex(this, index, shareData.play_currentGame, 6);
+						seatRow = corssSetGO.GetComponent<updateSeat>();
+						seatRow.setIndex(this, index, shareData.play_currentGame, 6);
 						index++;
 					}
 				}
