@@ -19,7 +19,7 @@ public class fishHall : MonoBehaviour
 	/// <summary>
 	/// Horizontal spacing of the rows placed in Start. For example, child 2 is placed at x = 1800.
 	/// </summary>
-	private const int INIT_HIGH = 900;
+	private const int INIT_SPACING = 900;
 	public UIAtlas hallAtlas;
 	private ChatClient cclient;
 	private playShareData shareData;
@@ -156,7 +156,7 @@ public class fishHall : MonoBehaviour
 				string s = "corssSet" + i;
 				GameObject corssSetGO = corssSetFather.transform.FindChild(s).gameObject;
 				corssSetList.Add(corssSetGO);
-				corssSetGO.transform.localPosition = new Vector3(i * INIT_HIGH, 0f, 0f);
+				corssSetGO.transform.localPosition = new Vector3(i * INIT_SPACING, 0f, 0f);
 				corssSetGO.SetActive(true);
 				seatRow = corssSetGO.GetComponent<updateSeat>();
 				// Each game id also has a variant at id + 100, and both are handled the same way.
