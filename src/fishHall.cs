@@ -153,8 +153,7 @@ public class fishHall : MonoBehaviour
 
 			for (int i = 0; i < corssSetFather.transform.childCount; i++)
 			{
-				string s = "corssSet" + i;
-				GameObject corssSetGO = corssSetFather.transform.FindChild(s).gameObject;
+				GameObject corssSetGO = corssSetFather.transform.FindChild("corssSet" + i).gameObject;
 				corssSetList.Add(corssSetGO);
 				corssSetGO.transform.localPosition = new Vector3(i * INIT_SPACING, 0f, 0f);
 				corssSetGO.SetActive(true);
