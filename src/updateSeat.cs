@@ -16,9 +16,9 @@ public class updateSeat : MonoBehaviour {
     fishHallButton fHallButton;
 
     /// <summary>
-    /// index is one-based; a value outside 1..SEAT_COUNT changes nothing. ABC is not read here.
+    /// index is one-based; a value outside 1..SEAT_COUNT changes nothing. tableIndex is not read here.
     /// </summary>
-    public void setButtonState(int ABC, int index, string names) {
+    public void setButtonState(int tableIndex, int index, string names) {
 
         for (int j = 0; j < SEAT_COUNT; j++) {
             if (index == j + 1) {
@@ -67,7 +67,7 @@ public class updateSeat : MonoBehaviour {
     private void init(fishHall fHalls, int id, int gameId) {
         
         // 桌号的label
-        string numso = string.Empty;
+        string childName = string.Empty;
 
 
         seatB = gameObject.transform.FindChild ("Label1").gameObject;
@@ -79,16 +79,16 @@ public class updateSeat : MonoBehaviour {
 
         // i循环按钮
         for (int i=0; i<SEAT_COUNT; i++) {
-            numso = "Button" + i;
-            GameObject obj = seatB.transform.FindChild (numso).gameObject;
+            childName = "Button" + i;
+            GameObject obj = seatB.transform.FindChild (childName).gameObject;
             seatB_button [i] = obj.GetComponent<UIButton> ();
             seatB_sprite [i] = obj.GetComponent<UISprite> ();
 
-            numso = "name" + i;
-            seatB_name [i] = seatB.transform.FindChild (numso).gameObject.GetComponent<UILabel> ();
+            childName = "name" + i;
+            seatB_name [i] = seatB.transform.FindChild (childName).gameObject.GetComponent<UILabel> ();
 
-            numso = "Sprite" + i;
-            seatB_Picture [i] = seatB.transform.FindChild (numso).gameObject;
+            childName = "Sprite" + i;
+            seatB_Picture [i] = seatB.transform.FindChild (childName).gameObject;
 
             // 按钮监听
             UIEventListener.Get (obj).onClick = fHalls.buttonClick;
@@ -134,9 +134,9 @@ public class updateSeat : MonoBehaviour {
         }
     }
 
-    private void updateTable(int seatID) {
+    private void updateTable(int tableId) {
         
-        // id is zero-based, so table 0 is shown as "1".
-        seatB_Label.text = (seatID + 1).ToString ();
+        // tableId is zero-based, so table 0 is shown as "1".
+        seatB_Label.text = (tableId + 1).ToString ();
     }
 }
