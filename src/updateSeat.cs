@@ -101,8 +101,7 @@ public class updateSeat : MonoBehaviour {
         }
 
         // 桌号Label的显示
-        GameObject objq = seatB.transform.FindChild ("Label").gameObject;
-        seatB_Label = objq.GetComponent<UILabel> ();
+        seatB_Label = seatB.transform.FindChild ("Label").gameObject.GetComponent<UILabel> ();
 
         // 桌子背景贴图
         table_back = seatB.transform.FindChild ("Sprite").GetComponent<UISprite> ();
