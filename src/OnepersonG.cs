@@ -10,7 +10,7 @@ public class onePersong : MonoBehaviour
 
     private ChatClient cclient;//聊天客户端
 
-    private UnityNetwork.playShareData shareDate;
+    private UnityNetwork.playShareData shareData;
 	
 	public UIAtlas onePersonAtlas;//地图集
 	public UILabel playId;			//玩家ID
@@ -111,11 +111,11 @@ public class onePersong : MonoBehaviour
 			cclient._chatMgr.playGetSaveWarehouseMessage += playGetSaveWarehouseMessage;
 			cclient._chatMgr.chatMessage+=chatMessage;
 			cclient._chatMgr.playSystemWarningMessage += playSystemWarningMessage;
-			shareDate=cclient._chatMgr.shareData;
+			shareData=cclient._chatMgr.shareData;
 		}
 		else
 		{
-			shareDate = UnityNetwork.playShareData.getInstance();
+			shareData = UnityNetwork.playShareData.getInstance();
 		}
 		
 		// Sent from Awake before Start, so the table request in Start follows the enter message.
@@ -129,7 +129,7 @@ public class onePersong : MonoBehaviour
 		{
 		    UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
 	        stream.WriteInt((int)NetMessageID.NMSG_TableMessage);
-	        stream.WriteInt(shareDate.play_currentGame);
+	        stream.WriteInt(shareData.play_currentGame);
 	        stream.EncodeHeader();
 	        cclient._chatMgr.Send(stream);
 		}
@@ -155,7 +155,7 @@ public class onePersong : MonoBehaviour
 			
 	        value_coin = go_getScore.transform.FindChild("value_coin").GetComponent<UILabel>();
 	        value_score = go_getScore.transform.FindChild("value_score").GetComponent<UILabel>();
-	        value_coin.text = shareDate.play_score.ToString();
+	        value_coin.text = shareData.play_score.ToString();
 	        value_score.text = string.Empty;
 	        go_getScore.SetActive(true);
 			
@@ -327,8 +327,8 @@ public class onePersong : MonoBehaviour
 			sendGetPlayCountMessage();
 			
 			//更新数量
-			userOnline.text = shareDate.play_onLine_count.ToString();
-			userScore.text = shareDate.game_show_score.ToString();	
+			userOnline.text = shareData.play_onLine_count.ToString();
+			userScore.text = shareData.game_show_score.ToString();	
 		}
 		
 		// Seat displays are reset in every mode, including TEST_GAME.
@@ -337,9 +337,9 @@ public class onePersong : MonoBehaviour
 			playHead[i].gameObject.transform.gameObject.SetActive(false);
 			playName[i].text =string.Empty;
 		}
-		userScore.text = shareDate.game_show_score.ToString();	
-		userOnline.text = shareDate.play_onLine_count.ToString();
-        playId.text = shareDate.play_funs_name;
+		userScore.text = shareData.game_show_score.ToString();	
+		userOnline.text = shareData.play_onLine_count.ToString();
+        playId.text = shareData.play_funs_name;
         systemmessage.text = string.Empty;
 	}
 	/// <summary>
@@ -469,19 +469,19 @@ public class onePersong : MonoBehaviour
         {
             // Both counters tick once a second through InvokeRepeating in Awake. When both are
             // running, the open countdown's text wins because it is written second.
-            if (shareDate.play_3d_endTime > 0)
+            if (shareData.play_3d_endTime > 0)
             {
-                shareDate.play_3d_endTime = shareDate.play_3d_endTime - 1;
+                shareData.play_3d_endTime = shareData.play_3d_endTime - 1;
                 endTimeText.text = "同步";
-                endTime.text = shareDate.play_3d_endTime.ToString();
+                endTime.text = shareData.play_3d_endTime.ToString();
             }
 			
-			if (shareDate.play_3d_openTime > 0)
+			if (shareData.play_3d_openTime > 0)
 			{
-                shareDate.play_3d_openTime = shareDate.play_3d_openTime - 1;
+                shareData.play_3d_openTime = shareData.play_3d_openTime - 1;
                 endTimeText.text = "倒计时";
-                endTime.text = shareDate.play_3d_openTime.ToString();
-                if (shareDate.play_3d_openTime == 0)
+                endTime.text = shareData.play_3d_openTime.ToString();
+                if (shareData.play_3d_openTime == 0)
                 {
                     MusicMngr.GetSingleton().playStopYZ();
                     endTimeText.text = string.Empty;
@@ -490,7 +490,7 @@ public class onePersong : MonoBehaviour
 				
                 // The warning sound plays every second while 0..4 seconds remain, including on the
                 // tick that reaches 0.
-                if (shareDate.play_3d_openTime < 5)
+                if (shareData.play_3d_openTime < 5)
                 {
                     MusicMngr.GetSingleton().playEndTime();
                 }
@@ -506,9 +506,9 @@ public class onePersong : MonoBehaviour
         Debug.Log("----------------------updateInitMessage-----------------------");
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = UnityNetwork.playShareData.getInstance();
+                shareData = UnityNetwork.playShareData.getInstance();
             }
             int t_int1 = 0;
             stream.ReadInt(out t_int1);
@@ -518,21 +518,21 @@ public class onePersong : MonoBehaviour
 
             // Count and end time are read only when the game id matches. If it does not, the rest
             // of the message is left unread.
-            if (shareDate.play_currentGame == t_int1)
+            if (shareData.play_currentGame == t_int1)
             {
-                stream.ReadInt(out shareDate.play_onLine_count);
-                stream.ReadInt(out shareDate.play_3d_endTime);
+                stream.ReadInt(out shareData.play_onLine_count);
+                stream.ReadInt(out shareData.play_3d_endTime);
             }
             else
             {
-                Debug.LogError("选择的游戏不对 updateInitMessage函数" + shareDate.play_currentGame);
+                Debug.LogError("选择的游戏不对 updateInitMessage函数" + shareData.play_currentGame);
             }
-            Debug.Log("收到更新桌子桌子数量的消息 倒计时" + shareDate.play_3d_endTime);
-            shareDate.play_scoreTemp = shareDate.game_show_score;
-            userScore.text = shareDate.game_show_score.ToString();
-            value_score.text = shareDate.game_show_score.ToString();
-            userOnline.text = shareDate.play_onLine_count.ToString();
-            playId.text = shareDate.play_funs_name;
+            Debug.Log("收到更新桌子桌子数量的消息 倒计时" + shareData.play_3d_endTime);
+            shareData.play_scoreTemp = shareData.game_show_score;
+            userScore.text = shareData.game_show_score.ToString();
+            value_score.text = shareData.game_show_score.ToString();
+            userOnline.text = shareData.play_onLine_count.ToString();
+            playId.text = shareData.play_funs_name;
         }
     }
 	
@@ -576,10 +576,10 @@ public class onePersong : MonoBehaviour
             // and the display is left as it was.
             if (t_score >= totalNub)
             {
-                if (shareDate.game_show_score - totalNub >= 0)
+                if (shareData.game_show_score - totalNub >= 0)
                 {
-                    userScore.text = (shareDate.game_show_score - totalNub).ToString();
-                    value_score.text = (shareDate.game_show_score - totalNub).ToString();
+                    userScore.text = (shareData.game_show_score - totalNub).ToString();
+                    value_score.text = (shareData.game_show_score - totalNub).ToString();
                 }
                 else
                 {
@@ -647,19 +647,19 @@ public class onePersong : MonoBehaviour
 		
         // Field order must match the server's start message: open time, min bet, max bet, joker
         // max, bet point count, game score.
-        stream.ReadInt(out shareDate.play_3d_openTime);
-        stream.ReadInt(out shareDate.play_3d_minBet);
-        stream.ReadInt(out shareDate.play_3d_maxBet);
-        stream.ReadInt(out shareDate.play_op_maxKingBet);
-        stream.ReadInt(out shareDate.play_3d_betPoints);
-        stream.ReadInt(out shareDate.game_show_score);
+        stream.ReadInt(out shareData.play_3d_openTime);
+        stream.ReadInt(out shareData.play_3d_minBet);
+        stream.ReadInt(out shareData.play_3d_maxBet);
+        stream.ReadInt(out shareData.play_op_maxKingBet);
+        stream.ReadInt(out shareData.play_3d_betPoints);
+        stream.ReadInt(out shareData.game_show_score);
 
-        UnityEngine.Debug.Log("开奖时间" + shareDate.play_3d_openTime + "最小压住" + shareDate.play_3d_minBet + "最大压住" + shareDate.play_3d_maxBet + "压住点" + shareDate.play_3d_betPoints + "个");
-        UnityEngine.Debug.Log("玩家分数" + shareDate.game_show_score);
-        userScore.text = (shareDate.game_show_score).ToString();
-        playId.text = shareDate.play_funs_name;
+        UnityEngine.Debug.Log("开奖时间" + shareData.play_3d_openTime + "最小压住" + shareData.play_3d_minBet + "最大压住" + shareData.play_3d_maxBet + "压住点" + shareData.play_3d_betPoints + "个");
+        UnityEngine.Debug.Log("玩家分数" + shareData.game_show_score);
+        userScore.text = (shareData.game_show_score).ToString();
+        playId.text = shareData.play_funs_name;
 		
-		shareDate.play_op_win = 0;
+		shareData.play_op_win = 0;
 		
         // A new round clears own and table stakes and hides last round's win highlights.
         // play_3d_betPoint_temp is kept so it can be re-staked.
@@ -696,7 +696,7 @@ public class onePersong : MonoBehaviour
                 t_continueScore += play_3d_betPoint_temp[i];
             }
 			
-            if (t_continueScore <= shareDate.game_show_score)
+            if (t_continueScore <= shareData.game_show_score)
             {
 				for(int i = 0;i<MAX_BET_POINT;i++)
 				{
@@ -704,10 +704,10 @@ public class onePersong : MonoBehaviour
 					scoreLabel[i].text = (play_3d_betPoint_curr[i]).ToString();
 				}
 				
-				if(shareDate.game_show_score - t_continueScore >= 0)
+				if(shareData.game_show_score - t_continueScore >= 0)
 				{
-					userScore.text = (shareDate.game_show_score - t_continueScore).ToString();
-				    value_score.text = (shareDate.game_show_score - t_continueScore).ToString();
+					userScore.text = (shareData.game_show_score - t_continueScore).ToString();
+				    value_score.text = (shareData.game_show_score - t_continueScore).ToString();
    					}
 				else
 				{
@@ -750,11 +750,11 @@ public class onePersong : MonoBehaviour
             return;
         }
 
-        stream.ReadInt(out shareDate.play_op_result);
-        stream.ReadInt(out shareDate.play_op_win);
-        shareDate.play_win = shareDate.play_op_win;
-        stream.ReadInt(out shareDate.game_show_score);
-        UnityEngine.Debug.Log("游戏结果" + shareDate.play_op_result + "当局得分" + shareDate.play_op_win + "玩家分数" + shareDate.game_show_score);
+        stream.ReadInt(out shareData.play_op_result);
+        stream.ReadInt(out shareData.play_op_win);
+        shareData.play_win = shareData.play_op_win;
+        stream.ReadInt(out shareData.game_show_score);
+        UnityEngine.Debug.Log("游戏结果" + shareData.play_op_result + "当局得分" + shareData.play_op_win + "玩家分数" + shareData.game_show_score);
 
         // The stakes of this round are saved for re-staking, whether or not they won.
         for(int i =0;i<MAX_BET_POINT;i++)
@@ -765,7 +765,7 @@ public class onePersong : MonoBehaviour
         // While bDealShowEnd is false, the score displays subtract play_win rather than the open
         // stakes, so a win is not shown before the card is revealed. changeCard sets it back to
         // true.
-        if (shareDate.play_op_win > 0)
+        if (shareData.play_op_win > 0)
         {
 			bDealShowEnd = false;
         }
@@ -787,8 +787,8 @@ public class onePersong : MonoBehaviour
         stream.ReadInt(out temp1);
         stream.ReadString(out temp2);
 
-		shareDate.play_score = temp1;
-        value_coin.text = shareDate.play_score.ToString();
+		shareData.play_score = temp1;
+        value_coin.text = shareData.play_score.ToString();
         UnityEngine.Debug.Log("----------------------获得玩家真实分数-----------------------" + temp1);
     }
 	
@@ -973,15 +973,15 @@ public class onePersong : MonoBehaviour
         UnityEngine.Debug.Log("----------------------updatePublicMessage-----------------------");
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
-            if (shareDate == null)
+            if (shareData == null)
             {
-                shareDate = UnityNetwork.playShareData.getInstance();
+                shareData = UnityNetwork.playShareData.getInstance();
             }
-            stream.ReadInt(out shareDate.play_public_message_id);
-            stream.ReadInt(out shareDate.play_public_message);
-            shareDate.play_onLine_count = shareDate.play_public_message;
+            stream.ReadInt(out shareData.play_public_message_id);
+            stream.ReadInt(out shareData.play_public_message);
+            shareData.play_onLine_count = shareData.play_public_message;
 			
-            userOnline.text = shareDate.play_onLine_count.ToString();
+            userOnline.text = shareData.play_onLine_count.ToString();
         }
     }
 	
@@ -994,9 +994,9 @@ public class onePersong : MonoBehaviour
         {
             UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
             stream.WriteInt((int)NetMessageID.NMSG_SETNetLobbyEnter);
-            stream.WriteInt(shareDate.play_currentGame);
-            stream.WriteInt(shareDate.play_currentTable);
-            stream.WriteInt(shareDate.play_currentSeat);
+            stream.WriteInt(shareData.play_currentGame);
+            stream.WriteInt(shareData.play_currentTable);
+            stream.WriteInt(shareData.play_currentSeat);
             stream.EncodeHeader();
         	if(cclient!=null)
 			{
@@ -1011,8 +1011,8 @@ public class onePersong : MonoBehaviour
         {
             UnityNetwork.NetBitStream stream1 = new UnityNetwork.NetBitStream();
             stream1.WriteInt((int)NetMessageID.NMSG_SETNetLobbyExit);
-            stream1.WriteInt(shareDate.play_currentGame);
-            stream1.WriteInt(shareDate.play_currentTable);
+            stream1.WriteInt(shareData.play_currentGame);
+            stream1.WriteInt(shareData.play_currentTable);
             stream1.EncodeHeader();
             cclient._chatMgr.Send(stream1);
 
@@ -1040,12 +1040,12 @@ public class onePersong : MonoBehaviour
         {
 			// At most MAX_BET_POINT pairs are sent, even when the server announces more points.
 			// Each pair is index then stake.
-			int sendBetCount = Mathf.Min(shareDate.play_3d_betPoints, MAX_BET_POINT);
+			int sendBetCount = Mathf.Min(shareData.play_3d_betPoints, MAX_BET_POINT);
             UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
             stream.WriteInt((int)NetMessageID.sendBet101);
-            stream.WriteInt(shareDate.play_currentGame);
-            stream.WriteInt(shareDate.play_currentTable);
-            stream.WriteInt(shareDate.play_currentSeat);
+            stream.WriteInt(shareData.play_currentGame);
+            stream.WriteInt(shareData.play_currentTable);
+            stream.WriteInt(shareData.play_currentSeat);
             stream.WriteInt(sendBetCount);
             UnityEngine.Debug.Log("---------------------------发送押注消息到服务器---------------------------");
             for (int i = 0; i < sendBetCount; i++)
@@ -1069,53 +1069,53 @@ public class onePersong : MonoBehaviour
 	{
 		// Result values index cardAtlasString directly. Out-of-range values leave the previous
 		// sprite in place.
-		if (shareDate.play_op_result >= 0 && shareDate.play_op_result < cardAtlasString.Length)
+		if (shareData.play_op_result >= 0 && shareData.play_op_result < cardAtlasString.Length)
 		{
-			showCarSprite.spriteName = cardAtlasString[shareDate.play_op_result];
+			showCarSprite.spriteName = cardAtlasString[shareData.play_op_result];
 		}
 		showCardRotate.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
 		showCardRotate.enabled = false;
 		
 		// Result ranges: 1-13, 14-26, 27-39 and 40-52 are the four suits in resultAtlasString
 		// order, and 53 and 54 are both the joker. Example: 30 falls in the third range, index 2.
-		if(shareDate.play_op_result < 14)//黑桃
+		if(shareData.play_op_result < 14)//黑桃
 		{
 			showResultSprite.spriteName = resultAtlasString[0];
 			MusicMngr.GetSingleton().playOnePersonWinColor(0);
 			winPlaneSprite[0].SetActive(true);
 		}
-		else if(shareDate.play_op_result < 27)
+		else if(shareData.play_op_result < 27)
 		{
 			showResultSprite.spriteName = resultAtlasString[1];
 			MusicMngr.GetSingleton().playOnePersonWinColor(1);
 			winPlaneSprite[1].SetActive(true);
 		}
-		else if(shareDate.play_op_result < 40)
+		else if(shareData.play_op_result < 40)
 		{
 			showResultSprite.spriteName = resultAtlasString[2];
 			MusicMngr.GetSingleton().playOnePersonWinColor(2);
 			winPlaneSprite[2].SetActive(true);
 		}
-		else if(shareDate.play_op_result < 53)
+		else if(shareData.play_op_result < 53)
 		{
 			showResultSprite.spriteName = resultAtlasString[3];
 			MusicMngr.GetSingleton().playOnePersonWinColor(3);
 			winPlaneSprite[3].SetActive(true);
 		}
-		else if(shareDate.play_op_result == 53)
+		else if(shareData.play_op_result == 53)
 		{
 			showResultSprite.spriteName = resultAtlasString[4];
 			MusicMngr.GetSingleton().playOnePersonWinColor(4);
 			winPlaneSprite[4].SetActive(true);
 		}
-		else if(shareDate.play_op_result == 54)
+		else if(shareData.play_op_result == 54)
 		{
 			showResultSprite.spriteName = resultAtlasString[4];
 			MusicMngr.GetSingleton().playOnePersonWinColor(4);
 			winPlaneSprite[4].SetActive(true);
 		}
 		
-		showResultScore.text = shareDate.play_op_win.ToString();
+		showResultScore.text = shareData.play_op_win.ToString();
 		
 		showResultTween.enabled = true;
 		showResultTween.PlayForward();
@@ -1185,17 +1185,17 @@ public class onePersong : MonoBehaviour
 		
 		// The saved stakes from the last result (play_3d_temp) are copied over the current stakes
 		// only when the whole sum fits within game_show_score.
-		if(shareDate.game_show_score >= t_continueScore)
+		if(shareData.game_show_score >= t_continueScore)
         {
 			for(int i = 0;i<MAX_BET_POINT;i++)
 			{
 				play_3d_betPoint_curr[i] = play_3d_betPoint_temp[i];
 				scoreLabel[i].text = (play_3d_betPoint_curr[i]).ToString();
 			}
-			if(shareDate.game_show_score - t_continueScore >= 0)
+			if(shareData.game_show_score - t_continueScore >= 0)
 			{
-				userScore.text = (shareDate.game_show_score - t_continueScore).ToString();
-   				value_score.text = (shareDate.game_show_score - t_continueScore).ToString();
+				userScore.text = (shareData.game_show_score - t_continueScore).ToString();
+   				value_score.text = (shareData.game_show_score - t_continueScore).ToString();
 			}
 			else
 			{
@@ -1204,7 +1204,7 @@ public class onePersong : MonoBehaviour
 				Debug.LogError("玩家分数小于零");
 			}
         }
-        else if (shareDate.game_show_score > 0)
+        else if (shareData.game_show_score > 0)
         {
             // Not enough points for the full re-stake: points are filled in order, and each saved
             // stake is copied only if it fits on top of the other points' current stakes (those
@@ -1219,7 +1219,7 @@ public class onePersong : MonoBehaviour
                     if (j != i)
                         num = num + play_3d_betPoint_curr[j];
                 }
-                if ((num + play_3d_betPoint_temp[i]) <= (shareDate.game_show_score))
+                if ((num + play_3d_betPoint_temp[i]) <= (shareData.game_show_score))
                 {
                     play_3d_betPoint_curr[i] = play_3d_betPoint_temp[i];
                     scoreLabel[i].text = (play_3d_betPoint_curr[i]).ToString();
@@ -1233,10 +1233,10 @@ public class onePersong : MonoBehaviour
 			}
 			
 			
-			if(shareDate.game_show_score - t_continueScore >= 0)
+			if(shareData.game_show_score - t_continueScore >= 0)
 			{
-				userScore.text = (shareDate.game_show_score - t_continueScore).ToString();
-   				value_score.text = (shareDate.game_show_score - t_continueScore).ToString();
+				userScore.text = (shareData.game_show_score - t_continueScore).ToString();
+   				value_score.text = (shareData.game_show_score - t_continueScore).ToString();
 			}
 			else
 			{
@@ -1266,8 +1266,8 @@ public class onePersong : MonoBehaviour
             play_3d_betPoint_curr[i] = 0;
             scoreLabel[i].text = (play_3d_betPoint_curr[i]).ToString();
         }
-        userScore.text = shareDate.game_show_score.ToString();
-        value_score.text = shareDate.game_show_score.ToString();
+        userScore.text = shareData.game_show_score.ToString();
+        value_score.text = shareData.game_show_score.ToString();
         MusicMngr.GetSingleton().playChange();
         sendPlayBetMsg();
     }
@@ -1315,24 +1315,24 @@ public class onePersong : MonoBehaviour
         // Example: maxBet 1000, this point 950, step 100, free 500: 950+100 exceeds the cap, so
         // the else branch sets the point to exactly 1000, since the free 500 covers the missing
         // 50.
-        if ((play_3d_betPoint_curr[ID] + betIndexValue) <= shareDate.play_3d_maxBet)		//小于最大压住
+        if ((play_3d_betPoint_curr[ID] + betIndexValue) <= shareData.play_3d_maxBet)		//小于最大压住
         {
-            if (betIndexValue <= (shareDate.game_show_score - t_bet_Nub))				//分数够
+            if (betIndexValue <= (shareData.game_show_score - t_bet_Nub))				//分数够
             {
                 play_3d_betPoint_curr[ID] += betIndexValue;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
-            else if ((shareDate.game_show_score - t_bet_Nub) > 0)					//分数不够压注
+            else if ((shareData.game_show_score - t_bet_Nub) > 0)					//分数不够压注
             {
-                play_3d_betPoint_curr[ID] += (shareDate.game_show_score - t_bet_Nub);
+                play_3d_betPoint_curr[ID] += (shareData.game_show_score - t_bet_Nub);
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
         }
-        else if (play_3d_betPoint_curr[ID] <= shareDate.play_3d_maxBet)				//超过最大压注
+        else if (play_3d_betPoint_curr[ID] <= shareData.play_3d_maxBet)				//超过最大压注
         {
-            if ((shareDate.game_show_score - t_bet_Nub) >= (shareDate.play_3d_maxBet - play_3d_betPoint_curr[ID]))
+            if ((shareData.game_show_score - t_bet_Nub) >= (shareData.play_3d_maxBet - play_3d_betPoint_curr[ID]))
             {
-                play_3d_betPoint_curr[ID] = shareDate.play_3d_maxBet;
+                play_3d_betPoint_curr[ID] = shareData.play_3d_maxBet;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
         }
@@ -1348,10 +1348,10 @@ public class onePersong : MonoBehaviour
             t_bet_Nub += play_3d_betPoint_curr[i];
         }
 		
-		if(shareDate.game_show_score - t_bet_Nub >= 0)
+		if(shareData.game_show_score - t_bet_Nub >= 0)
 		{
-			userScore.text = (shareDate.game_show_score - t_bet_Nub).ToString();
-   			value_score.text = (shareDate.game_show_score - t_bet_Nub).ToString();
+			userScore.text = (shareData.game_show_score - t_bet_Nub).ToString();
+   			value_score.text = (shareData.game_show_score - t_bet_Nub).ToString();
 		}
 		else
 		{
@@ -1384,24 +1384,24 @@ public class onePersong : MonoBehaviour
 
         // Same rules as deal_betButton, but the joker point is capped by play_op_maxKingBet
         // instead of play_3d_maxBet.
-        if ((play_3d_betPoint_curr[ID] + betIndexValue) <= shareDate.play_op_maxKingBet)		//小于最大压住
+        if ((play_3d_betPoint_curr[ID] + betIndexValue) <= shareData.play_op_maxKingBet)		//小于最大压住
         {
-            if (betIndexValue <= (shareDate.game_show_score - t_bet_Nub))				//分数够
+            if (betIndexValue <= (shareData.game_show_score - t_bet_Nub))				//分数够
             {
                 play_3d_betPoint_curr[ID] += betIndexValue;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
-            else if ((shareDate.game_show_score - t_bet_Nub) > 0)					//分数不够压注
+            else if ((shareData.game_show_score - t_bet_Nub) > 0)					//分数不够压注
             {
-                play_3d_betPoint_curr[ID] += (shareDate.game_show_score - t_bet_Nub);
+                play_3d_betPoint_curr[ID] += (shareData.game_show_score - t_bet_Nub);
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
         }
-        else if (play_3d_betPoint_curr[ID] <= shareDate.play_op_maxKingBet)				//超过最大压注
+        else if (play_3d_betPoint_curr[ID] <= shareData.play_op_maxKingBet)				//超过最大压注
         {
-            if ((shareDate.game_show_score - t_bet_Nub) >= (shareDate.play_op_maxKingBet - play_3d_betPoint_curr[ID]))
+            if ((shareData.game_show_score - t_bet_Nub) >= (shareData.play_op_maxKingBet - play_3d_betPoint_curr[ID]))
             {
-                play_3d_betPoint_curr[ID] = shareDate.play_op_maxKingBet;
+                play_3d_betPoint_curr[ID] = shareData.play_op_maxKingBet;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
         }
@@ -1413,10 +1413,10 @@ public class onePersong : MonoBehaviour
             t_bet_Nub += play_3d_betPoint_curr[i];
         }
 		
-		if(shareDate.game_show_score - t_bet_Nub >= 0)
+		if(shareData.game_show_score - t_bet_Nub >= 0)
 		{
-			userScore.text = (shareDate.game_show_score - t_bet_Nub).ToString();
-   			value_score.text = (shareDate.game_show_score - t_bet_Nub).ToString();
+			userScore.text = (shareData.game_show_score - t_bet_Nub).ToString();
+   			value_score.text = (shareData.game_show_score - t_bet_Nub).ToString();
 		}
 		else
 		{
@@ -1475,9 +1475,9 @@ public class onePersong : MonoBehaviour
     //向服务器获得当前的玩家在线人数
     public void sendGetPlayCountMessage()
     {
-        if (shareDate == null)
+        if (shareData == null)
         {
-            shareDate = UnityNetwork.playShareData.getInstance();
+            shareData = UnityNetwork.playShareData.getInstance();
         }
 		
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
@@ -1492,26 +1492,26 @@ public class onePersong : MonoBehaviour
     private void getPlayCountMessage(UnityNetwork.NetBitStream stream)
     {
         UnityEngine.Debug.Log("----------------------更新玩家在线人数-----------------------");
-        stream.ReadInt(out shareDate.play_onLine_count);//更新当前在线人数
-        stream.ReadInt(out shareDate.play_score);//更新玩家分数
-        stream.ReadInt(out shareDate.game_show_score);//更新玩家游戏中分数
+        stream.ReadInt(out shareData.play_onLine_count);//更新当前在线人数
+        stream.ReadInt(out shareData.play_score);//更新玩家分数
+        stream.ReadInt(out shareData.game_show_score);//更新玩家游戏中分数
 
-        userOnline.text = shareDate.play_onLine_count.ToString();//显示在线人数
+        userOnline.text = shareData.play_onLine_count.ToString();//显示在线人数
         int scoreNub = 0;
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
             scoreNub += play_3d_betPoint_curr[i];
         }
 
-        value_coin.text = shareDate.play_score.ToString();//仓库分数
+        value_coin.text = shareData.play_score.ToString();//仓库分数
 		// The same display rule as the save and get replies: shown score equals game score minus
 		// open stakes, or minus play_win while a win is still to be revealed. It is floored at 0.
 		if(bDealShowEnd)
 		{
-	        if ((shareDate.game_show_score - scoreNub) >= 0)
+	        if ((shareData.game_show_score - scoreNub) >= 0)
 	        {
-	            userScore.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
-	            value_score.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
+	            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+	            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
 	        }
 	        else
 	        {
@@ -1522,10 +1522,10 @@ public class onePersong : MonoBehaviour
 		}
 		else
 		{
-			if((shareDate.game_show_score - shareDate.play_win) >= 0)
+			if((shareData.game_show_score - shareData.play_win) >= 0)
 			{
-	            userScore.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
-	            value_score.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
+	            userScore.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
+	            value_score.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
 			}
 			else
 			{
@@ -1584,7 +1584,7 @@ public class onePersong : MonoBehaviour
         else
         {
 			go_getScore.SetActive(true);
-	        value_coin.text = shareDate.play_score.ToString();
+	        value_coin.text = shareData.play_score.ToString();
 	        int scoreNub = 0;
 	        for (int i = 0; i < MAX_BET_POINT; i++)
 	        {
@@ -1592,10 +1592,10 @@ public class onePersong : MonoBehaviour
 	        }
 			if(bDealShowEnd)
 			{
-		        if ((shareDate.game_show_score - scoreNub) >= 0)
+		        if ((shareData.game_show_score - scoreNub) >= 0)
 		        {
-		            userScore.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
-		            value_score.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
 		        }
 		        else
 		        {
@@ -1606,10 +1606,10 @@ public class onePersong : MonoBehaviour
 			}
 			else
 			{
-				if((shareDate.game_show_score - shareDate.play_win) >= 0)
+				if((shareData.game_show_score - shareData.play_win) >= 0)
 				{
-		            userScore.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
-		            value_score.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
 				}
 				else
 				{
@@ -1627,9 +1627,9 @@ public class onePersong : MonoBehaviour
         {
             UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
             stream.WriteInt((int)NetMessageID.PLAYER_GET_SCORE_205);
-            stream.WriteInt(shareDate.play_currentGame);
+            stream.WriteInt(shareData.play_currentGame);
             // The whole storage balance is requested into the game.
-            stream.WriteInt(shareDate.play_score);
+            stream.WriteInt(shareData.play_score);
             stream.EncodeHeader();
             if(cclient!=null)
             {
@@ -1655,8 +1655,8 @@ public class onePersong : MonoBehaviour
                 return;
             UnityNetwork.NetBitStream stream1 = new UnityNetwork.NetBitStream();
             stream1.WriteInt((int)NetMessageID.PLAYER_SAVE_SCORE_207);
-            stream1.WriteInt(shareDate.play_currentGame);
-            stream1.WriteInt(shareDate.game_show_score);
+            stream1.WriteInt(shareData.play_currentGame);
+            stream1.WriteInt(shareData.game_show_score);
             stream1.EncodeHeader();
             if(cclient!=null)
             {
@@ -1685,8 +1685,8 @@ public class onePersong : MonoBehaviour
             value_score.text = t_int1.ToString();
             value_coin.text = t_int2.ToString();
 
-            shareDate.game_show_score = t_int1;
-            shareDate.play_score = t_int2;
+            shareData.game_show_score = t_int1;
+            shareData.play_score = t_int2;
 			
 	        int scoreNub = 0;
 	        for (int i = 0; i < MAX_BET_POINT; i++)
@@ -1696,10 +1696,10 @@ public class onePersong : MonoBehaviour
 			
 			if(bDealShowEnd)
 			{
-		        if ((shareDate.game_show_score - scoreNub) >= 0)
+		        if ((shareData.game_show_score - scoreNub) >= 0)
 		        {
-		            userScore.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
-		            value_score.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
 		        }
 		        else
 		        {
@@ -1710,10 +1710,10 @@ public class onePersong : MonoBehaviour
 			}
 			else
 			{
-				if((shareDate.game_show_score - shareDate.play_win) >= 0)
+				if((shareData.game_show_score - shareData.play_win) >= 0)
 				{
-		            userScore.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
-		            value_score.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
 				}
 				else
 				{
@@ -1724,7 +1724,7 @@ public class onePersong : MonoBehaviour
 			}			
 			
 			
-            UnityEngine.Debug.Log("204 返回游戏分数" + shareDate.game_show_score + "仓库分数" + shareDate.play_score);
+            UnityEngine.Debug.Log("204 返回游戏分数" + shareData.game_show_score + "仓库分数" + shareData.play_score);
         }
     }
 
@@ -1752,8 +1752,8 @@ public class onePersong : MonoBehaviour
             value_score.text = t_int1.ToString();
             value_coin.text = t_int2.ToString();
 
-            shareDate.game_show_score = t_int1;
-            shareDate.play_score = t_int2;
+            shareData.game_show_score = t_int1;
+            shareData.play_score = t_int2;
 			
 	        int scoreNub = 0;
 	        for (int i = 0; i < MAX_BET_POINT; i++)
@@ -1763,10 +1763,10 @@ public class onePersong : MonoBehaviour
 			
 			if(bDealShowEnd)
 			{
-		        if ((shareDate.game_show_score - scoreNub) >= 0)
+		        if ((shareData.game_show_score - scoreNub) >= 0)
 		        {
-		            userScore.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
-		            value_score.text = (shareDate.game_show_score - scoreNub).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
 		        }
 		        else
 		        {
@@ -1777,10 +1777,10 @@ public class onePersong : MonoBehaviour
 			}
 			else
 			{
-				if((shareDate.game_show_score - shareDate.play_win) >= 0)
+				if((shareData.game_show_score - shareData.play_win) >= 0)
 				{
-		            userScore.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
-		            value_score.text = (shareDate.game_show_score - shareDate.play_win).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - shareData.play_win).ToString();//游戏中分数
 				}
 				else
 				{
@@ -1790,7 +1790,7 @@ public class onePersong : MonoBehaviour
 				}
 			}
 			
-            UnityEngine.Debug.Log("206 返回游戏分数" + shareDate.game_show_score + "仓库分数" + shareDate.play_score);
+            UnityEngine.Debug.Log("206 返回游戏分数" + shareData.game_show_score + "仓库分数" + shareData.play_score);
             // The panel closes one second after a successful save. A get reply leaves it open.
             StartCoroutine("delayDispareGetScorePlane", 1.0f);
         }
@@ -1857,8 +1857,8 @@ public class onePersong : MonoBehaviour
             stream.ReadInt(out play_id);
             // The player count drives the loop. Each entry is int, seat, int, name, int, and all
             // five must be read to keep the stream aligned.
-            stream.ReadInt(out shareDate.play_playFishCount);
-            for (int i = 0; i < shareDate.play_playFishCount; i++)
+            stream.ReadInt(out shareData.play_playFishCount);
+            for (int i = 0; i < shareData.play_playFishCount; i++)
             {
                 stream.ReadInt(out t_int1);
 

@@ -8,7 +8,7 @@ using UnityNetwork;
 /// </summary>
 public class setProgressBack : MonoBehaviour {
 
-    private playShareData shareDate;
+    private playShareData shareData;
 
     public SpriteRenderer loadBack;
 
@@ -40,9 +40,9 @@ public class setProgressBack : MonoBehaviour {
 	void Start () {
 
         // The instance is fetched lazily in each method, so any call order finds it set.
-        if (shareDate == null)
+        if (shareData == null)
         {
-            shareDate = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
 
         if (playShareData.OUT_GAME)
@@ -112,63 +112,63 @@ public class setProgressBack : MonoBehaviour {
 
     private void updateLogo()
     {
-        if (shareDate == null)
+        if (shareData == null)
         {
-            shareDate = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
 
         // A game id and the same id plus 100 choose the same logo, e.g. GAME_FISH_CATTLE + 100
         // still shows backLogo[4].
-        if (shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN + 100)
+        if (shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN + 100)
         {
             Debug.Log("进入金蟾捕鱼游戏。。。。。");
 
             loadLogo.sprite = backLogo[0];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN + 100)
         {
             Debug.Log("进入娱乐圈游戏。。。。。");
 
             loadLogo.sprite = backLogo[1];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareDate.play_currentGame == playShareData.GAME_FISH_3dHORSE + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareData.play_currentGame == playShareData.GAME_FISH_3dHORSE + 100)
         {
             Debug.Log("进入3D宝马游戏。。。。。");
 
             loadLogo.sprite = backLogo[2];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_PERSON || shareDate.play_currentGame == playShareData.GAME_FISH_PERSON + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == playShareData.GAME_FISH_PERSON + 100)
         {
             Debug.Log("进入单挑游戏。。。。。");
 
             loadLogo.sprite = backLogo[3];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_CATTLE || shareDate.play_currentGame == playShareData.GAME_FISH_CATTLE + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_CATTLE || shareData.play_currentGame == playShareData.GAME_FISH_CATTLE + 100)
         {
             Debug.Log("进入牛牛游戏。。。。。");
 
             loadLogo.sprite = backLogo[4];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareDate.play_currentGame == playShareData.GAME_FISH_MONEY_TREE + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_MONEY_TREE || shareData.play_currentGame == playShareData.GAME_FISH_MONEY_TREE + 100)
         {
             Debug.Log("进入摇钱树游戏。。。。。");
 
             loadLogo.sprite = backLogo[5];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_LUCK_LION || shareDate.play_currentGame == playShareData.GAME_FISH_LUCK_LION + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_LUCK_LION || shareData.play_currentGame == playShareData.GAME_FISH_LUCK_LION + 100)
         {
             Debug.Log("进入幸运六狮游戏。。。。。");
 
             loadLogo.sprite = backLogo[6];
 
         }
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_NMW || shareDate.play_currentGame == playShareData.GAME_FISH_NMW + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_NMW || shareData.play_currentGame == playShareData.GAME_FISH_NMW + 100)
         {
             Debug.Log("进入牛魔王游戏。。。。。");
 
@@ -184,45 +184,45 @@ public class setProgressBack : MonoBehaviour {
 
     private void updateBack()
     {
-        if (shareDate == null)
+        if (shareData == null)
         {
-            shareDate = playShareData.getInstance();
+            shareData = playShareData.getInstance();
         }
 
 
         // As with the logo, an id and id plus 100 are treated alike.
-        if (shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareDate.play_currentGame == playShareData.GAME_FISH_JINCHAN + 100)
+        if (shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN || shareData.play_currentGame == playShareData.GAME_FISH_JINCHAN + 100)
         {
             Debug.Log("进入金蟾捕鱼游戏。。。。。");
 
             loadBack.sprite = backSprite[0];
 
-        } else if (shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareDate.play_currentGame == playShareData.GAME_FISH_YULEQUAN + 100)
+        } else if (shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN || shareData.play_currentGame == playShareData.GAME_FISH_YULEQUAN + 100)
         {
             Debug.Log("进入娱乐圈游戏。。。。。");
 
             loadBack.sprite = backSprite[0];
 
-        } else if (shareDate.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareDate.play_currentGame == playShareData.GAME_FISH_3dHORSE+100)
+        } else if (shareData.play_currentGame == playShareData.GAME_FISH_3dHORSE || shareData.play_currentGame == playShareData.GAME_FISH_3dHORSE+100)
         {
             Debug.Log("进入3D宝马游戏。。。。。");
 
             loadBack.sprite = backSprite[0];
 
-        } else if (shareDate.play_currentGame == playShareData.GAME_FISH_PERSON || shareDate.play_currentGame == playShareData.GAME_FISH_PERSON + 100)
+        } else if (shareData.play_currentGame == playShareData.GAME_FISH_PERSON || shareData.play_currentGame == playShareData.GAME_FISH_PERSON + 100)
         {
             Debug.Log("进入单挑游戏。。。。。");
 
             loadBack.sprite = backSprite[0];
 
-        }else if (shareDate.play_currentGame == playShareData.GAME_FISH_CATTLE || shareDate.play_currentGame == playShareData.GAME_FISH_CATTLE + 100)
+        }else if (shareData.play_currentGame == playShareData.GAME_FISH_CATTLE || shareData.play_currentGame == playShareData.GAME_FISH_CATTLE + 100)
         {
             Debug.Log("进入牛牛游戏。。。。。");
 
             loadBack.sprite = backSprite[0];
 
         } 
-        else if (shareDate.play_currentGame == playShareData.GAME_FISH_NMW || shareDate.play_currentGame == playShareData.GAME_FISH_NMW + 100)
+        else if (shareData.play_currentGame == playShareData.GAME_FISH_NMW || shareData.play_currentGame == playShareData.GAME_FISH_NMW + 100)
         {
             Debug.Log("进入牛魔王游戏。。。。。");
 
