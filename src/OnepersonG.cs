@@ -256,25 +256,25 @@ public class onePersong : MonoBehaviour
 			historyGirls[17] = "18";
 			historyGirls[18] = "19";
 			historyGirls[19] = "20";
-			string str;
-			string str2;
+			string arrayName;
+			string cellName;
 			
 			int count = 0;
 			// History cells are found as arrayN/huaseM, up to 17x6 = 102 slots. Only the first
 			// MAX_HISTORY (100) are kept, and any missing child is skipped.
 			for(int i = 0;i<17;i++)
 			{
-				str = "array"+i;
-				GameObject obj = ft_historyColor.transform.FindChild(str).gameObject;
+				arrayName = "array"+i;
+				GameObject obj = ft_historyColor.transform.FindChild(arrayName).gameObject;
 				for(int j = 0;j<6;j++)
 				{
-					str2 = "huase"+j;
+					cellName = "huase"+j;
 					if(count < MAX_HISTORY)
 					{
-						Transform temp_trf = obj.transform.FindChild(str2).transform;
-						if(temp_trf != null)
+						Transform cell = obj.transform.FindChild(cellName).transform;
+						if(cell != null)
 						{
-							sp_historyCards[count] = temp_trf.GetComponent<UILabel>();
+							sp_historyCards[count] = cell.GetComponent<UILabel>();
 							count++;
 						}
 					}
@@ -381,8 +381,8 @@ public class onePersong : MonoBehaviour
 			Vector3 pos = Input.mousePosition;
 			// UICamera.Raycast tests NGUI colliders only. A click or touch end that hits no widget
 			// counts as outside and closes the score panel.
-			GameObject t_hit= UICamera.Raycast(pos)?UICamera.lastHit.collider.gameObject : null;
-			if(t_hit!=null)
+			GameObject hit= UICamera.Raycast(pos)?UICamera.lastHit.collider.gameObject : null;
+			if(hit!=null)
 			{
 				return true;
 			}
@@ -510,15 +510,15 @@ public class onePersong : MonoBehaviour
             {
                 shareData = UnityNetwork.playShareData.getInstance();
             }
-            int t_int1 = 0;
-            stream.ReadInt(out t_int1);
+            int gameId = 0;
+            stream.ReadInt(out gameId);
 
-            int t_int2 = 0;
-            stream.ReadInt(out t_int2);
+            int tableCount = 0;
+            stream.ReadInt(out tableCount);
 
             // Count and end time are read only when the game id matches. If it does not, the rest
             // of the message is left unread.
-            if (shareData.play_currentGame == t_int1)
+            if (shareData.play_currentGame == gameId)
             {
                 stream.ReadInt(out shareData.play_onLine_count);
                 stream.ReadInt(out shareData.play_3d_endTime);
@@ -539,47 +539,47 @@ public class onePersong : MonoBehaviour
 	//下注失败
     private void faildBetMessage(UnityNetwork.NetBitStream stream)
     {
-        int temp_val = 0;
-        int temp_tnum = 0;
+        int reason = 0;
+        int pointCount = 0;
 
-        stream.ReadInt(out temp_val);
-        if (temp_val == (int)betMsgReason.ABNORMAL)
+        stream.ReadInt(out reason);
+        if (reason == (int)betMsgReason.ABNORMAL)
         {
         }
-        else if (temp_val == (int)betMsgReason.OUTOFTIME || temp_val == (int)betMsgReason.OUTOFSCORE)
+        else if (reason == (int)betMsgReason.OUTOFTIME || reason == (int)betMsgReason.OUTOFSCORE)
         {
             UnityEngine.Debug.LogError("1押注时间已过,2分数不够押注");
-            int totalNub = 0;
-            stream.ReadInt(out temp_tnum);
+            int stakeTotal = 0;
+            stream.ReadInt(out pointCount);
             // The server's count can exceed MAX_BET_POINT. The extra values are read and discarded
             // so the following score field stays aligned.
-            for (int i = 0; i < temp_tnum; i++)
+            for (int i = 0; i < pointCount; i++)
             {
                 if (i >= MAX_BET_POINT)
                 {
-                    int t_skip = 0;
-                    stream.ReadInt(out t_skip);
+                    int skipped = 0;
+                    stream.ReadInt(out skipped);
                     continue;
                 }
                 // On a rejected stake, the server's accepted stakes replace the local ones and are
                 // also saved as the re-stake values.
                 stream.ReadInt(out play_3d_betPoint_curr[i]);
-                totalNub = totalNub + play_3d_betPoint_curr[i];
+                stakeTotal = stakeTotal + play_3d_betPoint_curr[i];
 				scoreLabel[i].text = (play_3d_betPoint_curr[i]).ToString();		
                 play_3d_betPoint_temp[i] = play_3d_betPoint_curr[i];
                 UnityEngine.Debug.Log(i + "号押注点 压住+++++押注失败+++++++++" + play_3d_betPoint_temp[i]);
             }
 
-            int t_score = 0;
-            stream.ReadInt(out t_score);
-            // t_score should cover the accepted stakes. If it does not, the error is only logged
+            int score = 0;
+            stream.ReadInt(out score);
+            // score should cover the accepted stakes. If it does not, the error is only logged
             // and the display is left as it was.
-            if (t_score >= totalNub)
+            if (score >= stakeTotal)
             {
-                if (shareData.game_show_score - totalNub >= 0)
+                if (shareData.game_show_score - stakeTotal >= 0)
                 {
-                    userScore.text = (shareData.game_show_score - totalNub).ToString();
-                    value_score.text = (shareData.game_show_score - totalNub).ToString();
+                    userScore.text = (shareData.game_show_score - stakeTotal).ToString();
+                    value_score.text = (shareData.game_show_score - stakeTotal).ToString();
                 }
                 else
                 {
@@ -599,20 +599,20 @@ public class onePersong : MonoBehaviour
     //同步压注消息
     private void totalBetMessage(UnityNetwork.NetBitStream stream)
     {
-        int Nub1 = 0;
-        int Num = 0;
-        stream.ReadInt(out Nub1);
+        int reason = 0;
+        int pointCount = 0;
+        stream.ReadInt(out reason);
 
-        if (Nub1 == (int)betMsgReason.ABNORMAL)
+        if (reason == (int)betMsgReason.ABNORMAL)
         {
-            stream.ReadInt(out Num);
+            stream.ReadInt(out pointCount);
             // As in faildBetMessage, any entries past MAX_BET_POINT are consumed and discarded.
-            for (int i = 0; i < Num; i++)
+            for (int i = 0; i < pointCount; i++)
             {
                 if (i >= MAX_BET_POINT)
                 {
-                    int t_skip = 0;
-                    stream.ReadInt(out t_skip);
+                    int skipped = 0;
+                    stream.ReadInt(out skipped);
                     continue;
                 }
                 stream.ReadInt(out totalBetScore[i]);
@@ -624,7 +624,7 @@ public class onePersong : MonoBehaviour
                 totalLabel[i].text = totalBetScore[i].ToString();
             }
         }
-        else if (Nub1 == (int)betMsgReason.OUTOFSCORE || Nub1 == (int)betMsgReason.OUTOFTIME)
+        else if (reason == (int)betMsgReason.OUTOFSCORE || reason == (int)betMsgReason.OUTOFTIME)
         {
             UnityEngine.Debug.LogError("1押注时间已过,2分数不够押注");
         }
@@ -782,14 +782,14 @@ public class onePersong : MonoBehaviour
     //玩家头像获得积分的消息
     private void playGetOneScoreMessage(UnityNetwork.NetBitStream stream)
     {
-        int temp1 = 0;
-        string temp2 = string.Empty;
-        stream.ReadInt(out temp1);
-        stream.ReadString(out temp2);
+        int score = 0;
+        string text = string.Empty;
+        stream.ReadInt(out score);
+        stream.ReadString(out text);
 
-		shareData.play_score = temp1;
+		shareData.play_score = score;
         value_coin.text = shareData.play_score.ToString();
-        UnityEngine.Debug.Log("----------------------获得玩家真实分数-----------------------" + temp1);
+        UnityEngine.Debug.Log("----------------------获得玩家真实分数-----------------------" + score);
     }
 	
 	
@@ -803,7 +803,7 @@ public class onePersong : MonoBehaviour
         }
 
         UnityEngine.Debug.Log("---------------------------------获得历史记录消息----------------------------------------------");
-        int num1 = 0;
+        int historyCount = 0;
         int htyPoint = 0;
         int hty_huase = 0;
         int[] mulType = new int[MAX_BET_POINT];//倍数
@@ -829,10 +829,10 @@ public class onePersong : MonoBehaviour
         }
         changci.text = gameChance.ToString();
         jushu.text = gameOrder.ToString();
-        stream.ReadInt(out num1);
+        stream.ReadInt(out historyCount);
         // The server may send more than MAX_HISTORY entries. The extra ones are still read so the
         // stream stays aligned, but they are not shown.
-        for (int i = 0; i < num1; i++)
+        for (int i = 0; i < historyCount; i++)
         {
             stream.ReadInt(out htyPoint);
             if (htyPoint <= 0)
