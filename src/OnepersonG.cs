@@ -1009,12 +1009,12 @@ public class onePersong : MonoBehaviour
     {
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
-            UnityNetwork.NetBitStream stream1 = new UnityNetwork.NetBitStream();
-            stream1.WriteInt((int)NetMessageID.NMSG_SETNetLobbyExit);
-            stream1.WriteInt(shareData.play_currentGame);
-            stream1.WriteInt(shareData.play_currentTable);
-            stream1.EncodeHeader();
-            cclient._chatMgr.Send(stream1);
+            UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
+            stream.WriteInt((int)NetMessageID.NMSG_SETNetLobbyExit);
+            stream.WriteInt(shareData.play_currentGame);
+            stream.WriteInt(shareData.play_currentTable);
+            stream.EncodeHeader();
+            cclient._chatMgr.Send(stream);
 
         }
 		// The hall scene is reloaded only when this is not already the hall.
@@ -1305,10 +1305,10 @@ public class onePersong : MonoBehaviour
         	return;
         }
 
-        int t_bet_Nub = 0;//当前总压住
+        int stakeTotal = 0;//当前总压住
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
-            t_bet_Nub += play_3d_betPoint_curr[i];
+            stakeTotal += play_3d_betPoint_curr[i];
         }
 
         // A stake on one point is capped at play_3d_maxBet and by the points not yet staked.
@@ -1317,20 +1317,20 @@ public class onePersong : MonoBehaviour
         // 50.
         if ((play_3d_betPoint_curr[ID] + betIndexValue) <= shareData.play_3d_maxBet)		//小于最大压住
         {
-            if (betIndexValue <= (shareData.game_show_score - t_bet_Nub))				//分数够
+            if (betIndexValue <= (shareData.game_show_score - stakeTotal))				//分数够
             {
                 play_3d_betPoint_curr[ID] += betIndexValue;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
-            else if ((shareData.game_show_score - t_bet_Nub) > 0)					//分数不够压注
+            else if ((shareData.game_show_score - stakeTotal) > 0)					//分数不够压注
             {
-                play_3d_betPoint_curr[ID] += (shareData.game_show_score - t_bet_Nub);
+                play_3d_betPoint_curr[ID] += (shareData.game_show_score - stakeTotal);
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
         }
         else if (play_3d_betPoint_curr[ID] <= shareData.play_3d_maxBet)				//超过最大压注
         {
-            if ((shareData.game_show_score - t_bet_Nub) >= (shareData.play_3d_maxBet - play_3d_betPoint_curr[ID]))
+            if ((shareData.game_show_score - stakeTotal) >= (shareData.play_3d_maxBet - play_3d_betPoint_curr[ID]))
             {
                 play_3d_betPoint_curr[ID] = shareData.play_3d_maxBet;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
@@ -1342,16 +1342,16 @@ public class onePersong : MonoBehaviour
 		
         // The total is summed again after the change, so the displayed free points match the new
         // stakes.
-        t_bet_Nub = 0;//当前总压住
+        stakeTotal = 0;//当前总压住
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
-            t_bet_Nub += play_3d_betPoint_curr[i];
+            stakeTotal += play_3d_betPoint_curr[i];
         }
 		
-		if(shareData.game_show_score - t_bet_Nub >= 0)
+		if(shareData.game_show_score - stakeTotal >= 0)
 		{
-			userScore.text = (shareData.game_show_score - t_bet_Nub).ToString();
-   			value_score.text = (shareData.game_show_score - t_bet_Nub).ToString();
+			userScore.text = (shareData.game_show_score - stakeTotal).ToString();
+   			value_score.text = (shareData.game_show_score - stakeTotal).ToString();
 		}
 		else
 		{
@@ -1376,30 +1376,30 @@ public class onePersong : MonoBehaviour
             return;
         }
 
-        int t_bet_Nub = 0;//当前总压住
+        int stakeTotal = 0;//当前总压住
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
-            t_bet_Nub += play_3d_betPoint_curr[i];
+            stakeTotal += play_3d_betPoint_curr[i];
         }
 
         // Same rules as deal_betButton, but the joker point is capped by play_op_maxKingBet
         // instead of play_3d_maxBet.
         if ((play_3d_betPoint_curr[ID] + betIndexValue) <= shareData.play_op_maxKingBet)		//小于最大压住
         {
-            if (betIndexValue <= (shareData.game_show_score - t_bet_Nub))				//分数够
+            if (betIndexValue <= (shareData.game_show_score - stakeTotal))				//分数够
             {
                 play_3d_betPoint_curr[ID] += betIndexValue;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
-            else if ((shareData.game_show_score - t_bet_Nub) > 0)					//分数不够压注
+            else if ((shareData.game_show_score - stakeTotal) > 0)					//分数不够压注
             {
-                play_3d_betPoint_curr[ID] += (shareData.game_show_score - t_bet_Nub);
+                play_3d_betPoint_curr[ID] += (shareData.game_show_score - stakeTotal);
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
             }
         }
         else if (play_3d_betPoint_curr[ID] <= shareData.play_op_maxKingBet)				//超过最大压注
         {
-            if ((shareData.game_show_score - t_bet_Nub) >= (shareData.play_op_maxKingBet - play_3d_betPoint_curr[ID]))
+            if ((shareData.game_show_score - stakeTotal) >= (shareData.play_op_maxKingBet - play_3d_betPoint_curr[ID]))
             {
                 play_3d_betPoint_curr[ID] = shareData.play_op_maxKingBet;
                 scoreLabel[ID].text = (play_3d_betPoint_curr[ID]).ToString();
@@ -1407,16 +1407,16 @@ public class onePersong : MonoBehaviour
         }
         sendPlayBetMsg();
 		
-        t_bet_Nub = 0;//当前总压住
+        stakeTotal = 0;//当前总压住
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
-            t_bet_Nub += play_3d_betPoint_curr[i];
+            stakeTotal += play_3d_betPoint_curr[i];
         }
 		
-		if(shareData.game_show_score - t_bet_Nub >= 0)
+		if(shareData.game_show_score - stakeTotal >= 0)
 		{
-			userScore.text = (shareData.game_show_score - t_bet_Nub).ToString();
-   			value_score.text = (shareData.game_show_score - t_bet_Nub).ToString();
+			userScore.text = (shareData.game_show_score - stakeTotal).ToString();
+   			value_score.text = (shareData.game_show_score - stakeTotal).ToString();
 		}
 		else
 		{
@@ -1482,10 +1482,10 @@ public class onePersong : MonoBehaviour
 		
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
-            UnityNetwork.NetBitStream stream1 = new UnityNetwork.NetBitStream();
-            stream1.WriteInt((int)NetMessageID.PLAYER_GET_PLAYCOUNT_36);
-            stream1.EncodeHeader();
-            cclient._chatMgr.Send(stream1);
+            UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
+            stream.WriteInt((int)NetMessageID.PLAYER_GET_PLAYCOUNT_36);
+            stream.EncodeHeader();
+            cclient._chatMgr.Send(stream);
         }
     }
     //获得在线人数
@@ -1497,10 +1497,10 @@ public class onePersong : MonoBehaviour
         stream.ReadInt(out shareData.game_show_score);//更新玩家游戏中分数
 
         userOnline.text = shareData.play_onLine_count.ToString();//显示在线人数
-        int scoreNub = 0;
+        int stakeTotal = 0;
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
-            scoreNub += play_3d_betPoint_curr[i];
+            stakeTotal += play_3d_betPoint_curr[i];
         }
 
         value_coin.text = shareData.play_score.ToString();//仓库分数
@@ -1508,10 +1508,10 @@ public class onePersong : MonoBehaviour
 		// open stakes, or minus play_win while a win is still to be revealed. It is floored at 0.
 		if(bDealShowEnd)
 		{
-	        if ((shareData.game_show_score - scoreNub) >= 0)
+	        if ((shareData.game_show_score - stakeTotal) >= 0)
 	        {
-	            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
-	            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+	            userScore.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
+	            value_score.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
 	        }
 	        else
 	        {
@@ -1543,12 +1543,12 @@ public class onePersong : MonoBehaviour
     {
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
-            UnityNetwork.NetBitStream stream1 = new UnityNetwork.NetBitStream();
-            stream1.WriteInt((int)NetMessageID.PLAYER_GET_PlAYER_SCORE_201);
-            stream1.EncodeHeader();
+            UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
+            stream.WriteInt((int)NetMessageID.PLAYER_GET_PlAYER_SCORE_201);
+            stream.EncodeHeader();
             if (cclient != null)
             {
-                cclient._chatMgr.Send(stream1);
+                cclient._chatMgr.Send(stream);
             }
 
             Debug.Log("发送消息获得玩家分数。。。。。");
@@ -1585,17 +1585,17 @@ public class onePersong : MonoBehaviour
         {
 			go_getScore.SetActive(true);
 	        value_coin.text = shareData.play_score.ToString();
-	        int scoreNub = 0;
+	        int stakeTotal = 0;
 	        for (int i = 0; i < MAX_BET_POINT; i++)
 	        {
-	            scoreNub += play_3d_betPoint_curr[i];
+	            stakeTotal += play_3d_betPoint_curr[i];
 	        }
 			if(bDealShowEnd)
 			{
-		        if ((shareData.game_show_score - scoreNub) >= 0)
+		        if ((shareData.game_show_score - stakeTotal) >= 0)
 		        {
-		            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
-		            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
 		        }
 		        else
 		        {
@@ -1642,25 +1642,25 @@ public class onePersong : MonoBehaviour
 	//游戏中的分数保存到仓库
     private void sendGetWareScore207()
     {
-        int temp_tNub = 0;
+        int stakeTotal = 0;
         for (int i = 0; i < MAX_BET_POINT; i++)
         {
-            temp_tNub += play_3d_betPoint_curr[i];
+            stakeTotal += play_3d_betPoint_curr[i];
         }
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
             // Saving to storage is refused while any stake is on the table, so staked points
             // cannot leave the game.
-            if (temp_tNub > 0)
+            if (stakeTotal > 0)
                 return;
-            UnityNetwork.NetBitStream stream1 = new UnityNetwork.NetBitStream();
-            stream1.WriteInt((int)NetMessageID.PLAYER_SAVE_SCORE_207);
-            stream1.WriteInt(shareData.play_currentGame);
-            stream1.WriteInt(shareData.game_show_score);
-            stream1.EncodeHeader();
+            UnityNetwork.NetBitStream stream = new UnityNetwork.NetBitStream();
+            stream.WriteInt((int)NetMessageID.PLAYER_SAVE_SCORE_207);
+            stream.WriteInt(shareData.play_currentGame);
+            stream.WriteInt(shareData.game_show_score);
+            stream.EncodeHeader();
             if(cclient!=null)
             {
-            	cclient._chatMgr.Send(stream1);
+            	cclient._chatMgr.Send(stream);
             }
             Debug.Log("sendGetWareScore207。。。。。");
         }
@@ -1669,37 +1669,37 @@ public class onePersong : MonoBehaviour
     //获得仓库的分数
     public void playGetgetWarehouseMessage(UnityNetwork.NetBitStream stream)
     {
-        int val1 = 0;
+        int result = 0;
 
-        stream.ReadInt(out val1);
-        if (val1 == 1)
+        stream.ReadInt(out result);
+        if (result == 1)
         {
-            int t_int1 = 0;
-            stream.ReadInt(out t_int1);
+            int gameScore = 0;
+            stream.ReadInt(out gameScore);
 
-            int t_int2 = 0;
-            stream.ReadInt(out t_int2);
+            int warehouseScore = 0;
+            stream.ReadInt(out warehouseScore);
 
             // Reply fields are the game score, then storage. The labels are then recomputed to
             // subtract open stakes, or the pending win.
-            value_score.text = t_int1.ToString();
-            value_coin.text = t_int2.ToString();
+            value_score.text = gameScore.ToString();
+            value_coin.text = warehouseScore.ToString();
 
-            shareData.game_show_score = t_int1;
-            shareData.play_score = t_int2;
+            shareData.game_show_score = gameScore;
+            shareData.play_score = warehouseScore;
 			
-	        int scoreNub = 0;
+	        int stakeTotal = 0;
 	        for (int i = 0; i < MAX_BET_POINT; i++)
 	        {
-	            scoreNub += play_3d_betPoint_curr[i];
+	            stakeTotal += play_3d_betPoint_curr[i];
 	        }
 			
 			if(bDealShowEnd)
 			{
-		        if ((shareData.game_show_score - scoreNub) >= 0)
+		        if ((shareData.game_show_score - stakeTotal) >= 0)
 		        {
-		            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
-		            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
 		        }
 		        else
 		        {
@@ -1739,34 +1739,34 @@ public class onePersong : MonoBehaviour
     //分数存储
     public void playGetSaveWarehouseMessage(UnityNetwork.NetBitStream stream)
     {
-        int val1 = 0;
-        stream.ReadInt(out val1);
-        if (val1 == 1)
+        int result = 0;
+        stream.ReadInt(out result);
+        if (result == 1)
         {
-            int t_int1 = 0;
-            stream.ReadInt(out t_int1);
+            int gameScore = 0;
+            stream.ReadInt(out gameScore);
 
-            int t_int2 = 0;
-            stream.ReadInt(out t_int2);
+            int warehouseScore = 0;
+            stream.ReadInt(out warehouseScore);
 
-            value_score.text = t_int1.ToString();
-            value_coin.text = t_int2.ToString();
+            value_score.text = gameScore.ToString();
+            value_coin.text = warehouseScore.ToString();
 
-            shareData.game_show_score = t_int1;
-            shareData.play_score = t_int2;
+            shareData.game_show_score = gameScore;
+            shareData.play_score = warehouseScore;
 			
-	        int scoreNub = 0;
+	        int stakeTotal = 0;
 	        for (int i = 0; i < MAX_BET_POINT; i++)
 	        {
-	            scoreNub += play_3d_betPoint_curr[i];
+	            stakeTotal += play_3d_betPoint_curr[i];
 	        }
 			
 			if(bDealShowEnd)
 			{
-		        if ((shareData.game_show_score - scoreNub) >= 0)
+		        if ((shareData.game_show_score - stakeTotal) >= 0)
 		        {
-		            userScore.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
-		            value_score.text = (shareData.game_show_score - scoreNub).ToString();//游戏中分数
+		            userScore.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
+		            value_score.text = (shareData.game_show_score - stakeTotal).ToString();//游戏中分数
 		        }
 		        else
 		        {
@@ -1802,10 +1802,10 @@ public class onePersong : MonoBehaviour
         int t_SystemBroadcast = 0;
         string t_SystemMessage = string.Empty;
 
-        int play_id = 0;//站立的桌子id
+        int tableId = 0;//站立的桌子id
 
         // The leading id and broadcast flag are read only to reach the text.
-        stream.ReadInt(out play_id);
+        stream.ReadInt(out tableId);
 
         stream.ReadInt(out t_SystemBroadcast);
         stream.ReadString(out t_SystemMessage);
@@ -1817,15 +1817,15 @@ public class onePersong : MonoBehaviour
 	
 	public void playSystemWarningMessage(UnityNetwork.NetBitStream stream)
     {
-        int val1 = 0;
-        string val2 = string.Empty;
-        stream.ReadInt(out val1);
-        stream.ReadString(out val2);
+        int flag = 0;
+        string warning = string.Empty;
+        stream.ReadInt(out flag);
+        stream.ReadString(out warning);
 
         // A flag of 1 shows the notice, and any other value clears it.
-        if (val1 == 1)
+        if (flag == 1)
         {
-            systemmessage.text = val2;
+            systemmessage.text = warning;
         }
         else
         {
@@ -1841,8 +1841,8 @@ public class onePersong : MonoBehaviour
     {
         UnityEngine.Debug.Log("----------------------updateTableMessage-----------------------");
         UnityEngine.Debug.Log("更新桌子的摆放位置");
-        int t_int1 = 0, t_int2 = 0;
-        string t_string1 = string.Empty;
+        int table = 0, seat = 0;
+        string nick = string.Empty;
         int t_int3 = 0, t_int4 = 0;
 
         for (int i = 0; i < MAX_PLAY; i++)
@@ -1852,30 +1852,30 @@ public class onePersong : MonoBehaviour
         }
         if (UnityNetwork.playShareData.DEBUG_GAME == false)//有服务器
         {
-            int play_id = 0;//站立的桌子id
+            int tableId = 0;//站立的桌子id
 
-            stream.ReadInt(out play_id);
+            stream.ReadInt(out tableId);
             // The player count drives the loop. Each entry is int, seat, int, name, int, and all
             // five must be read to keep the stream aligned.
             stream.ReadInt(out shareData.play_playFishCount);
             for (int i = 0; i < shareData.play_playFishCount; i++)
             {
-                stream.ReadInt(out t_int1);
+                stream.ReadInt(out table);
 
-                stream.ReadInt(out t_int2);
+                stream.ReadInt(out seat);
 
                 stream.ReadInt(out t_int3);
 
-                stream.ReadString(out t_string1);
+                stream.ReadString(out nick);
 
                 stream.ReadInt(out t_int4);
 
                 // Seats are 1-based on the wire. Values outside 1..MAX_PLAY are read but not
                 // shown.
-                if (t_int2 >= 1 && t_int2 <= MAX_PLAY)
+                if (seat >= 1 && seat <= MAX_PLAY)
                 {
-                    playHead[t_int2 - 1].gameObject.SetActive(true);
-                    playName[t_int2 - 1].text = t_string1;
+                    playHead[seat - 1].gameObject.SetActive(true);
+                    playName[seat - 1].text = nick;
                 }
             }
         }
