@@ -141,11 +141,9 @@ public class onePersong : MonoBehaviour
 		        play_3d_betPoint_curr[i] = 0;
 		        play_3d_betPoint_temp[i] = 0;
 		    }
-	        int t_Nub = 0;
 	        for (int i = 0; i < historyResult.Length; i++)
 	        {
-	            t_Nub = 0;
-	            historyResult[i] = t_Nub;
+	            historyResult[i] = 0;
 	        }
 			
 	        girlsIndex = Random.Range(0, 20);
@@ -378,10 +376,9 @@ public class onePersong : MonoBehaviour
 		get 
         {
 			
-			Vector3 pos = Input.mousePosition;
 			// UICamera.Raycast tests NGUI colliders only. A click or touch end that hits no widget
 			// counts as outside and closes the score panel.
-			GameObject hit= UICamera.Raycast(pos)?UICamera.lastHit.collider.gameObject : null;
+			GameObject hit= UICamera.Raycast(Input.mousePosition)?UICamera.lastHit.collider.gameObject : null;
 			if(hit!=null)
 			{
 				return true;
