@@ -114,9 +114,9 @@ public class lightMg : MonoBehaviour
     public GameObject bodyFather;   //灯的父类对象
     public GameObject mLightFather;   //点亮灯的父类对象
 
-    public GameObject[] body = new GameObject[24];             //存储灯的数组
+    public GameObject[] body = new GameObject[MAX_LIGHT];             //存储灯的数组
 
-    public GameObject[] mLight = new GameObject[24];             //存储点亮灯的数组
+    public GameObject[] mLight = new GameObject[MAX_LIGHT];             //存储点亮灯的数组
 
     public TweenAlpha[] mLightAnim = new TweenAlpha[MAX_LIGHT];//动态灯光的进行闪烁特效
 
