@@ -14,11 +14,11 @@ public class tgResult
     public int iElement;
     public int iSynPos;
 
-    public tgResult(int ie, int iss)
+    public tgResult(int element, int synPos)
     {
 
-        iElement = ie;
-        iSynPos = iss;
+        iElement = element;
+        iSynPos = synPos;
     }
 }
 
@@ -102,7 +102,7 @@ public class lightMg : MonoBehaviour
     /// Results already shown; with RESULT_LIGHT they stay lit on every step of the next run until a
     /// run with first set clears them.
     /// </summary>
-    private ArrayList m_ARsTemp = new ArrayList();//获得结果的中好这些
+    private ArrayList m_shownResults = new ArrayList();//获得结果的中好这些
 
     #endregion
 
@@ -145,7 +145,7 @@ public class lightMg : MonoBehaviour
         m_pauseStep = 0;
         m_pause = 0;
 
-        m_ARsTemp.Clear();//清空临时的String
+        m_shownResults.Clear();//清空临时的String
 
         m_state = SPEED_STOP;
 
@@ -244,14 +244,14 @@ public class lightMg : MonoBehaviour
                 body[index].SetActive(true);
             }
 
-            if ((iResult_type == RESULT_LIGHT) && (m_ARsTemp.Count>0))
+            if ((iResult_type == RESULT_LIGHT) && (m_shownResults.Count>0))
             {
-                for (int i = 0; i < m_ARsTemp.Count; i++)
+                for (int i = 0; i < m_shownResults.Count; i++)
                 {
 
-                    tgResult tgTemp = (tgResult)m_ARsTemp[i];
+                    tgResult shown = (tgResult)m_shownResults[i];
 
-                    body[tgTemp.iElement].SetActive(true);
+                    body[shown.iElement].SetActive(true);
                 }
 
             }
@@ -277,15 +277,15 @@ public class lightMg : MonoBehaviour
             if (bFirstStop)
             {
 
-                tgResult tgTemp = (tgResult)m_getResult[0];//进行一次判断
+                tgResult target = (tgResult)m_getResult[0];//进行一次判断
                 // Aims the slowdown to begin where the decelerating run ends on the result. With
                 // speed 1 and element 10: 10 + 24 - 4 - 7 = 23, so slowing starts when m_index %
                 // 24 == 23.
-                int iCounting = tgTemp.iElement + MAX_LIGHT - 4 * m_speed - 7;
+                int slowStart = target.iElement + MAX_LIGHT - 4 * m_speed - 7;
 
                 // The first stop of a sequence runs at least 80 max-speed steps before it may
                 // slow; later stops need only 2.
-                if ((maxTime >= 80) && (m_index % MAX_LIGHT == iCounting % MAX_LIGHT))
+                if ((maxTime >= 80) && (m_index % MAX_LIGHT == slowStart % MAX_LIGHT))
                 {
 
                     maxTime = 0;
@@ -297,10 +297,10 @@ public class lightMg : MonoBehaviour
             else
             {
 
-                tgResult tgTemp = (tgResult)m_getResult[0];//进行一次判断
-                int iCounting = tgTemp.iElement + MAX_LIGHT - 4 * m_speed - 7;
+                tgResult target = (tgResult)m_getResult[0];//进行一次判断
+                int slowStart = target.iElement + MAX_LIGHT - 4 * m_speed - 7;
 
-                if ((maxTime >= 2) && (m_index % MAX_LIGHT == iCounting % MAX_LIGHT))
+                if ((maxTime >= 2) && (m_index % MAX_LIGHT == slowStart % MAX_LIGHT))
                 {
 
                     maxTime = 0;
@@ -408,9 +408,9 @@ public class lightMg : MonoBehaviour
         }
 
         m_iGameState = GAME_START;
-        tgResult tgTemp = (tgResult)m_getResult[0];
+        tgResult target = (tgResult)m_getResult[0];
         
-        Debug.Log("跑灯类获得游戏结果" + tgTemp.iElement + "位置" + tgTemp.iSynPos);
+        Debug.Log("跑灯类获得游戏结果" + target.iElement + "位置" + target.iSynPos);
         //获得第一次的请求
 
         bFirstStop = first;
@@ -420,7 +420,7 @@ public class lightMg : MonoBehaviour
         if(first)
         {
            
-            m_ARsTemp.Clear();//清空临时的数据,可以让特效出来
+            m_shownResults.Clear();//清空临时的数据,可以让特效出来
         }
         else
         {
@@ -507,11 +507,11 @@ public class lightMg : MonoBehaviour
                     m_pauseStep = 0;
                     m_speed = 0;
 
-                    tgResult tgTemp = (tgResult)m_getResult[0];
-                    int index = tgTemp.iSynPos;
+                    tgResult target = (tgResult)m_getResult[0];
+                    int index = target.iSynPos;
                     //让特效替代图片，达到更炫的目的
-                    Debug.Log("-------------------------SPEED_PAUSE"+ tgTemp.iElement);
-                    m_index = tgTemp.iElement;
+                    Debug.Log("-------------------------SPEED_PAUSE"+ target.iElement);
+                    m_index = target.iElement;
                     body[m_index].SetActive(true);
 
                     mLightAnim[m_index].enabled = true;//让结果闪烁
@@ -537,9 +537,9 @@ public class lightMg : MonoBehaviour
                         index = 13;
                         for (int i = 0; i < m_getResult.Count; i++)
                         {
-                            tgResult tgTemp1 = (tgResult)m_getResult[i];
-                            body[tgTemp1.iElement].SetActive(true);
-                            mLightAnim[tgTemp1.iElement].enabled = true;
+                            tgResult pending = (tgResult)m_getResult[i];
+                            body[pending.iElement].SetActive(true);
+                            mLightAnim[pending.iElement].enabled = true;
 
                         }
                             MusicMngr.GetSingleton().playResult(13);
@@ -550,10 +550,10 @@ public class lightMg : MonoBehaviour
 
                         for (int i = 0; i < m_getResult.Count; i++)
                         {
-                            tgResult tgTemp1 = (tgResult)m_getResult[i];
-                            body[tgTemp1.iElement].SetActive(true);
+                            tgResult pending = (tgResult)m_getResult[i];
+                            body[pending.iElement].SetActive(true);
 
-                            mLightAnim[tgTemp1.iElement].enabled = true;
+                            mLightAnim[pending.iElement].enabled = true;
 
                         }
 
@@ -561,11 +561,11 @@ public class lightMg : MonoBehaviour
                     }
 
                     //将运行中的灯加入到结果中的集合
-                    m_ARsTemp.Add(tgTemp);
+                    m_shownResults.Add(target);
 
                     m_iGameState = GAME_END;
                     //将获得的结果移除
-                    m_getResult.Remove(tgTemp);
+                    m_getResult.Remove(target);
 
 
                     // Stops before dispatch so a handler can call StartGameValue again on a clean
