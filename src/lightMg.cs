@@ -358,8 +358,7 @@ public class lightMg : MonoBehaviour
         // carries no meaning.
         UnityEngine.Random.seed = System.DateTime.Now.Millisecond;
 
-        DateTime nowTime = DateTime.Now;
-        Debug.Log("nowTime" + nowTime);
+        Debug.Log("nowTime" + DateTime.Now);
 
         return 2;
     }
