@@ -49,7 +49,7 @@ public class MusicMngr : MonoBehaviour {
 	/// Holds the background and button sources, which SetGameMusicVolume adjusts. _soundList holds
 	/// the effect sources, which SetGameVoiceVolume adjusts.
 	/// </summary>
-	private ArrayList _AllAudioSrc = new ArrayList();
+	private ArrayList _musicList = new ArrayList();
 	private ArrayList _soundList = new ArrayList();
 	//声音
 	public int musicIndex = 3;
@@ -101,10 +101,10 @@ public class MusicMngr : MonoBehaviour {
 		// The music sources are added before the nine effect sources, so each volume list gets
 		// only its own kind.
 		mGameAudio = gameObject.AddComponent<AudioSource>();  
-	    _AllAudioSrc.Add(mGameAudio); 
+	    _musicList.Add(mGameAudio); 
 		
 		buttonMusicSource = gameObject.AddComponent<AudioSource>();
-		_AllAudioSrc.Add(buttonMusicSource);
+		_musicList.Add(buttonMusicSource);
 		
 		audioBG = gameObject.AddComponent<AudioSource>();   
 	    _soundList.Add(audioBG);
@@ -225,9 +225,9 @@ public class MusicMngr : MonoBehaviour {
 	{
 		if(fVolume <= 1.0f && fVolume >= 0.0f)
 		{  
-			for(int i=0; i< _AllAudioSrc.Count; i++)
+			for(int i=0; i< _musicList.Count; i++)
 			{
-				AudioSource audio = (AudioSource)_AllAudioSrc[i];
+				AudioSource audio = (AudioSource)_musicList[i];
 				audio.volume = fVolume;
 			}
 			volumes = fVolume;
@@ -402,8 +402,8 @@ public class MusicMngr : MonoBehaviour {
 		
 		// The integer Random.Range excludes its upper bound, so this is 0 or 1, and gameWin needs
 		// at least two clips.
-		int rad = Random.Range(0, 2);
-		_playSound(audioHP,gameWin[rad],false);  
+		int index = Random.Range(0, 2);
+		_playSound(audioHP,gameWin[index],false);  
 	}
 	//飞禽走兽声音
 	public void playOnePersonWinColor(int index){
@@ -451,8 +451,8 @@ public class MusicMngr : MonoBehaviour {
 	//鱼死掉的声音
 	public void play_fishDieSound(){
 		// fishDieMusic needs at least one clip, because with zero clips index 0 is still read.
-		int rad = Random.Range (0, fishDieMusic.Length);
-		_playSound (audioBB, fishDieMusic [rad], false);
+		int index = Random.Range (0, fishDieMusic.Length);
+		_playSound (audioBB, fishDieMusic [index], false);
 		
 	}
 	
