@@ -86,7 +86,7 @@ public class button_chat : MonoBehaviour {
 			// Body order is an int 11, then the game, then the table, then the text. EncodeHeader
 			// runs after the body is written.
 			NetBitStream outBitStream = new NetBitStream();
-			outBitStream.WriteInt(11);
+			outBitStream.WriteInt((int)MessageIdentifiers.ID.ID_CHAT);
 			outBitStream.WriteInt(playShareData.getInstance().play_currentGame);
 			outBitStream.WriteInt(playShareData.getInstance().play_currentTable);
 			outBitStream.WriteString(message);
