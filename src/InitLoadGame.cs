@@ -11,7 +11,7 @@ public class InitLoadGame : MonoBehaviour
 
     public int loadVersion = 1;
     private string xmlPath = string.Empty;
-    private string str = string.Empty;
+    private string bundlePath = string.Empty;
     private string scenePath;
     private string prefabPath;
     
@@ -55,9 +55,9 @@ public class InitLoadGame : MonoBehaviour
 
                 // Each bundle URL uses objectName, not objectAsset, filling the {0} slot of
                 // prefabPath.
-                str = string.Format(prefabPath, gameObjectName);
+                bundlePath = string.Format(prefabPath, gameObjectName);
 
-                pathList.Add(new WwwLoaderPath(str, loadVersion, WwwLoaderTypeEnum.ASSET_BUNDLE));
+                pathList.Add(new WwwLoaderPath(bundlePath, loadVersion, WwwLoaderTypeEnum.ASSET_BUNDLE));
 
             }
 
@@ -127,8 +127,8 @@ public class InitLoadGame : MonoBehaviour
             string prefabName = xmlNode.Attributes["objectAsset"].Value;
 
 
-            str = string.Format(prefabPath, gameObjectName);
-            pathList.Add(new WwwLoaderPath(str, loadVersion, WwwLoaderTypeEnum.ASSET_BUNDLE));
+            bundlePath = string.Format(prefabPath, gameObjectName);
+            pathList.Add(new WwwLoaderPath(bundlePath, loadVersion, WwwLoaderTypeEnum.ASSET_BUNDLE));
 
         }
 
