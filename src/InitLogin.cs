@@ -61,12 +61,12 @@ public class InitLogin : MonoBehaviour
         // before Awake.
         xmlPath = "file://" + Application.streamingAssetsPath + "/AllXml/" + modleName + ".xml";
 
-        // The file URL is passed straight to XmlDocument.Load; getXmlFormLocal would pass XML text
+        // The file URL is passed straight to XmlDocument.Load; getXmlFromLocal would pass XML text
         // to this path argument instead.
         ParseXml(xmlPath);
     }
 
-    private IEnumerator getXmlFormLocal()
+    private IEnumerator getXmlFromLocal()
     {
         WWW www = new WWW(xmlPath);
 
