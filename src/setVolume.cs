@@ -45,10 +45,10 @@ public class setVolume
 	public float getVolume_percent10()
 	{
 		float setV = 0;
-		uint temp;    //32位无符号整形
-		uint vc = waveOutGetVolume(0, out temp);
-		uint leftV = (temp & 0x0000FFFF);
-		uint rightV = (temp & 0xFFFF0000) >> 16;
+		uint packed;    //32位无符号整形
+		uint result = waveOutGetVolume(0, out packed);
+		uint leftV = (packed & 0x0000FFFF);
+		uint rightV = (packed & 0xFFFF0000) >> 16;
 		// The two channel levels are averaged, so equal channels give back the level itself,
 		// e.g. 32767 * 10 / 65535 ≈ 5.
 		setV = (((int.Parse(leftV.ToString()) + int.Parse(rightV.ToString())) / 2f * PERCENT) / 0xFFFF);
